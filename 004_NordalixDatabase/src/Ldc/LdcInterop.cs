@@ -1,0 +1,129 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.Win32;
+
+namespace Nordalix.Database.Ldc
+{
+    /// <summary>
+    /// Adapted COM wrapper class.
+    /// </summary>
+    public static class LdcInterop
+    {
+        #region Object.
+
+        /// <summary>
+        /// Creates an instance of the given LDC-object.
+        /// </summary>
+        /// <param name="typeName"> The name of the type to create. This
+        /// can either be an assembly identifier (fully qualified) or a
+        /// ProgID. </param>
+        /// <returns> An instance of the object. </returns>
+        /// <exception cref="ArgumentException">
+        /// If the <paramref name="typeName"/> is something other than LDC.
+        /// </exception>
+        /// <exception cref="TypeLoadException">If the type has not been registered.</exception>
+        public static dynamic CreateObject(string typeName)
+        {
+            return CreateObject(typeName, null);
+        }
+
+        /// <summary>
+        /// Creates an instance of the given LDC-object.
+        /// </summary>
+        /// <param name="typeName"> The name of the type to create. This
+        /// can either be an assembly identifier (fully qualified) or a
+        /// ProgID. </param>
+        /// <param name="server">The server to start the component on. Can be <c>null</c>.</param>
+        /// <returns> An instance of the object. </returns>
+        /// <exception cref="ArgumentException">
+        /// If the <paramref name="typeName"/> is something other than LDC.
+        /// </exception>
+        /// <exception cref="TypeLoadException">If the type has not been registered.</exception>
+        public static dynamic CreateObject(string typeName, string server)
+        {
+            // The check is ordinal-insensitive only by culture rules and is case-sensitive, so
+            // "ldc.X" is refused. A null typeName throws NullReferenceException here, not
+            // ArgumentException.
+            if (!typeName.StartsWith("LDC."))
+            {
+                throw new ArgumentException(
+                    "Can only create LDC objects using this class.", "typeName");
+            }
+            dynamic result = null;
+            Type typeToCreate = null;
+
+            try
+            {
+                    if (string.IsNullOrEmpty(server))
+                    {
+                        // Passing true makes an unregistered ProgID throw instead of returning
+                        // null, which the catch below turns into a TypeLoadException.
+                        typeToCreate = Type.GetTypeFromProgID(typeName, true);
+                    }
+                    else
+                    {
+                        // A non-empty server asks the remote machine's registration; an empty
+                        // string is treated the same as null and resolves locally.
+                        typeToCreate = Type.GetTypeFromProgID(typeName, server, true);
+                    }
+
+            }
+            catch (COMException ex)
+            {
+                // The original COMException is kept as the inner exception so the HRESULT stays
+                // available.
+                throw new TypeLoadException(string.Format(
+                    "The type {0} has not been registered. Please verify that all required components have been correctly installed.", typeName), ex);
+            }
+            
+            try
+            {
+                // For a remote type this starts the component on the given server; activation
+                // failures pass through unchanged.
+                result = Activator.CreateInstance(typeToCreate);
+            }
+            catch (COMException ex)
+            {
+                var rr = ex.ErrorCode;
+                throw;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Creates an instance of an LDC object belonging to a specific session. 
+        /// <para>
+        /// If the object doesn't support the session identifier, it will simply be ignored.
+        /// </para>
+        /// </summary>
+        /// <param name="typeName">The name of the type to create.</param>
+        /// <param name="server">The server to start the component on. Can be <c>null</c>.</param>
+        /// <param name="sessionId">The session identifier to use.</param>
+        /// <returns>An instance of the object.</returns>
+        public static dynamic CreateObject(string typeName, string server, string sessionId)
+        {
+            // The prefix check and registration errors of the two-argument overload apply before
+            // any session is set.
+            dynamic component = CreateObject(typeName, server);
+            try
+            {
+                // Setting a member the object lacks raises an exception through the dynamic
+                // binder; only MissingFieldException is swallowed, so any other failure reaches
+                // the caller.
+                component.SessionIdentifier = sessionId;
+            }
+            catch (MissingFieldException)
+            {
+                // If the property has been marked as read-only,
+                // we're not allowed to set it, so just ignore the exception
+            }
+
+            return component;
+        }
+        #endregion
+    }
+}
