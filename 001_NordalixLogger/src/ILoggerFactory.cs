@@ -33,6 +33,18 @@ namespace Nordalix.Logger
 		bool IsEnabled([In, MarshalAs(UnmanagedType.Struct)]object Category);
 
 		/// <summary>
+		/// Gets the logger used when no category is given.
+		/// </summary>
+		[DispId(3)]
+		ILogger DefaultLogger { [DispId(3)][return: MarshalAs(UnmanagedType.Interface)] get; }
+
+		/// <summary>
+		/// Gets the logger used for errors that belong to no category.
+		/// </summary>
+		[DispId(4)]
+		ILogger DefaultErrorLogger { [DispId(4)][return: MarshalAs(UnmanagedType.Interface)] get; }
+
+		/// <summary>
 		/// Registers the component.
 		/// </summary>
 		[DispId(9)]
