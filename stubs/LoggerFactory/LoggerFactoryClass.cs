@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace Nordalix.Logger
@@ -97,7 +98,7 @@ namespace Nordalix.Logger
 				var line = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss.fff}\t{1}\t{2}\t{3}\t{4}",
 					DateTime.Now, level, category, component, msg);
 				if (level == "ERROR" && _sTags.Count > 0)
-					line += "\t" + string.Join(" ", _sTags);
+					line += "\t" + string.Join(" ", _sTags.Select(t => t.Key + "=" + t.Value));
 				Directory.CreateDirectory(_sFolder);
 				File.AppendAllText(Path.Combine(_sFolder, "Nordalix.log"), line + Environment.NewLine);
 			}
