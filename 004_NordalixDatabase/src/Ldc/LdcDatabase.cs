@@ -309,7 +309,7 @@ namespace Nordalix.Database.Ldc
                         // Releases the runtime callable wrapper right away rather than waiting for
                         // garbage collection; the field is then cleared so a second Dispose call
                         // or a later UpdateBatch2 sees no component.
-                        Marshal.ReleaseComObject(_database);
+                        if (Marshal.IsComObject(_database)) Marshal.ReleaseComObject(_database);
                         _database = null;
                     }
                 }

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
@@ -9,6 +13,11 @@ namespace Nordalix.Database.Ldc
     /// </summary>
     public static class LdcInterop
     {
+        /// <summary>
+        /// The managed classes found for each ProgID where COM activation is not available.
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, Type> _managedTypes = new ConcurrentDictionary<string, Type>();
+
         #region Object.
 
         /// <summary>
@@ -42,9 +51,9 @@ namespace Nordalix.Database.Ldc
         public static dynamic CreateObject(string typeName, string server)
         {
             // The check is ordinal-insensitive only by culture rules and is case-sensitive, so
-            // "ldc.X" is refused. A null typeName throws NullReferenceException here, not
-            // ArgumentException.
-            if (!typeName.StartsWith("LDC."))
+            // "ldc.X" is refused while the LDCQuery and LDCQueryGenerator components pass. A null
+            // typeName throws NullReferenceException here, not ArgumentException.
+            if (!typeName.StartsWith("LDC"))
             {
                 throw new ArgumentException(
                     "Can only create LDC objects using this class.", "typeName");
@@ -74,6 +83,12 @@ namespace Nordalix.Database.Ldc
                 // available.
                 throw new TypeLoadException(string.Format(
                     "The type {0} has not been registered. Please verify that all required components have been correctly installed.", typeName), ex);
+            }
+            catch (NotImplementedException)
+            {
+                // This runtime has no COM activation (Mono): the managed class that carries the
+                // ProgID stands in for the component.
+                typeToCreate = _managedTypes.GetOrAdd(typeName, FindManagedType);
             }
             
             try
@@ -123,6 +138,30 @@ namespace Nordalix.Database.Ldc
             }
 
             return component;
+        }
+
+        /// <summary>
+        /// Finds the managed class whose ProgId attribute names the component, in the loaded
+        /// assemblies and those beside the application.
+        /// </summary>
+        private static Type FindManagedType(string progId)
+        {
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                try { Assembly.LoadFrom(file); } catch (Exception) { } // not a loadable managed assembly
+            }
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.GlobalAssemblyCache && !a.IsDynamic))
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types; }
+                Type type = types.FirstOrDefault(t => t != null && t.GetCustomAttributes(typeof(ProgIdAttribute), false).Any(a => ((ProgIdAttribute)a).Value == progId));
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            throw new TypeLoadException(string.Format(
+                "The type {0} has not been registered. Please verify that all required components have been correctly installed.", progId));
         }
         #endregion
     }

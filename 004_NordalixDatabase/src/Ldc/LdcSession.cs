@@ -190,7 +190,7 @@ namespace Nordalix.Database.Ldc
             }
             finally
             {
-                if (session != null)
+                if (session != null && Marshal.IsComObject(session))
                 {
                     // Every COM object created here is fully released in a finally block, so the
                     // server-side component is freed even when a call fails.
@@ -240,7 +240,7 @@ namespace Nordalix.Database.Ldc
                 }
                 finally
                 {
-                    if (session != null)
+                    if (session != null && Marshal.IsComObject(session))
                     {
                         Marshal.FinalReleaseComObject(session);
                     }
@@ -270,7 +270,7 @@ namespace Nordalix.Database.Ldc
             }
             finally
             {
-                if (session != null)
+                if (session != null && Marshal.IsComObject(session))
                 {
                     Marshal.FinalReleaseComObject(session);
                 }
@@ -304,7 +304,7 @@ namespace Nordalix.Database.Ldc
                 }
                 finally
                 {
-                    if (dataStructure != null)
+                    if (dataStructure != null && Marshal.IsComObject(dataStructure))
                     {
                         Marshal.FinalReleaseComObject(dataStructure);
                     }

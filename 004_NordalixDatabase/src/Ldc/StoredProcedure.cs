@@ -131,7 +131,7 @@ namespace Nordalix.Database.Ldc
 			}
 			finally
 			{
-				if (dba != null)
+				if (dba != null && Marshal.IsComObject(dba))
 				{
 					// Releases the COM object on every path, including throws, so the component is
 					// not left alive until finalization.

@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Linq;
 using System.Runtime.InteropServices;
+using Nordalix.Database.Ldc;
 
 namespace Nordalix.Database.LdcQGen
 {
@@ -62,9 +63,7 @@ namespace Nordalix.Database.LdcQGen
             {
                 // A new COM instance is created for every call and released in finally, so no COM
                 // state is shared between calls or threads.
-                expressionParser = Activator.CreateInstance(
-                    Type.GetTypeFromProgID(
-                        "LDCQueryGenerator.ExpressionParser"));
+                expressionParser = LdcInterop.CreateObject("LDCQueryGenerator.ExpressionParser");
 
                 // Do the work.
                 parsedExpression = expressionParser.Parse(_dataStructure.ToString(), table, expression.ToLower());
@@ -76,14 +75,14 @@ namespace Nordalix.Database.LdcQGen
             finally
             {
                 // Excplicitly release COM resources.
-                if (expressionParser != null)
+                if (expressionParser != null && Marshal.IsComObject(expressionParser))
                 {
                     // Each release runs only when its object was actually assigned, so a failed
                     // creation or parse still releases whatever exists.
                     Marshal.ReleaseComObject(expressionParser);
                 }
 
-                if (parsedExpression != null)
+                if (parsedExpression != null && Marshal.IsComObject(parsedExpression))
                 {
                     Marshal.ReleaseComObject(parsedExpression);
                 }
@@ -115,9 +114,7 @@ namespace Nordalix.Database.LdcQGen
             {
                 // This goes through the same ProgID as Parse; only the method called on the
                 // component differs.
-                expressionParser = Activator.CreateInstance(
-                    Type.GetTypeFromProgID(
-                        "LDCQueryGenerator.ExpressionParser"));
+                expressionParser = LdcInterop.CreateObject("LDCQueryGenerator.ExpressionParser");
 
                 // Do the work.
                 parsedExpression = expressionParser.ParseOptionQuery(_dataStructure.ToString(), table, expression.ToLower());
@@ -127,12 +124,12 @@ namespace Nordalix.Database.LdcQGen
             finally
             {
                 // Excplicitly release COM resources.
-                if (expressionParser != null)
+                if (expressionParser != null && Marshal.IsComObject(expressionParser))
                 {
                     Marshal.ReleaseComObject(expressionParser);
                 }
 
-                if (parsedExpression != null)
+                if (parsedExpression != null && Marshal.IsComObject(parsedExpression))
                 {
                     Marshal.ReleaseComObject(parsedExpression);
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using Nordalix.Database.Ldc;
 
 namespace Nordalix.Database.LdcQuery
 {
@@ -13,9 +14,9 @@ namespace Nordalix.Database.LdcQuery
         {
             if (_queries == null) 
             { 
-                // If the ProgID is not registered, GetTypeFromProgID returns null and
-                // CreateInstance throws, so construction fails rather than leaving a null wrapper.
-                _queries = Activator.CreateInstance(Type.GetTypeFromProgID("LDCQuery.Queries"));
+                // If the ProgID is not registered, CreateObject throws TypeLoadException, so
+                // construction fails rather than leaving a null wrapper.
+                _queries = LdcInterop.CreateObject("LDCQuery.Queries");
             }
         }
 
@@ -54,7 +55,7 @@ namespace Nordalix.Database.LdcQuery
                 {
                     // ReleaseComObject decrements the runtime callable wrapper's count; nulling
                     // the field afterwards stops a second Dispose from releasing it again.
-                    Marshal.ReleaseComObject(_queries);
+                    if (Marshal.IsComObject(_queries)) Marshal.ReleaseComObject(_queries);
                     _queries = null;
                 }
             }
@@ -73,7 +74,7 @@ namespace Nordalix.Database.LdcQuery
         {
             if (_query == null) 
             {
-                _query = Activator.CreateInstance(Type.GetTypeFromProgID("LDCQuery.Query"));
+                _query = LdcInterop.CreateObject("LDCQuery.Query");
             }
         }
 
@@ -106,7 +107,7 @@ namespace Nordalix.Database.LdcQuery
                 // Free up COM resources.
                 if (_query != null)
                 {
-                    Marshal.ReleaseComObject(_query);
+                    if (Marshal.IsComObject(_query)) Marshal.ReleaseComObject(_query);
                     _query = null;
                 }
             }
