@@ -70,9 +70,9 @@ namespace Sysinfo
 
         /// <summary>
         /// Wraps the worker's output in a "sysinfo" root. A write failure is shown in a message box
-        /// rather than thrown, so the dialog still reaches its done or closed state.
+        /// rather than thrown, so the dialog still reaches its done or closed state; false tells of it.
         /// </summary>
-        void SaveFile()
+        bool SaveFile()
         {
             try
             {
@@ -88,7 +88,9 @@ namespace Sysinfo
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                return false;
             }
+            return true;
         }
 
         public void c_TaskCompleted(object sender, EventArgs e)
@@ -103,7 +105,7 @@ namespace Sysinfo
         {
             BeginInvoke((Action)(() =>
             {
-                SaveFile();
+                bool saved = SaveFile();
                 // In unattended mode the form closes right after saving, which ends
                 // Application.Run.
                 if (_startedFromLime)
@@ -113,7 +115,7 @@ namespace Sysinfo
                 else
                 {
                     step3CancelButton.Text = "Done";
-                    step3Text.Text = "System information collected successfully!";
+                    step3Text.Text = saved ? "System information collected successfully!" : "The system information could not be saved.";
                     _done = true;
                 }
             }));
