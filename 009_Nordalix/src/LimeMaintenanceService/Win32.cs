@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
 using System.Runtime.ConstrainedExecution;
 using Microsoft.Win32.SafeHandles;
 using System.Security.Principal;
@@ -72,7 +74,7 @@ namespace Nordalix.LimeMaintenanceService
     /// HRESULTs returned by WinVerifyTrust. Only Success (0) means trusted. MayRun prints the value
     /// as eight hex digits, e.g. 0x800B0100.
     /// </summary>
-    internal enum WinVerifyTrustResult : uint
+    public enum WinVerifyTrustResult : uint
     {
         Success = 0,
         ProviderUnknown = 0x800B0001,
@@ -83,6 +85,167 @@ namespace Nordalix.LimeMaintenanceService
         SubjectExplicitlyDistrusted = 0x800B0111,
         SignatureOrFileCorrupt = 0x80096010,
         SubjectCertExpired = 0x800B0101,
-        SubjectCertificateRevoked = 0x0800B010
+        SubjectCertificateRevoked = 0x800B010C
+    }
+
+    /// <summary>
+    /// The Windows functions the service calls to verify and start installers.
+    /// </summary>
+    internal static class Win32
+    {
+        public const uint TOKEN_ASSIGN_PRIMARY = 0x0001;
+        public const uint TOKEN_DUPLICATE = 0x0002;
+        public const uint TOKEN_QUERY = 0x0008;
+        public const uint TOKEN_QUERY_SOURCE = 0x0010;
+        public const uint TOKEN_ADJUST_DEFAULT = 0x0080;
+        public const uint TOKEN_ADJUST_SESSIONID = 0x0100;
+
+        public const uint CREATE_NEW_CONSOLE = 0x00000010;
+        public const uint CREATE_UNICODE_ENVIRONMENT = 0x00000400;
+        public const uint CREATE_DEFAULT_ERROR_MODE = 0x04000000;
+
+        public static readonly IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1);
+
+        public enum SecurityImpersonationLevel
+        {
+            SecurityImpersonation = 2
+        }
+
+        public enum TOKEN_TYPE
+        {
+            TokenPrimary = 1
+        }
+
+        public enum TOKEN_INFORMATION_CLASS
+        {
+            TokenSessionId = 12
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        public struct STARTUPINFO
+        {
+            public int cb;
+            public string lpReserved;
+            public string lpDesktop;
+            public string lpTitle;
+            public int dwX;
+            public int dwY;
+            public int dwXSize;
+            public int dwYSize;
+            public int dwXCountChars;
+            public int dwYCountChars;
+            public int dwFillAttribute;
+            public int dwFlags;
+            public short wShowWindow;
+            public short cbReserved2;
+            public IntPtr lpReserved2;
+            public IntPtr hStdInput;
+            public IntPtr hStdOutput;
+            public IntPtr hStdError;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct PROCESS_INFORMATION
+        {
+            public IntPtr hProcess;
+            public IntPtr hThread;
+            public int dwProcessId;
+            public int dwThreadId;
+        }
+
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        public struct WINTRUST_FILE_INFO
+        {
+            public uint cbStruct;
+            public string pcwszFilePath;
+            public IntPtr hFile;
+            public IntPtr pgKnownSubject;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        public struct WINTRUST_DATA
+        {
+            public uint cbStruct;
+            public IntPtr pPolicyCallbackData;
+            public IntPtr pSIPClientData;
+            public WinTrustDataUIChoice dwUIChoice;
+            public WinTrustDataRevocationChecks fdwRevocationChecks;
+            public WinTrustDataChoice dwUnionChoice;
+            public IntPtr pFile;
+            public WinTrustDataStateAction dwStateAction;
+            public IntPtr hWVTStateData;
+            public IntPtr pwszURLReference;
+            public WinTrustDataProvFlags dwProvFlags;
+            public WinTrustDataUIContext dwUIContext;
+            public IntPtr pSignatureSettings;
+        }
+
+        // The start of CRYPT_PROVIDER_SGNR; sftVerifyAsOf is a FILETIME of two 32-bit halves.
+        [StructLayout(LayoutKind.Sequential)]
+        public struct CRYPT_PROVIDER_SGNR
+        {
+            public uint cbStruct;
+            public uint sftVerifyAsOfLow;
+            public uint sftVerifyAsOfHigh;
+            public uint csCertChain;
+            public IntPtr pasCertChain;
+            public uint dwSignerType;
+            public IntPtr psSigner;
+            public uint dwError;
+            public uint csCounterSigners;
+            public IntPtr pasCounterSigners;
+            public IntPtr pChainContext;
+        }
+
+        [DllImport("kernel32.dll")]
+        public static extern IntPtr GetCurrentProcess();
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+        public static extern bool CloseHandle(IntPtr hObject);
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        public static extern bool OpenProcessToken(IntPtr processHandle, uint desiredAccess, out SafeAccessTokenHandle tokenHandle);
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        public static extern bool DuplicateTokenEx(IntPtr hExistingToken, uint dwDesiredAccess, IntPtr lpTokenAttributes,
+            SecurityImpersonationLevel impersonationLevel, TOKEN_TYPE tokenType, out SafeAccessTokenHandle phNewToken);
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        public static extern bool SetTokenInformation(IntPtr tokenHandle, TOKEN_INFORMATION_CLASS tokenInformationClass,
+            IntPtr tokenInformation, int tokenInformationLength);
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        public static extern bool WTSQueryUserToken(uint sessionId, out SafeAccessTokenHandle phToken);
+
+        [DllImport("userenv.dll", SetLastError = true)]
+        public static extern bool CreateEnvironmentBlock(out IntPtr lpEnvironment, IntPtr hToken, bool bInherit);
+
+        [DllImport("userenv.dll", SetLastError = true)]
+        public static extern bool DestroyEnvironmentBlock(IntPtr lpEnvironment);
+
+        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        public static extern bool CreateProcessAsUser(IntPtr hToken, string lpApplicationName, string lpCommandLine,
+            IntPtr lpProcessAttributes, IntPtr lpThreadAttributes, bool bInheritHandles, uint dwCreationFlags,
+            IntPtr lpEnvironment, string lpCurrentDirectory, ref STARTUPINFO lpStartupInfo,
+            out PROCESS_INFORMATION lpProcessInformation);
+
+        [DllImport("wintrust.dll", ExactSpelling = true, CharSet = CharSet.Unicode)]
+        public static extern WinVerifyTrustResult WinVerifyTrust(IntPtr hwnd,
+            [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, ref WINTRUST_DATA pWVTData);
+
+        [DllImport("wintrust.dll")]
+        public static extern IntPtr WTHelperProvDataFromStateData(IntPtr hStateData);
+
+        [DllImport("wintrust.dll")]
+        public static extern IntPtr WTHelperGetProvSignerFromChain(IntPtr pProvData, uint idxSigner, bool fCounterSigner, uint idxCounterSigner);
+
+        /// <summary>
+        /// The text of the last Win32 error of the calling thread.
+        /// </summary>
+        public static string GetLastErrorString()
+        {
+            return new Win32Exception(Marshal.GetLastWin32Error()).Message;
+        }
     }
 }

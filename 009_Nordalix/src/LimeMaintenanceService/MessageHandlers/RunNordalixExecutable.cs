@@ -370,6 +370,7 @@ namespace Nordalix.LimeMaintenanceService.MessageHandlers
 
                     var processInformation = new Win32.PROCESS_INFORMATION();
                     var startupInformation = new Win32.STARTUPINFO();
+                    startupInformation.cb = Marshal.SizeOf(typeof(Win32.STARTUPINFO));
 
                     // winsta0\Default is the interactive desktop, so the installer's window is
                     // shown in the target session.
