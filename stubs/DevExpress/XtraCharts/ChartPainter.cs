@@ -53,6 +53,13 @@ namespace DevExpress.XtraCharts
 			r = PaintLegend(r);
 			if (r.Width < 10 || r.Height < 10)
 				return;
+			if (m_pSeries.Count == 0)
+			{
+				using (StringFormat f = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+				using (Font pFont = new Font("Tahoma", 10F))
+					g.DrawString(Localization.ChartLocalizer.Active.GetLocalizedString(Localization.ChartStringId.EmptyChart), pFont, Brushes.Gray, r, f);
+				return;
+			}
 			Diagram pDiagram = m_pChart.Diagram;
 			if (pDiagram is SimpleDiagram || pDiagram is SimpleDiagram3D)
 				PaintPies(r, pDiagram);

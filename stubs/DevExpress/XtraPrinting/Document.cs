@@ -1,0 +1,148 @@
+// Stands in for DevExpress.XtraPrinting.Document and its pages: the pages a link built from its component, each one
+// holding its header, footer, table cells or picture, painted in hundredths of an inch.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+
+namespace DevExpress.XtraPrinting
+{
+	public class Document
+	{
+		private readonly PrintingSystem m_pPrintingSystem;
+		private float m_fScaleFactor = 1f;
+		private int m_nAutoFitToPagesWidth;
+
+		internal Document(PrintingSystem pPrintingSystem)
+		{
+			m_pPrintingSystem = pPrintingSystem;
+		}
+
+		internal List<PrintPage> Pages { get; private set; } = new List<PrintPage>();
+
+		/// <summary>Rows of the component's content (for the table exports) and how many of them are headings.</summary>
+		internal string[][] Rows { get; private set; } = new string[0][];
+		internal int HeaderRows { get; private set; }
+
+		/// <summary>The component when it prints as a picture; null for a table.</summary>
+		internal IPrintableContent Picture { get; private set; }
+
+		public int PageCount
+		{
+			get { return Pages.Count; }
+		}
+
+		/// <summary>Scale of the content on the pages; 1 is full size. Changing it pages the document again.</summary>
+		public float ScaleFactor
+		{
+			get { return m_fScaleFactor; }
+			set
+			{
+				if (value <= 0)
+					throw new ArgumentOutOfRangeException("value");
+				if (m_fScaleFactor != value)
+				{
+					m_fScaleFactor = value;
+					m_pPrintingSystem.RebuildDocument();
+				}
+			}
+		}
+
+		/// <summary>When above 0 the content is scaled to fit this many pages wide. Changing it pages the document again.</summary>
+		public int AutoFitToPagesWidth
+		{
+			get { return m_nAutoFitToPagesWidth; }
+			set
+			{
+				if (value < 0)
+					throw new ArgumentOutOfRangeException("value");
+				if (m_nAutoFitToPagesWidth != value)
+				{
+					m_nAutoFitToPagesWidth = value;
+					m_pPrintingSystem.RebuildDocument();
+				}
+			}
+		}
+
+		internal void SetContent(List<PrintPage> pPages, string[][] pRows, int nHeaderRows, IPrintableContent pPicture)
+		{
+			Pages = pPages;
+			Rows = pRows ?? new string[0][];
+			HeaderRows = nHeaderRows;
+			Picture = pPicture;
+		}
+	}
+
+	/// <summary>A piece of text on a page: a header or footer text or a table cell.</summary>
+	internal class PrintCell
+	{
+		internal RectangleF Bounds;
+		internal string Text;
+		internal Font Font;
+		internal StringAlignment Alignment;
+		internal StringAlignment LineAlignment = StringAlignment.Center;
+		internal bool Border;
+		internal bool Shaded;
+	}
+
+	/// <summary>One page, in hundredths of an inch.</summary>
+	internal class PrintPage
+	{
+		internal SizeF Size;
+		internal Rectangle Margins;
+		internal List<PrintCell> Cells = new List<PrintCell>();
+		internal RectangleF PictureBounds;
+		internal IPrintableContent Picture;
+
+		/// <summary>Draws the page on g, whose units must be hundredths of an inch.</summary>
+		internal void Paint(Graphics g)
+		{
+			g.FillRectangle(Brushes.White, 0, 0, Size.Width, Size.Height);
+			using (StringFormat f = new StringFormat(StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter })
+			using (Pen pBorder = new Pen(Color.Gray, 1))
+			using (Brush pShade = new SolidBrush(Color.FromArgb(230, 230, 230)))
+			{
+				foreach (PrintCell c in Cells)
+				{
+					if (c.Shaded)
+						g.FillRectangle(pShade, c.Bounds);
+					if (c.Border)
+						g.DrawRectangle(pBorder, c.Bounds.X, c.Bounds.Y, c.Bounds.Width, c.Bounds.Height);
+					f.Alignment = c.Alignment;
+					f.LineAlignment = c.LineAlignment;
+					RectangleF r = c.Border ? RectangleF.Inflate(c.Bounds, -3, 0) : c.Bounds;
+					g.DrawString(c.Text, c.Font, Brushes.Black, r, f);
+				}
+			}
+			if (Picture != null)
+			{
+				GraphicsState pState = g.Save();
+				g.SetClip(PictureBounds);
+				Picture.PaintPrint(g, Rectangle.Round(PictureBounds));
+				g.Restore(pState);
+			}
+		}
+
+		/// <summary>Renders the page to a bitmap of the given resolution.</summary>
+		internal Bitmap ToBitmap(float fDpi)
+		{
+			Bitmap pBitmap = new Bitmap(Math.Max(1, (int)(Size.Width * fDpi / 100)), Math.Max(1, (int)(Size.Height * fDpi / 100)), PixelFormat.Format32bppArgb);
+			pBitmap.SetResolution(fDpi, fDpi);
+			using (Graphics g = Graphics.FromImage(pBitmap))
+			{
+				PrepareGraphics(g);
+				Paint(g);
+			}
+			return pBitmap;
+		}
+
+		/// <summary>Sets g to draw in hundredths of an inch.</summary>
+		internal static void PrepareGraphics(Graphics g)
+		{
+			g.PageUnit = GraphicsUnit.Inch;
+			g.PageScale = 0.01f;
+			g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+		}
+	}
+}
