@@ -44,7 +44,7 @@ namespace Nordalix.Database.Administration.Full
             }
             else
             {
-                this.Id = this.IdProvider.GetNextId();
+                this.Id = IdProvider.GetNextId();
                 this.State = ItemState.New;
             }            
         }

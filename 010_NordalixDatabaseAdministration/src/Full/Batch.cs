@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Nordalix.Data.Components.Wrapper;
 using Nordalix.Database.Administration.Core;
 using Nordalix.Database.Administration.Core.Utils;
 using Nordalix.Database.Administration.Full;
 using Nordalix.Database.Administration.Full.Interfaces;
-using Nordalix.LDC.Interop;
+using Nordalix.Database.Ldc;
 
 namespace Nordalix.Database.Administration.Full
 {
@@ -477,8 +476,8 @@ namespace Nordalix.Database.Administration.Full
 
         private void ExecuteAddAndUpdate()
         {
-            Nordalix.Data.Components.Wrapper.Database db = null;
-            Nordalix.Data.Components.Wrapper.File file = null;
+            LdcDatabase db = null;
+            dynamic file = null;
             try
             {
                 // Create XML-batch.
@@ -492,10 +491,8 @@ namespace Nordalix.Database.Administration.Full
                     int attrItemUpdateCount = 0;
                     int fileUpdateCount = 0;
 
-                    db = new Nordalix.Data.Components.Wrapper.Database();
-                    db.Server = Database.Server;
-                    db.SessionIdentifier = Database.SessionId;
-                    db.UpdateMode = ldcUpdateModeEnum.ldcUpdateMode_LastChangesWin;
+                    db = new LdcDatabase(Database.SessionId, Database.Server);
+                    db.UpdateMode = UpdateMode.Batch;
 
                     if (addDatabaseBatch != null)
                     {
@@ -549,9 +546,7 @@ namespace Nordalix.Database.Administration.Full
 
                 if (this._addedFiles.Count > 0 ||this._updatedFiles.Count > 0)
                 {
-                    file = new Nordalix.Data.Components.Wrapper.File();
-                    file.Server = Database.Server;
-                    file.SessionIdentifier = Database.SessionId;
+                    file = LdcInterop.CreateObject("LDC.File", Database.Server, Database.SessionId);
 
                     int fileAddCount = 0;
                     int fileUpdateCount = 0;
@@ -596,7 +591,7 @@ namespace Nordalix.Database.Administration.Full
             {
                 if (db != null)
                 {
-                    db.Destroy();
+                    db.Dispose();
                 }
                 if (file != null)
                 {
@@ -607,8 +602,8 @@ namespace Nordalix.Database.Administration.Full
 
         private void ExecuteDelete()
         {
-            Nordalix.Data.Components.Wrapper.Database db = null;
-            Nordalix.Data.Components.Wrapper.File file = null;
+            LdcDatabase db = null;
+            dynamic file = null;
             try
             {
                 // Create XML-batch.
@@ -617,10 +612,8 @@ namespace Nordalix.Database.Administration.Full
 
                 if (deleteMemberBatch != null || removeDatabaseBatch != null)
                 {
-                    db = new Nordalix.Data.Components.Wrapper.Database();
-                    db.Server = Database.Server;
-                    db.SessionIdentifier = Database.SessionId;
-                    db.UpdateMode = ldcUpdateModeEnum.ldcUpdateMode_LastChangesWin;
+                    db = new LdcDatabase(Database.SessionId, Database.Server);
+                    db.UpdateMode = UpdateMode.Batch;
 
                     if (deleteMemberBatch != null)
                     {
@@ -646,9 +639,7 @@ namespace Nordalix.Database.Administration.Full
 
                 if (this._deletedFiles.Count > 0)
                 {
-                    file = new Nordalix.Data.Components.Wrapper.File();
-                    file.Server = Database.Server;
-                    file.SessionIdentifier = Database.SessionId;
+                    file = LdcInterop.CreateObject("LDC.File", Database.Server, Database.SessionId);
 
                     int fileDeleteCount = 0;
                     foreach (var deletedFile in this._deletedFiles)
@@ -665,7 +656,7 @@ namespace Nordalix.Database.Administration.Full
             {
                 if (db != null)
                 {
-                    db.Destroy();
+                    db.Dispose();
                 }
                 if (file != null)
                 {

@@ -657,7 +657,7 @@ namespace Nordalix.Database.Administration.Full
                 // Existing field not found - try to load a new field from the element.
                 if (field == null)
                 {
-                    this.LoadField(element);
+                    field = this.LoadField(element);
                 }
 
                 return field;

@@ -1,0 +1,259 @@
+using System;
+using System.Xml.Linq;
+using Nordalix.Database.Administration.Core;
+using Nordalix.Database.Administration.Core.Meta;
+using Nordalix.Database.Administration.Core.Utils;
+using Nordalix.Database.Ldc;
+
+namespace Nordalix.Database.Administration.Full
+{
+    /// <summary>
+    /// The structure of one database, as the data components of a logged-in session give it:
+    /// languages, field and file types, attribute metadata, option lists and strings, groups,
+    /// users, policies, tables with their fields, relations, files and stored procedures.
+    /// Changes are sent by <see cref="Save"/>.
+    /// </summary>
+    public class Database
+    {
+        private static readonly log4net.ILog _log = log4net.LogManager.GetLogger(typeof(Database));
+
+        /// <summary>
+        /// Opens the database that the session is logged in to.
+        /// </summary>
+        public Database(LdcSession session)
+        {
+            if (session == null)
+            {
+                throw new ArgumentRequiredException("session");
+            }
+            if (!session.IsValid())
+            {
+                throw new InvalidDatabaseSessionException();
+            }
+
+            Server = session.Server;
+            Name = session.Database;
+            SessionId = session.Identifier;
+
+            Load();
+        }
+
+        #region Properties
+
+        public ActionpadsFile ActionpadsFile { get; private set; }
+
+        public AttributeProvider AttributeProvider { get; private set; }
+
+        public CategoryCollection Categories { get; private set; }
+
+        public XElement DatabaseStructure { get; private set; }
+
+        /// <summary>
+        /// The code of the default language.
+        /// </summary>
+        public string DefaultLanguage
+        {
+            get { return Languages.DefaultLanguage != null ? Languages.DefaultLanguage.Code : null; }
+        }
+
+        public DocumentTemplateCollection DocumentTemplates { get; private set; }
+
+        public XElement FileStructure { get; private set; }
+
+        public FieldTypeCollection FieldTypes { get; private set; }
+
+        public FileTypeCollection FileTypes { get; private set; }
+
+        public FilterCollection Filters { get; private set; }
+
+        public GroupCollection Groups { get; private set; }
+
+        public LanguageCollection Languages { get; private set; }
+
+        public string Name { get; private set; }
+
+        public PolicyCollection Policies { get; private set; }
+
+        public RelationCollection Relations { get; private set; }
+
+        public ReportCollection Reports { get; private set; }
+
+        public string Server { get; private set; }
+
+        public string SessionId { get; private set; }
+
+        public SettingsFile SettingsFile { get; private set; }
+
+        public StoredProcedureCollection StoredProcedures { get; private set; }
+
+        public TableCollection Tables { get; private set; }
+
+        public UserCollection Users { get; private set; }
+
+        public VbaFile VbaFile { get; private set; }
+
+        public ViewCollection Views { get; private set; }
+
+        #endregion Properties
+
+        #region Methods
+
+        /// <summary>
+        /// Reads the structure again and brings every collection up to date with it.
+        /// </summary>
+        public void Refresh()
+        {
+            ReadStructure();
+            Categories.Refresh();
+            Groups.Refresh();
+            Users.Refresh();
+            Policies.Refresh();
+            Tables.Refresh();
+            Relations.Refresh();
+            DocumentTemplates.Refresh();
+            Reports.Refresh();
+            Filters.Refresh();
+            Views.Refresh();
+            StoredProcedures = new StoredProcedureCollection(this);
+        }
+
+        /// <summary>
+        /// Sends every new, changed and deleted item in one batch, then reads the structure back.
+        /// </summary>
+        public void Save()
+        {
+            var batch = new Batch(this);
+
+            foreach (Category category in Categories.ToArray())
+            {
+                category.CollectBatchItems(batch);
+            }
+            foreach (Group group in Groups.ToArray())
+            {
+                group.CollectBatchItems(batch);
+            }
+            foreach (User user in Users.ToArray())
+            {
+                user.CollectBatchItems(batch);
+            }
+            foreach (Policy policy in Policies.ToArray())
+            {
+                policy.CollectBatchItems(batch);
+            }
+            foreach (Table table in Tables.ToArray())
+            {
+                table.CollectBatchItems(batch);
+            }
+            foreach (Relation relation in Relations.ToArray())
+            {
+                relation.CollectBatchItems(batch);
+            }
+            foreach (File file in DocumentTemplates.ToArray())
+            {
+                file.CollectBatchItems(batch);
+            }
+            foreach (File file in Reports.ToArray())
+            {
+                file.CollectBatchItems(batch);
+            }
+            foreach (File file in Filters.ToArray())
+            {
+                file.CollectBatchItems(batch);
+            }
+            foreach (File file in Views.ToArray())
+            {
+                file.CollectBatchItems(batch);
+            }
+            SettingsFile.CollectBatchItems(batch);
+            VbaFile.CollectBatchItems(batch);
+            ActionpadsFile.CollectBatchItems(batch);
+
+            if (batch.IsEmpty)
+            {
+                return;
+            }
+
+            batch.Execute();
+            _log.InfoFormat("Saved database. [name={0}]", Name);
+
+            if (batch.RefreshIsRequired)
+            {
+                Refresh();
+            }
+        }
+
+        /// <summary>
+        /// Builds the model in dependency order: languages and types, option lists and strings,
+        /// attribute metadata, groups, users, policies, tables, relations, files, procedures.
+        /// </summary>
+        private void Load()
+        {
+            XElement metadata = ReadStructure();
+
+            Languages = new LanguageCollection();
+            foreach (XElement element in metadata.Elements("language"))
+            {
+                Languages.Add(new Language(element));
+            }
+
+            FieldTypes = new FieldTypeCollection();
+            foreach (XElement element in metadata.Elements("fieldtype"))
+            {
+                FieldTypes.Add(new FieldType
+                {
+                    Id = element.GetAttributeValueInt("id"),
+                    Name = element.GetAttributeValueString("name"),
+                    IsActive = element.GetAttributeValueBool("active"),
+                    IsCreatable = element.GetAttributeValueBool("creatable"),
+                    DisplayName = new SystemLocaleString(element.GetAttributeValueInt("id"), element)
+                });
+            }
+
+            FileTypes = new FileTypeCollection();
+            foreach (XElement element in metadata.Elements("filetype"))
+            {
+                FileTypes.Add(new FileType
+                {
+                    Id = element.GetAttributeValueInt("id"),
+                    Name = element.GetAttributeValueString("name"),
+                    IsCached = element.GetAttributeValueBool("cached"),
+                    IsInStructure = element.GetAttributeValueBool("instructure"),
+                    DisplayName = new SystemLocaleString(element.GetAttributeValueInt("id"), element)
+                });
+            }
+
+            Categories = new CategoryCollection(this);
+            AttributeProvider = new AttributeProvider(this, metadata.Element("attributes"));
+            Groups = new GroupCollection(this);
+            Users = new UserCollection(this);
+            Policies = new PolicyCollection(this);
+            Tables = new TableCollection(this);
+            Relations = new RelationCollection(this);
+            DocumentTemplates = new DocumentTemplateCollection(this);
+            Reports = new ReportCollection(this);
+            Filters = new FilterCollection(this);
+            Views = new ViewCollection(this);
+            SettingsFile = new SettingsFile(this);
+            VbaFile = new VbaFile(this);
+            ActionpadsFile = new ActionpadsFile(this);
+            StoredProcedures = new StoredProcedureCollection(this);
+
+            _log.InfoFormat("Loaded database. [name={0}, tables={1}]", Name, Tables.Count);
+        }
+
+        /// <summary>
+        /// Reads the database and file structure from the data structure component; returns the
+        /// metadata (languages, types and attribute definitions).
+        /// </summary>
+        private XElement ReadStructure()
+        {
+            dynamic dataStructure = LdcInterop.CreateObject("LDC.DataStructure", Server, SessionId);
+            XElement metadata = XElement.Parse((string)dataStructure.GetMetadata());
+            DatabaseStructure = XElement.Parse((string)dataStructure.GetDatabaseStructure());
+            FileStructure = XElement.Parse((string)dataStructure.GetFileStructure());
+            return metadata;
+        }
+
+        #endregion Methods
+    }
+}
