@@ -52,15 +52,26 @@ namespace Nordalix.Database.Administration.Tests
         }
 
         [Fact]
-        public void SystemPolicyNameIsReadOnly()
+        public void SystemPolicyNameAndTypeAreReadOnly()
         {
             var system = new Policy(3, Attributes(("name", "System")), null, null, true);
             var policy = NewPolicy();
 
             Assert.Throws<AttributeNotWriteableException>(() => system.Name = "Other");
+            Assert.Throws<AttributeNotWriteableException>(() => system.Type = PolicyType.File);
             policy.Name = "Other deals";
             Assert.Equal("Other deals", policy.Name);
             Assert.Equal(ItemState.Modified, policy.State);
+        }
+
+        [Fact]
+        public void TypeReadsWhatWasSet()
+        {
+            var policy = NewPolicy();
+            Assert.Equal(PolicyType.All, policy.Type);
+
+            policy.Type = PolicyType.File;
+            Assert.Equal(PolicyType.File, policy.Type);
         }
     }
 }

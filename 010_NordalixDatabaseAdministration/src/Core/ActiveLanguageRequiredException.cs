@@ -10,7 +10,7 @@ namespace Nordalix.Database.Administration.Core
         /// Raised when no active language has been given.
         /// </summary>
         public ActiveLanguageRequiredException()
-            : base("A default language must be specified.")
+            : base("An active language must be specified.")
         {
         }
     }

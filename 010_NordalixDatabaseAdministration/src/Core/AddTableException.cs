@@ -17,10 +17,10 @@ namespace Nordalix.Database.Administration.Core
         }
 
         /// <summary>
-        /// Only the inner message text is used; the inner exception is not passed to the base.
+        /// Reuses the inner exception's message text and keeps the inner exception.
         /// </summary>
         public AddTableException(Exception innerException)
-            : base(innerException.Message)
+            : base(innerException.Message, innerException)
         {
         }
 
@@ -36,7 +36,7 @@ namespace Nordalix.Database.Administration.Core
         /// A blank line separates the table message from the inner text.
         /// </summary>
         public AddTableException(string name, Exception innerException)
-            : base(string.Format("Add table '{0}' failed.\n\n{1}", name, innerException.Message))
+            : base(string.Format("Add table '{0}' failed.\n\n{1}", name, innerException.Message), innerException)
         {
         }
     }

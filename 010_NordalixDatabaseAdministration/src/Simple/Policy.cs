@@ -159,9 +159,10 @@ namespace Nordalix.Database.Administration.Simple
                     return PolicyType.All;
                 }
 
-                // Reading expects the stored value to be an AttributeMetadataOption holding the
-                // enum number. The setter below stores a plain int.
-                return (PolicyType)( (AttributeMetadataOption)attribute.Value ).Value;
+                // The stored value is an AttributeMetadataOption holding the enum number, or the
+                // plain int the setter below stores when the attribute has no options.
+                var option = attribute.Value as AttributeMetadataOption;
+                return option != null ? (PolicyType)option.Value : (PolicyType)Convert.ToInt32( attribute.Value );
             }
 
             set
