@@ -1,6 +1,8 @@
 // Stand-in for the LDC.Database component: takes batches of records as XML (<xml><table idtable="-1" .../></xml>,
 // the id attribute of a record being "id" + its element name), keeps them until UpdateBatch2 writes them to the
-// ldc_records table of the session's MariaDB database, and hands file contents back by id.
+// ldc_records table of the session's MariaDB database, and hands file contents back by id. Records that a batch adds
+// get ids above 1000, and later records of the same batch that name them by their temporary (negative) id are
+// given the new id.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,21 +97,19 @@ namespace LDC
 
         private MySqlConnection Open()
         {
-            var connection = LdcConnection.Open(LdcConnection.FindSession(_identifier).Database);
-            LdcConnection.Command(connection,
-                "CREATE TABLE IF NOT EXISTS ldc_records (tablename VARCHAR(64) NOT NULL, id INT NOT NULL, xml MEDIUMTEXT NOT NULL, PRIMARY KEY (tablename, id))")
-                .ExecuteNonQuery();
-            return connection;
+            return Structure.Open(LdcConnection.FindSession(_identifier).Database);
         }
 
         private string Apply(List<(string Operation, XElement Record)> changes)
         {
             var reply = new XElement("xml");
+            var newIds = new Dictionary<int, int>();
             using (var connection = Open())
             using (var transaction = connection.BeginTransaction())
             {
-                foreach (var (operation, record) in changes)
+                foreach (var (operation, record) in Structure.Flatten(changes))
                 {
+                    Structure.MapIds(record, newIds);
                     string table = record.Name.LocalName;
                     XName key = "id" + table;
                     int id = (int?)record.Attribute(key) ?? 0;
@@ -126,9 +126,18 @@ namespace LDC
                         {
                             foreach (XElement member in record.Elements())
                             {
-                                XName memberKey = "id" + member.Name.LocalName;
+                                XName memberKey = Structure.MemberKey(stored, member);
                                 stored.Elements(member.Name).Where(m => (string)m.Attribute(memberKey) == (string)member.Attribute(memberKey)).Remove();
                             }
+                            Run(connection, transaction, "UPDATE ldc_records SET xml = @p2 WHERE tablename = @p0 AND id = @p1", table, id, stored.ToString());
+                        }
+                        continue;
+                    }
+                    if (operation == "addmember")
+                    {
+                        if (stored != null)
+                        {
+                            Structure.SetMembers(stored, record.Elements());
                             Run(connection, transaction, "UPDATE ldc_records SET xml = @p2 WHERE tablename = @p0 AND id = @p1", table, id, stored.ToString());
                         }
                         continue;
@@ -149,7 +158,11 @@ namespace LDC
 
                     // An added record, or an update of one not stored yet, gets a new id unless it brings a positive one.
                     int newId = operation == "update" && id > 0 ? id : Convert.ToInt32(Command(connection, transaction,
-                        "SELECT COALESCE(MAX(id), 0) + 1 FROM ldc_records WHERE tablename = @p0", table).ExecuteScalar());
+                        "SELECT GREATEST(COALESCE(MAX(id), 0) + 1, 1001) FROM ldc_records WHERE tablename = @p0", table).ExecuteScalar());
+                    if (id < 0)
+                    {
+                        newIds[id] = newId;
+                    }
                     var added = new XElement(record);
                     added.SetAttributeValue(key, newId);
                     Run(connection, transaction, "INSERT INTO ldc_records (tablename, id, xml) VALUES (@p0, @p1, @p2)", table, newId, added.ToString());
