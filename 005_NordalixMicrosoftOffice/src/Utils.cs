@@ -1,6 +1,7 @@
 using System;
 using LDE;
 using System.IO;
+using File = System.IO.File;
 using System.Threading;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
@@ -329,7 +330,7 @@ namespace Nordalix.MicrosoftOffice
             uint periodInMillis = 100)
 		{
 			if (haveCondition == null)
-				throw new OfficeException("PerformReplacement failed due to Func<Boolean> haveCondition == null");
+				throw new OfficeException("StartPolling failed due to Func<Boolean> haveCondition == null");
 
 			Timer timer = null;
 			var @lock = new object();

@@ -295,7 +295,7 @@ namespace LDE
 		internal FieldLabelEnum Label { get; }
 
 		[System.Runtime.CompilerServices.IndexerName("Options")]
-		public Options this[FieldOptionsEnum Type = FieldOptionsEnum.lkFieldOptionsActive] => new Options(m_pOptions);
+		public Options this[FieldOptionsEnum Type] => new Options(m_pOptions);
 
 		public Class Class => m_pClass;
 
