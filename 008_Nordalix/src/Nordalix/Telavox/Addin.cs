@@ -21,7 +21,7 @@ namespace Nordalix.Telavox
     [ProgId("LimeTelavox.Addin")]
     public partial class Addin : IDTExtensibility2, IDialer
     {
-        private const string ApiUrl = "https://builds.vendor.example/";
+        internal const string ApiUrl = "https://builds.vendor.example/";
         private const string AddinTitle = "Telavox Integration";
 
         private ILogger _logger;

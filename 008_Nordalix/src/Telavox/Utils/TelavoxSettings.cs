@@ -1,3 +1,4 @@
+using System;
 using Lime;
 
 namespace Telavox.Utils
@@ -28,8 +29,16 @@ namespace Telavox.Utils
         {
             // Written as 1 or 0 rather than a bool and read back with false as the default, so the
             // option is off until the user saves it.
-            get { return _application.Settings.Item("TelavoxAddin").Read("UseMobileCallouts", false); }
+            get { return Convert.ToBoolean(_application.Settings.Item("TelavoxAddin").Read("UseMobileCallouts", false)); }
             set { _application.Settings.Item("TelavoxAddin").Write("UseMobileCallouts", value ? 1 : 0); }
+        }
+
+        /// <summary>
+        /// Gets the base address of the Telavox service, stored as "ApiUrl"; without it, the add-in's own address.
+        /// </summary>
+        public string ApiUrl
+        {
+            get { return Convert.ToString(_application.Settings.Item("TelavoxAddin").Read("ApiUrl", Nordalix.Telavox.Addin.ApiUrl)); }
         }
         #endregion
     }
