@@ -18,7 +18,8 @@ namespace Nordalix.LimeMaintenanceService
 
         public bool Trusted { get; set; }
 
-        public WinVerifyTrustResult TrustResult { get; set; }
+        // The HRESULT of WinVerifyTrust, one of WinVerifyTrustResult.
+        public uint TrustResult { get; set; }
 
         public X509Certificate2 Signer { get; set; }
 
@@ -47,8 +48,9 @@ namespace Nordalix.LimeMaintenanceService
             };
             try
             {
-                info.TrustResult = Win32.WinVerifyTrust(Win32.INVALID_HANDLE_VALUE, GenericVerifyV2, ref data);
-                info.Trusted = info.TrustResult == WinVerifyTrustResult.Success;
+                var result = Win32.WinVerifyTrust(Win32.INVALID_HANDLE_VALUE, GenericVerifyV2, ref data);
+                info.TrustResult = (uint)result;
+                info.Trusted = result == WinVerifyTrustResult.Success;
                 try
                 {
                     // The provider keeps the signer's data until the state is closed; a timestamp

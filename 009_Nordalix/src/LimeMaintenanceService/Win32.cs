@@ -74,7 +74,7 @@ namespace Nordalix.LimeMaintenanceService
     /// HRESULTs returned by WinVerifyTrust. Only Success (0) means trusted. MayRun prints the value
     /// as eight hex digits, e.g. 0x800B0100.
     /// </summary>
-    public enum WinVerifyTrustResult : uint
+    internal enum WinVerifyTrustResult : uint
     {
         Success = 0,
         ProviderUnknown = 0x800B0001,
