@@ -1,6 +1,7 @@
 using Microsoft.Win32.SafeHandles;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
 using System.Diagnostics.Eventing.Reader;
 using System.Globalization;
@@ -26,6 +27,11 @@ namespace Diagnostics
 		// A broken installer tends to spray logs everywhere; never attach more than this many
 		// from any one folder, newest first.
 		const int MaxFilesPerFolder = 10;
+
+		// The error-tracking endpoint (up to the project number) and its public key, from
+		// Diagnostics.exe.config.
+		static readonly string sentryApiUrl = ConfigurationManager.AppSettings["SentryApiUrl"] ?? "https://sentry.example/api/4/";
+		static readonly string sentryKey = ConfigurationManager.AppSettings["SentryPublicKey"] ?? "SENTRY_PUBLIC_KEY";
 
 		static void Main(string[] args)
 		{
@@ -108,7 +114,8 @@ namespace Diagnostics
 				found.Add(Attachment.FromFile(edgeLog, "MicrosoftEdgeUpdate", TailBytes));
 			}
 
-			string events = ServiceEvents(since);
+			// The event log reader exists on Windows only; Mono lacks its types.
+			string events = Environment.OSVersion.Platform == PlatformID.Win32NT ? ServiceEvents(since) : null;
 			if(events != null)
 			{
 				found.Add(Attachment.FromText("LimeMaintenanceService-events", "LimeMaintenanceService-events.txt", events));
@@ -308,12 +315,12 @@ namespace Diagnostics
 		{
 			// Whole seconds since the Unix epoch; the cast drops any fraction.
 			request.Headers.Add("X-Sentry-Auth", $"Sentry sentry_version=7, sentry_timestamp={(int)(DateTime.UtcNow - unixEpoch).TotalSeconds}, "
-				+ "sentry_key=SENTRY_PUBLIC_KEY, sentry_client=lime-ca/1.0");
+				+ $"sentry_key={sentryKey}, sentry_client=lime-ca/1.0");
 		}
 
 		static string SentrySendEvent(string jsonBody)
 		{
-			var request = (HttpWebRequest)WebRequest.Create("https://sentry.example/api/4/store/");
+			var request = (HttpWebRequest)WebRequest.Create(sentryApiUrl + "store/");
 			request.ContentType = "application/json";
 			request.Method = "POST";
 			request.KeepAlive = true;
@@ -342,7 +349,7 @@ namespace Diagnostics
 			var boundaryStartBytes = Encoding.UTF8.GetBytes("\r\n--" + boundary + "\r\n");
 			var boundaryEndBytes = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
 
-			var request = (HttpWebRequest)WebRequest.Create("https://sentry.example/api/4/events/" + eventId + "/attachments/");
+			var request = (HttpWebRequest)WebRequest.Create(sentryApiUrl + "events/" + eventId + "/attachments/");
 			request.ContentType = "multipart/form-data; boundary=" + boundary;
 			request.Method = "POST";
 			request.KeepAlive = true;
@@ -450,8 +457,9 @@ namespace Diagnostics
 			// deletes it.
 			using(var file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
 			{
-				// A hard link could make this name point at any other file.
-				if(LinkCount(file) != 1)
+				// A hard link could make this name point at any other file. The count is read
+				// through kernel32, so only on Windows.
+				if(Environment.OSVersion.Platform == PlatformID.Win32NT && LinkCount(file) != 1)
 				{
 					Trace.WriteLine("\tSkipped, the file has more than one name: " + path);
 					return null;
