@@ -8,7 +8,7 @@ namespace Nordalix.Database.Administration.Core
         /// Reads template.Name, so a null template throws a NullReferenceException here.
         /// </summary>
         public TemplatePropertyIsRequiredException(Template template, string propertyName)
-            : base(string.Format("The '{0}' property of the template named '{1}' is required.", template.Name, propertyName))
+            : base(string.Format("The '{0}' property of the template named '{1}' is required.", propertyName, template.Name))
         {
         }
     }
