@@ -55,8 +55,8 @@ namespace Nordalix.LimeMaintenanceService
                 {
                     // The provider keeps the signer's data until the state is closed; a timestamp
                     // (counter signature) makes the signer verified as of the timestamp's time.
-                    var signer = Win32.WTHelperGetProvSignerFromChain(
-                        Win32.WTHelperProvDataFromStateData(data.hWVTStateData), 0, false, 0);
+                    var provData = Win32.WTHelperProvDataFromStateData(data.hWVTStateData);
+                    var signer = provData == IntPtr.Zero ? IntPtr.Zero : Win32.WTHelperGetProvSignerFromChain(provData, 0, false, 0);
                     if (signer != IntPtr.Zero)
                     {
                         var sgnr = (Win32.CRYPT_PROVIDER_SGNR)Marshal.PtrToStructure(signer, typeof(Win32.CRYPT_PROVIDER_SGNR));
