@@ -54,7 +54,7 @@ namespace Nordalix.Database.Administration.Tests
         [Fact]
         public void SystemPolicyNameAndTypeAreReadOnly()
         {
-            var system = new Policy(3, Attributes(("name", "System")), null, null, true);
+            var system = new Policy(3, Attributes(("name", "System"), ("issystem", "1")), null, null, true);
             var policy = NewPolicy();
 
             Assert.Throws<AttributeNotWriteableException>(() => system.Name = "Other");

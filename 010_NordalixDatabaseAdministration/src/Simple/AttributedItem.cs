@@ -35,11 +35,11 @@ namespace Nordalix.Database.Administration.Simple
 		}
 
 		/// <summary>
-		/// Items with an id from 1 to 1000 belong to the system.
+		/// Read from the "issystem" attribute, as on the full item.
 		/// </summary>
 		public bool IsSystem
 		{
-			get { return Id > 0 && Id <= 1000; }
+			get { return GetAttribute("issystem", false); }
 		}
 
 		/// <summary>
