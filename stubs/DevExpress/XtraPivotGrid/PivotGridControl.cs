@@ -437,7 +437,7 @@ namespace DevExpress.XtraPivotGrid
 
             PivotAxisEntry pEntry = oEntries[nIndex];
             PivotAxisEntry pPrevious = oEntries[nIndex - 1];
-            if (pPrevious.Path.Length <= nLevel || pPrevious.ValueType != PivotGridValueType.Value && pPrevious.Level <= nLevel)
+            if (pEntry.Path.Length <= nLevel || pPrevious.Path.Length <= nLevel || pPrevious.ValueType != PivotGridValueType.Value && pPrevious.Level <= nLevel)
             {
                 return true;
             }
