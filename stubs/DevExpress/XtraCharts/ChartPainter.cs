@@ -418,6 +418,7 @@ namespace DevExpress.XtraCharts
 			}
 
 			// Series.
+			List<Action> pLabels = new List<Action>();
 			bool bBars = m_pSeries.Count > 0 && (m_pSeries[0].View is BarSeriesView || m_pSeries[0].View is Bar3DSeriesView);
 			for (int s = 0; s < m_pSeries.Count; s++)
 			{
@@ -493,10 +494,12 @@ namespace DevExpress.XtraCharts
 							PointF pt = pLine[i++];
 							string sText = pSeries.PointOptions.GetText(pSeries.Name, pByArg[s][pArgs[a]], 0);
 							float fOffset = g.MeasureString(sText, pSeries.Label.Font).Height;
-							PaintLabel(pSeries.Label, sText, bRotated ? new PointF(pt.X + fOffset * 2, pt.Y) : new PointF(pt.X, pt.Y - fOffset));
+							pLabels.Add(() => PaintLabel(pSeries.Label, sText, bRotated ? new PointF(pt.X + fOffset * 2, pt.Y) : new PointF(pt.X, pt.Y - fOffset)));
 						}
 				}
 			}
+			// Labels go over all series.
+			pLabels.ForEach(a => a());
 
 			// Axes and their titles.
 			Axis2D pAxisX2D = pAxisX as Axis2D, pAxisY2D = pAxisY as Axis2D;

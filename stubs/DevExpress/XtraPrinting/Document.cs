@@ -127,22 +127,27 @@ namespace DevExpress.XtraPrinting
 		/// <summary>Renders the page to a bitmap of the given resolution.</summary>
 		internal Bitmap ToBitmap(float fDpi)
 		{
-			Bitmap pBitmap = new Bitmap(Math.Max(1, (int)(Size.Width * fDpi / 100)), Math.Max(1, (int)(Size.Height * fDpi / 100)), PixelFormat.Format32bppArgb);
-			pBitmap.SetResolution(fDpi, fDpi);
-			using (Graphics g = Graphics.FromImage(pBitmap))
-			{
-				PrepareGraphics(g);
+			Graphics g;
+			Bitmap pBitmap = CreateBitmap(Size, fDpi, out g);
+			using (g)
 				Paint(g);
-			}
+			pBitmap.SetResolution(fDpi, fDpi);
 			return pBitmap;
 		}
 
-		/// <summary>Sets g to draw in hundredths of an inch.</summary>
-		internal static void PrepareGraphics(Graphics g)
+		/// <summary>
+		/// A bitmap of pSize (hundredths of an inch) at fDpi and a Graphics on it that draws in hundredths of an inch. The
+		/// bitmap says 100 dpi while drawing, so fonts in points come out in hundredths of an inch before the scaling.
+		/// </summary>
+		internal static Bitmap CreateBitmap(SizeF pSize, float fDpi, out Graphics g)
 		{
-			g.PageUnit = GraphicsUnit.Inch;
-			g.PageScale = 0.01f;
+			Bitmap pBitmap = new Bitmap(Math.Max(1, (int)(pSize.Width * fDpi / 100)), Math.Max(1, (int)(pSize.Height * fDpi / 100)), PixelFormat.Format32bppArgb);
+			pBitmap.SetResolution(100, 100);
+			g = Graphics.FromImage(pBitmap);
+			g.Clear(Color.White);
+			g.ScaleTransform(fDpi / 100, fDpi / 100);
 			g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+			return pBitmap;
 		}
 	}
 }

@@ -43,10 +43,10 @@ namespace DevExpress.XtraPrinting
 			string[][] pRows = null;
 			int nHeaderRows = 0;
 
-			using (Bitmap pMeasureBitmap = new Bitmap(1, 1))
-			using (Graphics g = Graphics.FromImage(pMeasureBitmap))
+			Graphics g;
+			using (Bitmap pMeasureBitmap = PrintPage.CreateBitmap(new SizeF(1, 1), 100, out g))
+			using (g)
 			{
-				PrintPage.PrepareGraphics(g);
 				float fHeader = GetBandHeight(g, pHeaderFooter.Header), fFooter = GetBandHeight(g, pHeaderFooter.Footer);
 				RectangleF rBody = new RectangleF(rContent.X, rContent.Y + fHeader, rContent.Width, rContent.Height - fHeader - fFooter);
 				if (rBody.Width < 10 || rBody.Height < 10)

@@ -103,14 +103,11 @@ namespace DevExpress.XtraPrinting
 
 		private static Bitmap RenderPicture(IPrintableContent pPicture, SizeF pSize)
 		{
-			Bitmap pBitmap = new Bitmap(Math.Max(1, (int)(pSize.Width * PictureDpi / 100)), Math.Max(1, (int)(pSize.Height * PictureDpi / 100)));
-			pBitmap.SetResolution(PictureDpi, PictureDpi);
-			using (Graphics g = Graphics.FromImage(pBitmap))
-			{
-				PrintPage.PrepareGraphics(g);
-				g.Clear(Color.White);
+			Graphics g;
+			Bitmap pBitmap = PrintPage.CreateBitmap(pSize, PictureDpi, out g);
+			using (g)
 				pPicture.PaintPrint(g, new Rectangle(0, 0, (int)pSize.Width, (int)pSize.Height));
-			}
+			pBitmap.SetResolution(PictureDpi, PictureDpi);
 			return pBitmap;
 		}
 

@@ -102,8 +102,8 @@ namespace DevExpress.XtraPrinting
 			{
 				if (nPage <= nLast && nPage < Document.PageCount)
 				{
-					PrintPage.PrepareGraphics(e.Graphics);
-					// The page is drawn from the paper's corner; the printer's hard margins are taken off.
+					// The printer's Graphics draws in hundredths of an inch from its printable corner, so the hard margins are
+					// taken off to draw from the paper's corner.
 					e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX, -e.PageSettings.HardMarginY);
 					Document.Pages[nPage].Paint(e.Graphics);
 				}
