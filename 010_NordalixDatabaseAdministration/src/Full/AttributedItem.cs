@@ -627,19 +627,22 @@ namespace Nordalix.Database.Administration.Full
         {
             XElement element = new XElement(Owner);
             ItemState state = State;
-            if (state != ItemState.Deleted)
+            if (state == ItemState.Deleted)
             {
-                foreach (var pair in Attributes)
+                element.Add(new XAttribute(IdName, Id));
+                return element;
+            }
+
+            foreach (var pair in Attributes)
+            {
+                Core.Attribute attribute = pair.Value;
+                if (String.Compare(pair.Key, IdName, true) == 0 || attribute.Metadata.Constant)
                 {
-                    Core.Attribute attribute = pair.Value;
-                    if (String.Compare(pair.Key, IdName, true) == 0 || attribute.Metadata.Constant)
-                    {
-                        continue;
-                    }
-                    if (attribute.IsDirty || (state == ItemState.New && attribute.Value != null))
-                    {
-                        element.Add(new XAttribute(pair.Key, ValueToString(attribute.Value)));
-                    }
+                    continue;
+                }
+                if (attribute.IsDirty || (state == ItemState.New && attribute.Value != null))
+                {
+                    element.Add(new XAttribute(pair.Key, ValueToString(attribute.Value)));
                 }
             }
             return FinalizeUpdateXml(element) ? element : null;

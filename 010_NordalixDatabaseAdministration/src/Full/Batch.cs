@@ -253,7 +253,7 @@ namespace Nordalix.Database.Administration.Full
                     return;
                 }
 
-                if (item is Nordalix.Database.Administration.Simple.AttributedItem)
+                if (item is AttributedItem)
                 {
                     Batch._log.DebugFormat("Added batch item. [owner=file, id={0}, state={1}]", ((File)item).Id, ((File)item).State.ToString().ToLower());
                 }
@@ -279,7 +279,7 @@ namespace Nordalix.Database.Administration.Full
                     return;
                 }
 
-                if (item is Nordalix.Database.Administration.Simple.AttributedItem)
+                if (item is AttributedItem)
                 {
                     dynamic attributedItem = item;
                     Batch._log.DebugFormat("Added batch item. [owner={0}, id={1}, state={2}]", attributedItem.Owner, attributedItem.Id, attributedItem.State.ToString().ToLower());

@@ -534,7 +534,7 @@ namespace Nordalix.Database.Administration.Full
                 type == null || 
                 !type.IsCreatable)
             {
-                throw new InvalidFieldTypeException("null");
+                throw new InvalidFieldTypeException(fieldType.ToString());
             }
 
             // If user field, make sure there is none already
@@ -598,7 +598,7 @@ namespace Nordalix.Database.Administration.Full
                 var type = this.Database.FieldTypes.Lookup(element.GetAttributeValueInt("fieldtype", 0));
                 if (type == null)
                 {
-                    throw new InvalidFieldTypeException("null");
+                    throw new InvalidFieldTypeException(element.GetAttributeValueString("fieldtype"));
                 }
                 // A field whose type is named "relation" (compared case-insensitively) loads as
                 // RelationField. All other types load as the plain Field.

@@ -100,15 +100,14 @@ namespace Nordalix.Database.Administration.Full
                 {
                     items.AddRange(
                         from t in this.Database.Tables.ToArray()
-                        where t.Policy.Equals(this)
+                        where this.Equals(t.Policy)
                         select t);
                     // Finds fields by comparing their Policy objects, while the block below
-                    // compares "idpolicy" attributes. The same item can match both tests, so it
-                    // can appear twice in the result.
+                    // compares "idpolicy" attributes. An item matching both tests is returned once.
                     this.Database.Tables.ToArray().ToList().ForEach(t =>
                         items.AddRange(
                         from f in t.Fields.ToArray()
-                        where f.Policy.Equals(this)
+                        where this.Equals(f.Policy)
                         select f));
                 }
 
@@ -149,7 +148,7 @@ namespace Nordalix.Database.Administration.Full
                                  .ForEach(v => items.Add(v));
                 }
 
-                return items.ToArray();
+                return items.Distinct().ToArray();
             }
         }
 

@@ -1,0 +1,188 @@
+using System.Linq;
+using Nordalix.Database.Administration.Core;
+using Nordalix.Database.Administration.Full;
+using Xunit;
+
+namespace Nordalix.Database.Administration.Tests
+{
+    /// <summary>
+    /// The Full model on the LDC stand-ins: each test changes a new database, saves, and opens it again.
+    /// </summary>
+    public class FullDatabaseTests
+    {
+        [Fact]
+        public void OpenReadsTheStructureOfTheSessionDatabase()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+
+                Assert.Equal("en_us", database.DefaultLanguage);
+                Assert.Equal("relation", database.FieldTypes.Lookup(16).Name);
+                Assert.True(database.Categories.Lookup(1).IsSystem);
+                Assert.Equal("Administrators", database.Groups.Lookup(1).Name);
+                Assert.Equal(0, database.Tables.Count);
+            }
+        }
+
+        [Fact]
+        public void AddedTableAndFieldGetTheirIdsAndAreStored()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                Table table = database.Tables.Add("company");
+                Field field = table.Fields.Add("name", "text");
+                database.Save();
+
+                Assert.True(table.Id > 1000);
+                Assert.True(field.Id > 1000);
+                Table stored = store.Open().Tables.Lookup("company");
+                Assert.Equal(table.Id, stored.Id);
+                Assert.Equal("company", stored.DisplayName.GetString("sv"));
+                Assert.Equal(new[] { "name" }, stored.Fields.ToArray().Select(f => f.Name));
+
+                var other = store.Open();
+                other.Tables.Lookup("company").Fields.Add("phone", "text");
+                other.Save();
+                database.Refresh();
+                Assert.Same(field, table.Fields.Lookup("name"));
+                Assert.NotNull(table.Fields.Lookup("phone"));
+            }
+        }
+
+        [Fact]
+        public void FieldNameMustBeUniqueInItsTable()
+        {
+            using (var store = new StructureDatabase())
+            {
+                Table table = store.Open().Tables.Add("company");
+                table.Fields.Add("name", "text");
+
+                Assert.Throws<FieldNameAlreadyExistsException>(() => table.Fields.Add("NAME", "integer"));
+                Assert.Throws<AddFieldException>(() => table.Fields.Add("bad name!", "text"));
+                Assert.Single(table.Fields.ToArray());
+            }
+        }
+
+        [Fact]
+        public void RelationIsStoredWithItsTwoFieldsAndDeletedWithThem()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                Table company = database.Tables.Add("company");
+                Table person = database.Tables.Add("person");
+                database.Relations.Add(person, "company", true, company, "persons", false);
+                database.Save();
+
+                var stored = store.Open();
+                Relation relation = stored.Relations.ToArray().Single();
+                Assert.Equal("person", relation.Field1.Table.Name);
+                Assert.Equal("company", relation.Field2.Table.Name);
+                Assert.Equal("persons", relation.Field1.RelatedField.Name);
+                Assert.True(relation.Field1.GetAttribute("relationsingle", false));
+
+                relation.Delete();
+                stored.Save();
+                Assert.Empty(store.Open().Relations.ToArray());
+                Assert.Empty(store.Open().Tables.Lookup("person").Fields.ToArray());
+            }
+        }
+
+        [Fact]
+        public void PolicyMembersAndAccessAreStored()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                Group sales = database.Groups.Add("sales");
+                User user = database.Users.Add("maria");
+                sales.AddUser(user);
+                Policy policy = database.Policies.Add("deals");
+                policy.AddMember(sales, AccessType.Read);
+                database.Save();
+
+                var stored = store.Open();
+                Policy storedPolicy = stored.Policies.Lookup("deals");
+                Assert.Equal(AccessType.Read, storedPolicy.GetAccess(stored.Groups.Lookup("sales")));
+                Assert.Equal(new[] { "maria" }, stored.Groups.Lookup("sales").Users.Select(u => u.Username));
+
+                storedPolicy.UpdateAccess(stored.Groups.Lookup("sales"), AccessType.ReadWrite);
+                storedPolicy.AddMember(stored.Groups.Lookup(1), AccessType.Read);
+                stored.Save();
+                storedPolicy = store.Open().Policies.Lookup("deals");
+                Assert.Equal(AccessType.ReadWrite, storedPolicy.GetAccess(stored.Groups.Lookup("sales")));
+                Assert.Equal(AccessType.ReadWriteAddDelete, storedPolicy.GetAccess(stored.Groups.Lookup(1)));
+
+                storedPolicy.RemoveMember(stored.Groups.Lookup("sales"));
+                storedPolicy.Database.Save();
+                Assert.False(store.Open().Policies.Lookup("deals").IsMember(stored.Groups.Lookup("sales")));
+            }
+        }
+
+        [Fact]
+        public void FileContentIsSavedAndReadBack()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                DocumentTemplate template = database.DocumentTemplates.Add();
+                template.Name = "offer";
+                template.Data = new byte[] { 1, 2, 3, 250 };
+                database.Save();
+
+                Assert.True(template.Id > 0);
+                DocumentTemplate stored = store.Open().DocumentTemplates.Lookup("offer");
+                Assert.Equal(template.Id, stored.Id);
+                Assert.Equal(new byte[] { 1, 2, 3, 250 }, stored.Data);
+            }
+        }
+
+        [Fact]
+        public void StoredProcedureRunsThroughTheDatabaseComponent()
+        {
+            using (var store = new StructureDatabase())
+            {
+                StoredProcedure procedure = store.Open().StoredProcedures["csp_add"];
+                Assert.Equal(new[] { "@First", "@Second" }, procedure.Parameters.Xml.Select(p => (string)p.Attribute("name")));
+
+                procedure.Parameters.Remove("@First");
+                procedure.Parameters.Add("@First", 5);
+                procedure.Parameters.Remove("@Second");
+                procedure.Parameters.Add("@Second", 7, Nordalix.Database.Ldc.ParameterDirection.InOut);
+                StoredProcedureResult result = procedure.Execute();
+
+                Assert.Equal("12", (string)result.Data.Element("row").Attribute("sum"));
+                Assert.Equal(12, System.Convert.ToInt32(result.OutputParameters["@Second"]));
+                Assert.Equal(5, result.ReturnValue);
+            }
+        }
+
+        [Fact]
+        public void SimpleCopyCarriesChangesBack()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                database.Tables.Add("company");
+                database.Save();
+
+                Table table = database.Tables.Lookup("company");
+                var simple = (Simple.Table)table.ToSimple();
+                Assert.Equal("company", simple.Name);
+                Assert.Equal("company", simple.DisplayName.GetString("en_us"));
+
+                simple.Name = "customer";
+                simple.DisplayName["sv"] = "kund";
+                table.Merge(simple);
+                database.Save();
+
+                Table stored = store.Open().Tables.Lookup(table.Id);
+                Assert.Equal("customer", stored.Name);
+                Assert.Equal("kund", stored.DisplayName.GetString("sv"));
+                Assert.Equal("company", stored.DisplayName.GetString("en_us"));
+            }
+        }
+    }
+}
