@@ -175,8 +175,9 @@ namespace Nordalix.Database.Administration.Tests
 
                 simple.Name = "customer";
                 simple.DisplayName["sv"] = "kund";
-                table.Merge(simple);
-                database.Save();
+                var changes = new Simple.SimpleItemContainer();
+                changes.AddItem(simple);
+                database.Save(changes);
 
                 Table stored = store.Open().Tables.Lookup(table.Id);
                 Assert.Equal("customer", stored.Name);

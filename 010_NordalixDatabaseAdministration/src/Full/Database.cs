@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Xml.Linq;
 using Nordalix.Database.Administration.Core;
 using Nordalix.Database.Administration.Core.Meta;
 using Nordalix.Database.Administration.Core.Utils;
+using Nordalix.Database.Administration.Simple;
 using Nordalix.Database.Ldc;
 
 namespace Nordalix.Database.Administration.Full
@@ -179,6 +181,62 @@ namespace Nordalix.Database.Administration.Full
             if (batch.RefreshIsRequired)
             {
                 Refresh();
+            }
+        }
+
+        /// <summary>
+        /// Applies the changes a client made to simple copies, then saves: new items are added,
+        /// changed ones merged and deleted ones deleted, in dependency order.
+        /// </summary>
+        public void Save(SimpleItemContainer items)
+        {
+            if (items == null)
+            {
+                throw new ArgumentRequiredException("items");
+            }
+
+            Apply<Simple.Category>(items, c => Categories.Lookup(c.Id), c => Categories.Add(c));
+            Apply<Simple.LocaleString>(items, s => Categories.LookupString(s.Id), s => Categories.Lookup(s.CategoryId).LocaleStrings.Add(s));
+            Apply<Simple.Group>(items, g => Groups.Lookup(g.Id), g => Groups.Add(g, true));
+            Apply<Simple.User>(items, u => Users.Lookup(u.Id), u => Users.Add(u));
+            Apply<Simple.Policy>(items, p => Policies.Lookup(p.Id), p => Policies.Add(p, true));
+            Apply<Simple.Table>(items, t => Tables.Lookup(t.Id), t => Tables.Add(t));
+            Apply<Simple.Relation>(items, r => Relations.Lookup(r.Id), r => Relations.Add(r));
+            Apply<Simple.Field>(items, f => Tables.LookupField(f.Id), f => Tables.Lookup(f.Table).Fields.Add(f));
+
+            foreach (SimpleItem item in items.GetDeletedItems(typeof(SimpleItem), true))
+            {
+                AttributedItem deleted = item is Simple.Relation ? Relations.Lookup(item.Id)
+                    : item is Simple.Field ? Tables.LookupField(item.Id)
+                    : item is Simple.Table ? Tables.Lookup(item.Id)
+                    : item is Simple.Policy ? Policies.Lookup(item.Id)
+                    : item is Simple.User ? Users.Lookup(item.Id)
+                    : item is Simple.Group ? Groups.Lookup(item.Id)
+                    : item is Simple.LocaleString ? Categories.LookupString(item.Id)
+                    : (AttributedItem)Categories.Lookup(item.Id);
+                if (deleted != null)
+                {
+                    deleted.Delete();
+                }
+            }
+
+            Save();
+        }
+
+        private static void Apply<T>(SimpleItemContainer items, Func<T, AttributedItem> lookup, Action<T> add)
+            where T : Simple.AttributedItem
+        {
+            foreach (T item in items.GetNewOrModifiedItems(typeof(T), true).Cast<T>())
+            {
+                AttributedItem target = lookup(item);
+                if (target != null)
+                {
+                    target.Merge(item);
+                }
+                else if (item.State == ItemState.New)
+                {
+                    add(item);
+                }
             }
         }
 
