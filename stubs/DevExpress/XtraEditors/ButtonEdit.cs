@@ -1,5 +1,6 @@
 // Stand-in for the DevExpress.XtraEditors types that 003 WeltaNex uses (own code, written from its callers).
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -11,7 +12,7 @@ namespace DevExpress.XtraEditors
     {
         private readonly RepositoryItemButtonEdit m_pProperties = new RepositoryItemButtonEdit();
         private readonly TextBox m_pTextBox = new TextBox();
-        private readonly FlowLayoutPanel m_pButtonPanel = new FlowLayoutPanel();
+        private readonly List<Button> m_oButtons = new List<Button>();
 
         public event ButtonPressedEventHandler ButtonClick;
 
@@ -19,12 +20,7 @@ namespace DevExpress.XtraEditors
         {
             m_pTextBox.Dock = DockStyle.Fill;
             m_pTextBox.TextChanged += (sender, e) => base.Text = m_pTextBox.Text;
-            m_pButtonPanel.Dock = DockStyle.Right;
-            m_pButtonPanel.AutoSize = true;
-            m_pButtonPanel.WrapContents = false;
-            m_pButtonPanel.Margin = Padding.Empty;
             Controls.Add(m_pTextBox);
-            Controls.Add(m_pButtonPanel);
             m_pProperties.Changed += OnPropertiesChanged;
         }
 
@@ -47,17 +43,23 @@ namespace DevExpress.XtraEditors
                 m_pTextBox.Font = m_pProperties.Appearance.Font;
             }
 
-            m_pButtonPanel.Controls.Clear();
+            foreach (Button pOld in m_oButtons)
+            {
+                Controls.Remove(pOld);
+                pOld.Dispose();
+            }
+
+            m_oButtons.Clear();
             foreach (EditorButton pEditorButton in m_pProperties.Buttons)
             {
                 EditorButton pThis = pEditorButton;
                 Button pButton = new Button();
                 pButton.Text = string.IsNullOrEmpty(pEditorButton.Caption) ? "..." : pEditorButton.Caption;
                 pButton.Width = 24;
-                pButton.Height = Math.Max(m_pTextBox.PreferredHeight, 20);
-                pButton.Margin = Padding.Empty;
+                pButton.Dock = DockStyle.Right;
                 pButton.Click += (sender, e) => OnButtonClick(new ButtonPressedEventArgs(pThis));
-                m_pButtonPanel.Controls.Add(pButton);
+                m_oButtons.Add(pButton);
+                Controls.Add(pButton);
             }
         }
 
