@@ -516,7 +516,7 @@ namespace DevExpress.XtraPivotGrid
                     {
                         sText = k == 0 && c % pEngine.DataCount == 0 ? pEngine.GetEntryText(pEntry, pEngine.ColumnFields, 0) : "";
                     }
-                    else if (k <= pEntry.Level && bFirst)
+                    else if (k <= pEntry.Level && (bFirst || k == pEntry.Level && pEntry.ValueType == PivotGridValueType.Total))
                     {
                         sText = pEngine.GetEntryText(pEntry, pEngine.ColumnFields, k);
                     }
@@ -1120,7 +1120,7 @@ namespace DevExpress.XtraPivotGrid
                     {
                         oLine[nRowLevels + c] = k == 0 && c % pEngine.DataCount == 0 ? pEngine.GetEntryText(pEntry, pEngine.ColumnFields, 0) : "";
                     }
-                    else if (k <= pEntry.Level && bFirst)
+                    else if (k <= pEntry.Level && (bFirst || k == pEntry.Level && pEntry.ValueType == PivotGridValueType.Total))
                     {
                         oLine[nRowLevels + c] = pEngine.GetEntryText(pEntry, pEngine.ColumnFields, k);
                     }
