@@ -100,7 +100,15 @@ namespace DevExpress.XtraCharts
 						r.Height -= s.Height + pTitle.Indent;
 						break;
 				}
-				m_pGraphics.DrawString(pTitle.Text, pTitle.Font, b, rTitle, f);
+				if (bVertical)
+					m_pGraphics.DrawString(pTitle.Text, pTitle.Font, b, rTitle, f);
+				else
+				{
+					string[] aLines = pTitle.Lines;
+					float fLine = s.Height / aLines.Length;
+					for (int i = 0; i < aLines.Length; i++)
+						XtraPrinting.PrintPage.DrawText(m_pGraphics, aLines[i], pTitle.Font, b, new RectangleF(rTitle.X, rTitle.Y + i * fLine, rTitle.Width, fLine), pTitle.Alignment, StringAlignment.Center);
+				}
 			}
 			return r;
 		}
@@ -493,8 +501,8 @@ namespace DevExpress.XtraCharts
 						{
 							PointF pt = pLine[i++];
 							string sText = pSeries.PointOptions.GetText(pSeries.Name, pByArg[s][pArgs[a]], 0);
-							float fOffset = g.MeasureString(sText, pSeries.Label.Font).Height;
-							pLabels.Add(() => PaintLabel(pSeries.Label, sText, bRotated ? new PointF(pt.X + fOffset * 2, pt.Y) : new PointF(pt.X, pt.Y - fOffset)));
+							SizeF pSize = g.MeasureString(sText, pSeries.Label.Font);
+							pLabels.Add(() => PaintLabel(pSeries.Label, sText, bRotated ? new PointF(pt.X + pSize.Width / 2 + 4, pt.Y) : new PointF(pt.X, pt.Y - pSize.Height)));
 						}
 				}
 			}
@@ -524,8 +532,12 @@ namespace DevExpress.XtraCharts
 			using (Brush b = new SolidBrush(pAxis.Title.TextColor))
 			{
 				if (bVertical)
+				{
 					f.FormatFlags |= StringFormatFlags.DirectionVertical;
-				m_pGraphics.DrawString(pAxis.Title.Text, pAxis.Title.Font, b, r, f);
+					m_pGraphics.DrawString(pAxis.Title.Text, pAxis.Title.Font, b, r, f);
+				}
+				else
+					XtraPrinting.PrintPage.DrawText(m_pGraphics, pAxis.Title.Text, pAxis.Title.Font, b, r, pAxis.Title.Alignment, StringAlignment.Center);
 			}
 		}
 

@@ -99,7 +99,6 @@ namespace DevExpress.XtraPrinting
 		internal void Paint(Graphics g)
 		{
 			g.FillRectangle(Brushes.White, 0, 0, Size.Width, Size.Height);
-			using (StringFormat f = new StringFormat(StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter })
 			using (Pen pBorder = new Pen(Color.Gray, 1))
 			using (Brush pShade = new SolidBrush(Color.FromArgb(230, 230, 230)))
 			{
@@ -109,18 +108,35 @@ namespace DevExpress.XtraPrinting
 						g.FillRectangle(pShade, c.Bounds);
 					if (c.Border)
 						g.DrawRectangle(pBorder, c.Bounds.X, c.Bounds.Y, c.Bounds.Width, c.Bounds.Height);
-					f.Alignment = c.Alignment;
-					f.LineAlignment = c.LineAlignment;
-					RectangleF r = c.Border ? RectangleF.Inflate(c.Bounds, -3, 0) : c.Bounds;
-					g.DrawString(c.Text, c.Font, Brushes.Black, r, f);
+					DrawText(g, c.Text, c.Font, Brushes.Black, c.Border ? RectangleF.Inflate(c.Bounds, -3, 0) : c.Bounds, c.Alignment, c.LineAlignment);
 				}
 			}
 			if (Picture != null)
-			{
-				GraphicsState pState = g.Save();
-				g.SetClip(PictureBounds);
 				Picture.PaintPrint(g, Rectangle.Round(PictureBounds));
-				g.Restore(pState);
+		}
+
+		/// <summary>
+		/// Draws one line of text aligned in r, shortened with an ellipsis to fit. It is drawn at a point, as printer
+		/// surfaces under Mono draw no text laid out in a rectangle.
+		/// </summary>
+		internal static void DrawText(Graphics g, string sText, Font pFont, Brush pBrush, RectangleF r, StringAlignment nAlign, StringAlignment nLineAlign)
+		{
+			if (string.IsNullOrEmpty(sText))
+				return;
+			using (StringFormat f = new StringFormat(StringFormat.GenericTypographic) { FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.MeasureTrailingSpaces })
+			{
+				SizeF s = g.MeasureString(sText, pFont, PointF.Empty, f);
+				if (s.Width > r.Width)
+				{
+					int n = sText.Length;
+					while (n > 0 && g.MeasureString(sText.Substring(0, n) + "\u2026", pFont, PointF.Empty, f).Width > r.Width)
+						n--;
+					sText = n > 0 ? sText.Substring(0, n) + "\u2026" : "";
+					s = g.MeasureString(sText, pFont, PointF.Empty, f);
+				}
+				float x = nAlign == StringAlignment.Far ? r.Right - s.Width : nAlign == StringAlignment.Center ? r.X + (r.Width - s.Width) / 2 : r.X;
+				float y = nLineAlign == StringAlignment.Far ? r.Bottom - s.Height : nLineAlign == StringAlignment.Center ? r.Y + (r.Height - s.Height) / 2 : r.Y;
+				g.DrawString(sText, pFont, pBrush, new PointF(x, y), f);
 			}
 		}
 

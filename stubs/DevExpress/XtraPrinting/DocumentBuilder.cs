@@ -11,7 +11,7 @@ namespace DevExpress.XtraPrinting
 {
 	internal static class DocumentBuilder
 	{
-		private const float CellPadding = 8f;
+		private const float CellPadding = 16f;
 
 		/// <summary>Paper size in hundredths of an inch for a paper kind, portrait.</summary>
 		internal static SizeF GetPaperSize(PaperKind nKind)

@@ -105,7 +105,14 @@ namespace DevExpress.XtraPrinting
 					// The printer's Graphics draws in hundredths of an inch from its printable corner, so the hard margins are
 					// taken off to draw from the paper's corner.
 					e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX, -e.PageSettings.HardMarginY);
-					Document.Pages[nPage].Paint(e.Graphics);
+					PrintPage pPage = Document.Pages[nPage];
+					if (Type.GetType("Mono.Runtime") == null)
+						pPage.Paint(e.Graphics);
+					else
+						// Mono's printer surfaces set text in points where shapes are in hundredths of an inch, so the page
+						// goes to the printer as a picture.
+						using (Bitmap pBitmap = pPage.ToBitmap(300f))
+							e.Graphics.DrawImage(pBitmap, 0, 0, pPage.Size.Width, pPage.Size.Height);
 				}
 				nPage++;
 				e.HasMorePages = nPage <= nLast;
