@@ -11,7 +11,7 @@ namespace Nordalix.Translation
 		void Load(string name, string locale);
 
 		/// <summary>
-		/// Returns the text for the key, or null when the loaded file has no such key.
+		/// Returns the text for the key, or the key itself when the loaded file has no such key.
 		/// </summary>
 		string GetString(string key);
 	}

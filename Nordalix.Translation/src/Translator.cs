@@ -9,7 +9,7 @@ namespace Nordalix.Translation
 	/// Reads translation files from BaseDirectory. The file for ("WeltaNex", "sv-se") is the first
 	/// of WeltaNex.sv-se.xml, WeltaNex.sv.xml and WeltaNex.xml that exists; it holds
 	/// <c>&lt;translation&gt;&lt;string key="Section.Id"&gt;Text&lt;/string&gt;...&lt;/translation&gt;</c>.
-	/// Without a file every lookup gives null.
+	/// A key the file does not hold (or every key, without a file) is given back unchanged.
 	/// </summary>
 	public class Translator : ITranslator
 	{
@@ -54,7 +54,7 @@ namespace Nordalix.Translation
 		public string GetString(string key)
 		{
 			string text;
-			return key != null && _strings.TryGetValue(key, out text) ? text : null;
+			return key != null && _strings.TryGetValue(key, out text) ? text : key;
 		}
 	}
 }

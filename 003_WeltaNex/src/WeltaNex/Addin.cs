@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using WeltaNex.Dialogs;
 using WeltaNex.Utils;
-using LDE = Lime.DatabaseEngine;
 using Extensibility;
 
 namespace WeltaNex

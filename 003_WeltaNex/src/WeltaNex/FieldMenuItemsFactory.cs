@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using WeltaNex.Utils;
-using LDE = Lime.DatabaseEngine;
 using DataRecord = System.Data.IDataRecord;
 
 namespace WeltaNex

@@ -9,7 +9,6 @@ using WeltaNex.Dialogs;
 using WeltaNex.Reports;
 using WeltaNex.Utils;
 using Microsoft.Win32;
-using LDE = Lime.DatabaseEngine;
 
 namespace WeltaNex
 {

@@ -187,7 +187,7 @@ namespace WeltaNex
 					LimeInterop.SetWaitCursor();
 					// Reset before the editor opens; OnSaveReport sets it when the user saves.
 					m_bReportIsSaved = false;
-					Application.DoEvents();
+					System.Windows.Forms.Application.DoEvents();
 					pJalvedor = new FormJalvedor(new Context(pReport), ReportModeEnum.Edit, false);
 					pJalvedor.SaveReport += OnSaveReport;
 					pJalvedor.ShowDialog();
@@ -240,7 +240,7 @@ namespace WeltaNex
 		public int IsDirty()
 		{
 			// COM convention: S_OK (0) means dirty, S_FALSE (1) clean, the reverse of a boolean.
-			return m_pReport.Modified ? 0x1 : 0x0;
+			return m_pReport.Modified ? 0x0 : 0x1;
 		}
 
 		/// <summary>
@@ -316,7 +316,7 @@ namespace WeltaNex
 				switch (pContext.RangeType)
 				{
 					case RangeTypeEnum.Explorer:
-						if ((pContext.SetDefaultRangeExplorerRange(ExplorerRangeTypeEnum.lkNoRange) != 0))
+						if ((pContext.SetDefaultRangeExplorerRange((int)ExplorerRangeTypeEnum.None) != 0))
 						{
 							pResult = DialogResult.OK;
 						}
@@ -334,7 +334,7 @@ namespace WeltaNex
 				pDialog.ShowDialog();
 				LimeInterop.SetWaitCursor();
 				pResult = pDialog.DialogResult;
-				Application.DoEvents();
+				System.Windows.Forms.Application.DoEvents();
 			}
 			if ((DialogResult.OK == pResult))
 			{
@@ -363,7 +363,7 @@ namespace WeltaNex
 			}
 		}
 
-		public void PrintOut(bool bShowDialog, ReportContext pReportContext)
+		public void PrintOut(bool bShowDialog, LDE.ReportContext pReportContext)
 		{
 			Context pContext = null;
 
@@ -405,7 +405,7 @@ namespace WeltaNex
 			}
 		}
 
-		public void PrintPreview(ReportContext pReportContext)
+		public void PrintPreview(LDE.ReportContext pReportContext)
 		{
 			Context pContext = null;
 
@@ -516,7 +516,7 @@ namespace WeltaNex
 				switch (pContext.RangeType)
 				{
 					case RangeTypeEnum.Explorer:
-						if ((pContext.SetDefaultRangeExplorerRange(ExplorerRangeTypeEnum.lkNoRange) != 0))
+						if ((pContext.SetDefaultRangeExplorerRange((int)ExplorerRangeTypeEnum.None) != 0))
 						{
 							pResult = DialogResult.OK;
 						}
@@ -536,7 +536,7 @@ namespace WeltaNex
 				pDialog.ShowDialog();
 				LimeInterop.SetWaitCursor();
 				pResult = pDialog.DialogResult;
-				Application.DoEvents();
+				System.Windows.Forms.Application.DoEvents();
 			}
 
 			if ((DialogResult.OK == pResult))
@@ -591,7 +591,7 @@ namespace WeltaNex
 					pDialog.ShowDialog();
 					LimeInterop.SetWaitCursor();
 					pResult = pDialog.DialogResult;
-					Application.DoEvents();
+					System.Windows.Forms.Application.DoEvents();
 				}
 				if ((DialogResult.OK == pResult))
 				{

@@ -373,7 +373,7 @@ namespace WeltaNex.Controls
     {
       // Width changes count as edits only in design mode; in show mode resizing leaves the saved
       // report unchanged.
-      if (m_pOwner.Mode == ReportModeEnum.Design)
+      if (m_pOwner.Mode == ReportModeEnum.Edit)
       {
         m_pOwner.Report.Modified = true;
       }
@@ -426,7 +426,7 @@ namespace WeltaNex.Controls
           // replaced.
           m_pPivotGridControl.DataSource = null;
 
-          if (Mode == ReportModeEnum.Design)
+          if (Mode == ReportModeEnum.Edit)
           {
             // Design mode limits the data source to pages of 500 rows, which keeps editing fast.
             pDataSource.PageSize = 500;

@@ -95,7 +95,7 @@ namespace WeltaNex.Controls
 
                 // PreviewMode is a flag set, so this tests only the Docked bit and ignores any
                 // other flags that are set with it.
-                if ((m_pEditor.PreviewMode & PreviewModeEnum.Docked) == PreviewModeEnum.Docked)
+                if (((PreviewModeEnum)m_pEditor.PreviewMode & PreviewModeEnum.Docked) == PreviewModeEnum.Docked)
                 {
                     TogglePreview(true);
                 }
@@ -486,8 +486,8 @@ namespace WeltaNex.Controls
         {
             switch (nRequires)
             {
-                case PropertyChangeRequiresEnum.ContainerRefresh:
-                case PropertyChangeRequiresEnum.ControlRefresh:
+                case PropertyChangeRequiresEnum.Refresh:
+                case PropertyChangeRequiresEnum.DataRefresh:
                     Requery(DataRefreshModeEnum.Default);
                     break;
             }

@@ -64,7 +64,7 @@ namespace WeltaNex.Controls
                             
                                 // Within dynamic and static filters, the user-private policy picks
                                 // a separate icon. Every other policy gets the shared one.
-                                if (m_pFilter.Policy == LDE.FilterPolicyEnum.lkFilterPolicyUserPrivate)
+                                if (m_pFilter.Policy == (int)LDE.FilterPolicyEnum.lkFilterPolicyUserPrivate)
                                 {
                                     nImage = FilterIconEnum.PrivateDynamic;
                                 }
@@ -76,7 +76,7 @@ namespace WeltaNex.Controls
                                 break;
                             case LDE.FilterTypeEnum.lkFilterTypeStatic:
 
-                                if (m_pFilter.Policy == LDE.FilterPolicyEnum.lkFilterPolicyUserPrivate)
+                                if (m_pFilter.Policy == (int)LDE.FilterPolicyEnum.lkFilterPolicyUserPrivate)
                                 {
                                     nImage = FilterIconEnum.PrivateStatic;
                                 }

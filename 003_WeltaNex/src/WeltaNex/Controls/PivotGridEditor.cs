@@ -66,7 +66,7 @@ namespace WeltaNex.Controls
 				pContext = m_pBrick.DataSource.Context;
 				if(RangeTypeEnum.Explorer == pContext.RangeType && ExplorerRangeTypeEnum.None == pContext.ExplorerRangeType)
 				{
-					pContext.SetDefaultRangeExplorerRange(ExplorerRangeTypeEnum.Details);
+					pContext.SetDefaultRangeExplorerRange((int)ExplorerRangeTypeEnum.None);
 				}
 
 				if(IsControlEditorVisible)
@@ -89,7 +89,7 @@ namespace WeltaNex.Controls
 				}
 
 				//if we open the preview from the Report Previewer we have to Toggle it here.
-				if(PreviewModeEnum.TogglePreviewModeImmediatly == (PreviewModeEnum.TogglePreviewModeImmediatly & m_pEditor.PreviewMode))
+				if(PreviewModeEnum.TogglePreviewModeImmediatly == (PreviewModeEnum.TogglePreviewModeImmediatly & (PreviewModeEnum)m_pEditor.PreviewMode))
                 {
 					TogglePreview(true); 
                 }
@@ -169,7 +169,7 @@ namespace WeltaNex.Controls
 
 			this.AddFieldHeaderContextMenuItemsArea(pMenu, pPivotField, pReportField);
 
-			if(ReportModeEnum.Design == m_pBrick.Mode)
+			if(ReportModeEnum.Edit == m_pBrick.Mode)
 			{
 				// Data source
 				pMenu.Items.Add(new ToolStripMenuItem(this.GetString("DataSource"), null, new EventHandler(OnContextDataSourceClicked)));
@@ -201,7 +201,7 @@ namespace WeltaNex.Controls
 				pMenu.Items.Add(pMenuItem);
 			}
 
-			if(ReportModeEnum.Design == m_pBrick.Mode)
+			if(ReportModeEnum.Edit == m_pBrick.Mode)
 			{
 				pMenu.Items.Add("-");							// Line
 
@@ -258,7 +258,7 @@ namespace WeltaNex.Controls
 			string[]					oList = null;
 			string						sFormat = "";
 
-			if(ReportModeEnum.Design == m_pBrick.Mode)
+			if(ReportModeEnum.Edit == m_pBrick.Mode)
 			{
 				if(PivotArea.DataArea != pPivotField.Area)
 				{
@@ -299,7 +299,7 @@ namespace WeltaNex.Controls
 			PivotGridFieldBase			pDataField = null;
 			int							i;
 
-			if(ReportModeEnum.Design == m_pBrick.Mode && pPivotField.IsColumnOrRow)
+			if(ReportModeEnum.Edit == m_pBrick.Mode && pPivotField.IsColumnOrRow)
 			{
 				// Get all fields in the data area
 				oDataFields = new SortedList<string,PivotGridFieldBase>();
@@ -362,7 +362,7 @@ namespace WeltaNex.Controls
 			string[]					oList1 = null;
 			string						sSummaryDisplayType = "";
 
-			if(ReportModeEnum.Design == m_pBrick.Mode && PivotArea.DataArea == pPivotField.Area)
+			if(ReportModeEnum.Edit == m_pBrick.Mode && PivotArea.DataArea == pPivotField.Area)
 			{
 				sSummaryType = SummaryTypeConverter.GetString(pPivotField.SummaryType);
 				oList = SummaryTypeConverter.GetOptions(Type.GetType(pReportField.DataType));
@@ -754,7 +754,7 @@ namespace WeltaNex.Controls
 
 			// When there are no fields, the headers are hidden so an empty grid shows no header
 			// areas. AddField turns them back on.
-			if(ReportModeEnum.Design == m_pBrick.Mode && 0 == m_pBrick.Report.Pivot.Fields.Count)
+			if(ReportModeEnum.Edit == m_pBrick.Mode && 0 == m_pBrick.Report.Pivot.Fields.Count)
 			{
 				m_pPivotGridControl.OptionsView.ShowColumnHeaders = false;
 				m_pPivotGridControl.OptionsView.ShowDataHeaders = false;
@@ -767,7 +767,7 @@ namespace WeltaNex.Controls
 				// The requery is put off until ActivateEditor, where the flag is cleared so the
 				// data is loaded only once.
 				m_bNeedsRequery = true;
-				if(ReportModeEnum.Design == m_pBrick.Mode)
+				if(ReportModeEnum.Edit == m_pBrick.Mode)
 				{
 					// Fields already exist, instantiate the editable fields so they
 					// can be edited in the userinterface.
@@ -793,7 +793,7 @@ namespace WeltaNex.Controls
 				}
 			}
 			
-			if(ReportModeEnum.Design == m_pBrick.Mode)
+			if(ReportModeEnum.Edit == m_pBrick.Mode)
 			{
 				this.SetControlEditorControl(new EditablePivotGrid(m_pBrick, m_pPivotGridControl), false);
 			}
@@ -975,7 +975,7 @@ namespace WeltaNex.Controls
                 // leaves the current area out, so this mostly guards against a redundant move.
                 if (pMenuItem != null && !pMenuItem.Checked && m_pHitInfo != null && m_pHitInfo.HeaderField != null)
 				{
-					if(ReportModeEnum.Design == m_pBrick.Mode)
+					if(ReportModeEnum.Edit == m_pBrick.Mode)
 					{
 						pField = this.GetControlFromOwner(m_pHitInfo.HeaderField) as EditableField;
 

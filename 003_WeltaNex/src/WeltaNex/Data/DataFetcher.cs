@@ -55,8 +55,8 @@ namespace WeltaNex.Data {
 				// can sort and aggregate them as numbers or dates.
 				Converters.FormatTypeEnum nFormatType = Converters.FormatConverter.GetFormatType(pField.ValueFormat);
 				switch (nFormatType) {
-					case Converters.FormatTypeEnum.Number:
-					case Converters.FormatTypeEnum.Currency:
+					case Converters.FormatTypeEnum.Integer:
+					case Converters.FormatTypeEnum.Double:
 						m_pType = typeof(double);
 						break;
 					case Converters.FormatTypeEnum.DateTime:

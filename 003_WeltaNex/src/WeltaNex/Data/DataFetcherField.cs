@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
-using LDE = Nordalix.Lime.DatabaseEntities;
 
 #endregion
 
@@ -69,7 +68,7 @@ namespace WeltaNex.Data
 
                         case LDE.FieldTypeEnum.lkFieldTypeOption:
                             m_pOptions = new Dictionary<int, string>();
-                            pOptions = pInterop.AddRef(pField.get_Options(LDE.FieldOptionsEnum.lkFieldOptionsAll));
+                            pOptions = pInterop.AddRef(pField[LDE.FieldOptionsEnum.lkFieldOptionsAll]);
                             for (int i = 1; i <= pOptions.Count; i++)
                             {
                                 pOption = pInterop.AddRef(pOptions.Item(i));

@@ -6,7 +6,6 @@ using Lime;
 
 using WeltaNex.Utils;
 using WeltaNex.Debug;
-using WeltaNex.Debug.Debugable;
 
 namespace WeltaNex.Debug
 {

@@ -8,6 +8,23 @@ namespace WeltaNex.Debug
     private Lime.IInspectorEvents_AfterCloseEventHandler m_AfterClose = null;
     private Lime.IInspectorEvents_AfterShowEventHandler m_AfterShow = null;
 
+    /// <summary>
+    /// Watches the inspector until it closes.
+    /// </summary>
+    public LimeInspector(Lime.Inspector pInspector)
+    {
+      m_Inspector = pInspector;
+      m_AfterClose = new Lime.IInspectorEvents_AfterCloseEventHandler(AfterClose);
+      m_AfterShow = new Lime.IInspectorEvents_AfterShowEventHandler(AfterShow);
+      m_Inspector.AfterClose += m_AfterClose;
+      m_Inspector.AfterShow += m_AfterShow;
+    }
+
+    public override object Object
+    {
+      get { return m_Inspector; }
+    }
+
     void AfterClose()
     {
       this.ShutDown(true);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DevExpress.XtraPivotGrid;
 using DevExpress.XtraCharts;
 using WeltaNex.Reports;
+using WeltaNex.Dialogs.Common;
 
 namespace WeltaNex.Dialogs {
   internal partial class ChartFieldsDlg : LimeForm {

@@ -1,14 +1,13 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using LDE = LimeDE.Client;
-using LimeDE.Utils;
 using WeltaNex.Controls;
 using WeltaNex.Controls.SyntaxHighlight;
 using WeltaNex.Converters;
 using WeltaNex.Data;
 using WeltaNex.EditableControls;
 using WeltaNex.Utils;
+using WeltaNex.Dialogs.Common;
 using DevExpress.XtraPivotGrid;
 
 namespace WeltaNex.Dialogs

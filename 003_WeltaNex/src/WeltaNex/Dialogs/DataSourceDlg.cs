@@ -9,6 +9,7 @@ using DevExpress.XtraEditors.Controls;
 using WeltaNex.Data;
 using WeltaNex.Controls;
 using WeltaNex.Utils;
+using WeltaNex.Dialogs.Common;
 
 using LDE;
 
@@ -256,7 +257,7 @@ namespace WeltaNex.Dialogs
             pDialog["Class"] = m_pContext.Class;
 
             LimeInterop.SetDefaultCursor();
-            if (Convert.ToInt32(DialogReturnEnum.lkDialogCancel,System.Globalization.CultureInfo.InvariantCulture) != pDialog.Show(DialogTypeEnum.lkDialogFilter))
+            if (Convert.ToInt32(Lime.DialogResultEnum.lkDialogCancel,System.Globalization.CultureInfo.InvariantCulture) != pDialog.Show(Lime.DialogTypeEnum.lkDialogFilter))
             {
                 LimeInterop.SetWaitCursor();
                 bRetVal = true;

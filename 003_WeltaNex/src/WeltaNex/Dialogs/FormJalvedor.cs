@@ -4,6 +4,7 @@ using WeltaNex.Data;
 using WeltaNex.Interfaces;
 using WeltaNex.Reports;
 using WeltaNex.Utils;
+using WeltaNex.Dialogs.Common;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -804,7 +805,7 @@ namespace WeltaNex.Dialogs
                 LimeInterop.SetWaitCursor();
                 // DoEvents lets the wait cursor and menu closing be painted before a possibly slow
                 // command runs.
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
 
                 pItem = sender as ToolStripMenuItem;
                 if (pItem != null)
@@ -974,7 +975,7 @@ namespace WeltaNex.Dialogs
                 ResizeStatusbarItems();
 
                 // DoEvents finishes painting the form before the pivot grid editor is activated.
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
 
                 ctlPivotGridEditor.ActivateEditor();
 
@@ -1012,7 +1013,7 @@ namespace WeltaNex.Dialogs
                 LimeInterop.SetDefaultCursor();
 
                 // Any result other than Cancel stores the filter XML and requeries the data.
-                if (pDlg.Show(DialogTypeEnum.lkDialogFilter) != DialogResultEnum.lkDialogCancel)
+                if (pDlg.Show(DialogTypeEnum.lkDialogFilter) != (short)DialogResultEnum.lkDialogCancel)
                 {
                     LimeInterop.SetWaitCursor();
 
@@ -1465,7 +1466,7 @@ namespace WeltaNex.Dialogs
         {
             this.lblStatusHelp.Text = sText;
             // DoEvents repaints the status bar at once, before the long operation that follows.
-            Application.DoEvents();
+            System.Windows.Forms.Application.DoEvents();
         }
         #endregion
 

@@ -6,6 +6,7 @@ using WeltaNex.EditableControls;
 using DevExpress.XtraPivotGrid;
 using WeltaNex.Utils;
 using WeltaNex.Converters;
+using WeltaNex.Dialogs.Common;
 
 
 namespace WeltaNex.Dialogs

@@ -15,8 +15,6 @@ using Lime;
 using WeltaNex.Debug;
 using WeltaNex.Utils;
 using WeltaNex.Reports;
-using WeltaNex.Reports.Interfaces;
-using WeltaNex.Reports.Templates;
 
 using WeltaNex.Dialogs.Common;
 

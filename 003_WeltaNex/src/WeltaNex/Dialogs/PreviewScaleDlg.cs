@@ -3,6 +3,7 @@
 using System;
 using System.Windows.Forms;
 using DevExpress.XtraPrinting;
+using WeltaNex.Dialogs.Common;
 
 #endregion
 

@@ -9,7 +9,6 @@ using WeltaNex.Controls;
 using WeltaNex.Dialogs.Common;
 using WeltaNex.Utils;
 using WeltaNex.Reports;
-using WeltaNex.Reports.Templates;
 
 namespace WeltaNex.Dialogs
 {

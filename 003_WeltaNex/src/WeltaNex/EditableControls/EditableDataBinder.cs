@@ -352,8 +352,8 @@ namespace WeltaNex.EditableControls
 				// come back unconverted.
 				switch (FormatConverter.GetFormatType(sFormat))
 				{
-					case FormatTypeEnum.Numeric:
-					case FormatTypeEnum.Int32:
+					case FormatTypeEnum.Double:
+					case FormatTypeEnum.Integer:
 					{
 						pType = typeof(double);
 					}

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using WeltaNex.Converters;
 using WeltaNex.Data;
 using WeltaNex.Dialogs;
-using WeltaNex.Plugin;
 using WeltaNex.Reports;
 using WeltaNex.Utils;
 using DevExpress.Data;

@@ -1,6 +1,5 @@
 using System;
 
-using LDE = Nordalix.Lime.DatabaseEntities.EntityModel;
 using WeltaNex.Utils;
 using WeltaNex.Controls;
 using WeltaNex.Reports;

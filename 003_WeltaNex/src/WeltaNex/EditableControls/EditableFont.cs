@@ -39,7 +39,7 @@ namespace WeltaNex.EditableControls
       }
     }
 
-    [System.ComponentModel.TypeConverter(typeof(FontConverter))]
+    [System.ComponentModel.TypeConverter(typeof(WeltaNex.Converters.FontConverter))]
     public string FontFamily
     {
       get { return (m_pOwner.Font.FontFamily.Name); }

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Drawing;
 using WeltaNex.Utils;
+using WeltaNex.Converters;
 
 namespace WeltaNex.EditableControls
 {

@@ -144,8 +144,8 @@ namespace WeltaNex.Reports
 					sFilterName = pContext.GetRangeExplorerFilter().Name;
 					switch (pContext.ExplorerRangeType)
 					{
-						case ExplorerRangeTypeEnum.lkAllCriteria:
-						case ExplorerRangeTypeEnum.lkSelectedRecords:
+						case ExplorerRangeTypeEnum.All:
+						case ExplorerRangeTypeEnum.Selected:
 							nCount = pDataSource.Count;
 							nHitCount = pContext.GetHitCount(pContext.GetRangeExplorerFilter());
 							// Shows "(count/hits)" only when fewer rows were loaded than the

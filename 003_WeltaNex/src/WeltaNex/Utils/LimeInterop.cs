@@ -225,7 +225,7 @@ namespace WeltaNex.Utils
 				else
 				{
 					// Markör
-					m_pApplication.MousePointer = (int)MousePointerEnum.Normal;
+					m_pApplication.MousePointer = (int)MousePointerEnum.Default;
 				}
 			}
 		}
@@ -371,7 +371,7 @@ namespace WeltaNex.Utils
 			if (null != m_pApplication)
 			{
 				// Default markör
-				m_pApplication.MousePointer = (int)MousePointerEnum.Normal;
+				m_pApplication.MousePointer = (int)MousePointerEnum.Default;
 			}
 		}
 
