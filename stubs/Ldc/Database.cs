@@ -118,6 +118,10 @@ namespace LDC
                     if (operation == "remove")
                     {
                         Run(connection, transaction, "DELETE FROM ldc_records WHERE tablename = @p0 AND id = @p1", table, id);
+                        if (Structure.RemoveChildren(table) != null)
+                        {
+                            Run(connection, transaction, Structure.RemoveChildren(table), table, id);
+                        }
                         continue;
                     }
                     if (operation == "removemember")

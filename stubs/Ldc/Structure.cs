@@ -45,7 +45,6 @@ namespace LDC
       <attribute name='localname' source='string' type='1'/>
       <attribute name='tableorder' type='0'/>
       <attribute name='idpolicy' source='policy' type='1'/>
-      <attribute name='issystem' type='0'/>
     </table>
     <field>
       <attribute name='name' type='0'/>
@@ -64,7 +63,6 @@ namespace LDC
       <attribute name='relationmaxcount' type='0'/>
       <attribute name='relationsingle' type='0'/>
       <attribute name='relatedtable' type='0'/>
-      <attribute name='issystem' type='0'/>
     </field>
     <relation>
       <attribute name='idfield1' type='0'/>
@@ -73,7 +71,6 @@ namespace LDC
     <category>
       <attribute name='name' type='0'/>
       <attribute name='shared' type='0'/>
-      <attribute name='issystem' type='0'/>
     </category>
     <string>
       <attribute name='idcategory' source='category' type='1' constant='1'/>
@@ -88,7 +85,6 @@ namespace LDC
     <group>
       <attribute name='name' type='0'/>
       <attribute name='description' type='0'/>
-      <attribute name='issystem' type='0'/>
     </group>
     <user>
       <attribute name='username' type='0'/>
@@ -100,7 +96,6 @@ namespace LDC
       <attribute name='description' type='0'/>
       <attribute name='type' type='0'/>
       <attribute name='localname' source='string' type='1'/>
-      <attribute name='issystem' type='0'/>
     </policy>
     <file>
       <attribute name='name' type='0'/>
@@ -131,8 +126,8 @@ namespace LDC
                 .ExecuteNonQuery();
             LdcConnection.Command(connection,
                 "INSERT IGNORE INTO ldc_records (tablename, id, xml) VALUES ('category', 1, @p0), ('group', 1, @p1)",
-                "<category idcategory=\"1\" name=\"System\" issystem=\"1\" />",
-                "<group idgroup=\"1\" name=\"Administrators\" issystem=\"1\" />").ExecuteNonQuery();
+                "<category idcategory=\"1\" name=\"System\" />",
+                "<group idgroup=\"1\" name=\"Administrators\" />").ExecuteNonQuery();
             return connection;
         }
 
@@ -166,6 +161,23 @@ namespace LDC
         public static XElement ReadFiles(MySqlConnection connection)
         {
             return new XElement("files", Kind(Records(connection), "file").Select(f => new XElement(f.Name, f.Attributes())));
+        }
+
+        /// <summary>
+        /// The SQL that removes the records kept inside a removed record: the fields of a table, the strings of a
+        /// category (@p1 is the removed record's id).
+        /// </summary>
+        public static string RemoveChildren(string table)
+        {
+            switch (table)
+            {
+                case "table":
+                    return "DELETE FROM ldc_records WHERE tablename = 'field' AND xml LIKE CONCAT('% idtable=\"', @p1, '\"%')";
+                case "category":
+                    return "DELETE FROM ldc_records WHERE tablename = 'string' AND xml LIKE CONCAT('% idcategory=\"', @p1, '\"%')";
+                default:
+                    return null;
+            }
         }
 
         /// <summary>

@@ -38,11 +38,11 @@ namespace Nordalix.Database.Administration.Full
         public int Id { get; internal set; }
 
         /// <summary>
-        /// True for the items the system owns (attribute "issystem").
+        /// True for the items the system owns: ids 1 to 1000, as in the simple model.
         /// </summary>
         public bool IsSystem
         {
-            get { return GetAttribute("issystem", false); }
+            get { return Id > 0 && Id <= 1000; }
         }
 
         /// <summary>
@@ -547,7 +547,7 @@ namespace Nordalix.Database.Administration.Full
         /// </summary>
         public virtual void Delete()
         {
-            if (Id > 0 && IsSystem)
+            if (IsSystem)
             {
                 throw new DeleteSystemItemException(Owner, Id);
             }
