@@ -290,7 +290,7 @@ namespace Nordalix.Database.Administration.Full
         }
 
         /// <summary>
-        /// Takes over the changed attributes of a simple item (all of them for a new item).
+        /// Takes over the changed attributes of a simple item (all it has values for, for a new item).
         /// Simple strings are merged into their full strings; simple items become the full items
         /// with the same id.
         /// </summary>
@@ -304,11 +304,12 @@ namespace Nordalix.Database.Administration.Full
             bool all = State == ItemState.New;
             foreach (var pair in source._attributes)
             {
-                if (!all && !pair.Value.IsDirty)
+                object value = pair.Value.Value;
+                if (all ? value == null : !pair.Value.IsDirty)
                 {
+                    // A new item keeps its own value where the simple item has none.
                     continue;
                 }
-                object value = pair.Value.Value;
                 if (value is Simple.LocaleString)
                 {
                     value = MergeString((Simple.LocaleString)value);
