@@ -19,7 +19,7 @@ namespace DevExpress.XtraPrinting
 		/// <summary>True when the component prints as a picture drawn by PaintPrint rather than as its rows.</summary>
 		bool PrintAsPicture { get; }
 
-		/// <summary>Draws the component into bounds (units of the Graphics given).</summary>
+		/// <summary>Draws the component into bounds; pages, images and PDF pictures are drawn in hundredths of an inch.</summary>
 		void PaintPrint(Graphics g, Rectangle bounds);
 	}
 }
