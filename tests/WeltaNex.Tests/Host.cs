@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Extensibility;
+
+namespace WeltaNex.Tests
+{
+	/// <summary>
+	/// Plays the host as examples/WeltaNexHost does: the host stand-in's Application on a copy of
+	/// TestDatabase.xml, the add-in connected with OnConnection and handed back through AddInInst.
+	/// </summary>
+	public sealed class Host : IDisposable
+	{
+		public class AddIn
+		{
+			public object Object { get; set; }
+		}
+
+		public Host()
+		{
+			Folder = Path.Combine(Path.GetTempPath(), "weltanex-tests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Folder);
+			DatabaseFile = Path.Combine(Folder, "database.xml");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestDatabase.xml"), DatabaseFile);
+			Application = new Lime.Application(DatabaseFile);
+			Addin = new Addin();
+			var addIn = new AddIn();
+			Array custom = new object[0];
+			Addin.OnConnection(Application, ext_ConnectMode.ext_cm_Startup, addIn, ref custom);
+			Factory = (LDE.IReportFactory)addIn.Object;
+		}
+
+		public string Folder { get; }
+		public string DatabaseFile { get; }
+		public Lime.Application Application { get; }
+		public Addin Addin { get; }
+		public LDE.IReportFactory Factory { get; }
+
+		public void Dispose()
+		{
+			Array custom = new object[0];
+			Addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+			try { Directory.Delete(Folder, true); } catch (IOException) { }
+		}
+	}
+}

@@ -1,0 +1,109 @@
+using System;
+using System.Data;
+using WeltaNex.Data;
+using WeltaNex.Reports;
+using WeltaNex.Utils;
+using Xunit;
+
+namespace WeltaNex.Tests
+{
+	public class DateFormatterTests
+	{
+		[Fact]
+		public void QuarterWeekdayAndEscapedTextAreFormatted()
+		{
+			var formatter = new DateFormatter();
+			var date = new DateTime(2024, 8, 15); // a Thursday in the third quarter
+
+			Assert.Equal("2024-3", string.Format(formatter, "{0:yyyy\\-q}", date));
+			Assert.Equal("Q03 4", string.Format(formatter, "{0:\\Qqq\\ D}", date));
+		}
+
+		[Fact]
+		public void NonDateValueIsRefused()
+		{
+			Assert.Throws<AddinException>(() => new DateFormatter().Format("q", 42, null));
+		}
+	}
+
+	/// <summary>Sorting of pivot field values: CustomComparer hands option and formatted date fields to their comparers.</summary>
+	public class CustomComparerTests : IClassFixture<Host>
+	{
+		readonly Host m_pHost;
+
+		public CustomComparerTests(Host host)
+		{
+			m_pHost = host;
+			m_pHost.Factory.Create();
+		}
+
+		ReportField Field(string sClass, string sBinding, string sDataType, string sValueFormat)
+		{
+			var report = new Report();
+			report.SetClass(m_pHost.Application.Classes.Item(sClass));
+			return new ReportField(report) { FieldName = "idfield1", DataBinding = sBinding, DataType = sDataType, ValueFormat = sValueFormat };
+		}
+
+		static CustomCompareArgs Compare(CustomComparer comparer, DataTable table)
+		{
+			var args = new CustomCompareArgs { ListSourceRowIndex1 = 0, ListSourceRowIndex2 = 1 };
+			comparer.Compare(args, table);
+			return args;
+		}
+
+		static DataTable Dates(ReportField field, DateTime first, DateTime second)
+		{
+			var table = new DataTable();
+			table.Columns.Add(field.RawValueFieldName, typeof(DateTime));
+			table.Rows.Add(first);
+			table.Rows.Add(second);
+			return table;
+		}
+
+		[Fact]
+		public void MonthFormatSortsByMonthBeforeYear()
+		{
+			var field = Field("company", "[registered]", "System.DateTime", "MMMM");
+			var comparer = new CustomComparer(field);
+
+			var args = Compare(comparer, Dates(field, new DateTime(2020, 3, 1), new DateTime(2019, 5, 1)));
+
+			Assert.IsType<DateComparer>(comparer.Comparer);
+			Assert.True(args.Handled);
+			Assert.Equal(-1, args.Result);
+		}
+
+		[Fact]
+		public void YearOnlyFormatIsLeftToTheGrid()
+		{
+			var field = Field("company", "[registered]", "System.DateTime", "yyyy");
+
+			var args = Compare(new CustomComparer(field), Dates(field, new DateTime(2020, 3, 1), new DateTime(2019, 5, 1)));
+
+			Assert.False(args.Handled);
+		}
+
+		[Fact]
+		public void OptionsSortInTheFieldsOptionOrder()
+		{
+			var field = Field("company", "[category]", "System.String", "");
+			var comparer = new CustomComparer(field);
+			var table = new DataTable();
+			table.Columns.Add(field.FieldName, typeof(string));
+			table.Rows.Add("Prospect");
+			table.Rows.Add("Partner");
+
+			var args = Compare(comparer, table);
+
+			Assert.IsType<OptionComparer>(comparer.Comparer);
+			Assert.True(args.Handled);
+			Assert.Equal(-1, args.Result); // Prospect is option 2, Partner option 3, though P-a sorts before P-r
+		}
+
+		[Fact]
+		public void TextFieldHasNoComparer()
+		{
+			Assert.Null(new CustomComparer(Field("company", "[city]", "System.String", "")).Comparer);
+		}
+	}
+}
