@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Nordalix.Database.Administration.Core;
@@ -125,50 +126,21 @@ namespace Nordalix.Database.Administration.Full
         public void Save()
         {
             var batch = new Batch(this);
-
-            foreach (Category category in Categories.ToArray())
+            IEnumerable<AttributedItem> items = Categories.ToArray()
+                .Concat<AttributedItem>(Groups.ToArray())
+                .Concat(Users.ToArray())
+                .Concat(Policies.ToArray())
+                .Concat(Tables.ToArray())
+                .Concat(Relations.ToArray())
+                .Concat(DocumentTemplates.ToArray())
+                .Concat(Reports.ToArray())
+                .Concat(Filters.ToArray())
+                .Concat(Views.ToArray())
+                .Concat(new AttributedItem[] { SettingsFile, VbaFile, ActionpadsFile });
+            foreach (AttributedItem item in items)
             {
-                category.CollectBatchItems(batch);
+                item.CollectBatchItems(batch);
             }
-            foreach (Group group in Groups.ToArray())
-            {
-                group.CollectBatchItems(batch);
-            }
-            foreach (User user in Users.ToArray())
-            {
-                user.CollectBatchItems(batch);
-            }
-            foreach (Policy policy in Policies.ToArray())
-            {
-                policy.CollectBatchItems(batch);
-            }
-            foreach (Table table in Tables.ToArray())
-            {
-                table.CollectBatchItems(batch);
-            }
-            foreach (Relation relation in Relations.ToArray())
-            {
-                relation.CollectBatchItems(batch);
-            }
-            foreach (File file in DocumentTemplates.ToArray())
-            {
-                file.CollectBatchItems(batch);
-            }
-            foreach (File file in Reports.ToArray())
-            {
-                file.CollectBatchItems(batch);
-            }
-            foreach (File file in Filters.ToArray())
-            {
-                file.CollectBatchItems(batch);
-            }
-            foreach (File file in Views.ToArray())
-            {
-                file.CollectBatchItems(batch);
-            }
-            SettingsFile.CollectBatchItems(batch);
-            VbaFile.CollectBatchItems(batch);
-            ActionpadsFile.CollectBatchItems(batch);
 
             if (batch.IsEmpty)
             {
