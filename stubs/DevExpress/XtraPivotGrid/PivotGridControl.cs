@@ -15,6 +15,7 @@ namespace DevExpress.XtraPivotGrid
     public partial class PivotGridControl : ScrollableControl, IPrintable, IPrintableContent
     {
         private const int GlyphSize = 9;
+        private const int FilterButtonWidth = 14;
 
         private readonly PivotGridFieldCollection m_oFields;
         private readonly PivotGridFormatConditionCollection m_oFormatConditions;
@@ -374,7 +375,18 @@ namespace DevExpress.XtraPivotGrid
 
         private int HeaderButtonWidth(Graphics g, PivotGridField pField)
         {
-            return TextRenderer.MeasureText(g, pField.Caption, m_pAppearance.FieldHeader.Font ?? Font).Width + 16;
+            return TextRenderer.MeasureText(g, pField.Caption, m_pAppearance.FieldHeader.Font ?? Font).Width + 16 + (CanFilter(pField) ? FilterButtonWidth : 0);
+        }
+
+        /// <summary>Fields outside the data area get a filter button on their header unless AllowFilter is False.</summary>
+        private static bool CanFilter(PivotGridField pField)
+        {
+            return pField.Area != PivotArea.DataArea && pField.Options.AllowFilter != DefaultBoolean.False;
+        }
+
+        private static Rectangle FilterButtonBounds(Rectangle pHeader)
+        {
+            return new Rectangle(pHeader.Right - FilterButtonWidth, pHeader.Top, FilterButtonWidth, pHeader.Height);
         }
 
         /// <summary>Places the header buttons of the fields: filter fields on top, data and column fields above the column values, row fields above the row values.</summary>
@@ -497,7 +509,17 @@ namespace DevExpress.XtraPivotGrid
 
             foreach (KeyValuePair<Rectangle, PivotGridField> pHeader in m_oHeaderBounds)
             {
-                DrawBox(g, pHeader.Key, pHeader.Value.Caption, m_pAppearance.FieldHeader, TextFormatFlags.HorizontalCenter, true);
+                bool bFilter = CanFilter(pHeader.Value);
+                Rectangle pCaption = pHeader.Key;
+                DrawBox(g, pCaption, pHeader.Value.Caption, m_pAppearance.FieldHeader, TextFormatFlags.HorizontalCenter, true, bFilter ? FilterButtonWidth : 0);
+                if (bFilter)
+                {
+                    Rectangle pButton = FilterButtonBounds(pCaption);
+                    int xMid = pButton.Left + pButton.Width / 2;
+                    int yMid = pButton.Top + pButton.Height / 2;
+                    Point[] oArrow = { new Point(xMid - 4, yMid - 2), new Point(xMid + 4, yMid - 2), new Point(xMid, yMid + 2) };
+                    g.FillPolygon(pHeader.Value.FilterValues.HasFilter ? Brushes.RoyalBlue : SystemBrushes.ControlText, oArrow);
+                }
             }
 
             // Column values: one line per column field, then the data field captions when there are several.
@@ -619,7 +641,7 @@ namespace DevExpress.XtraPivotGrid
             return new Rectangle(pBox.Right - GlyphSize - 4, pBox.Top + (pBox.Height - GlyphSize) / 2, GlyphSize, GlyphSize);
         }
 
-        private void DrawBox(Graphics g, Rectangle pBox, string sText, AppearanceObject pAppearance, TextFormatFlags nAlign, bool bButton)
+        private void DrawBox(Graphics g, Rectangle pBox, string sText, AppearanceObject pAppearance, TextFormatFlags nAlign, bool bButton, int nRightPad = 0)
         {
             Color pBack = pAppearance.BackColor.IsEmpty ? SystemColors.Control : pAppearance.BackColor;
             using (SolidBrush pBrush = new SolidBrush(pBack))
@@ -637,6 +659,7 @@ namespace DevExpress.XtraPivotGrid
             }
 
             Rectangle pText = Rectangle.Inflate(pBox, -4, 0);
+            pText.Width -= nRightPad;
             TextRenderer.DrawText(g, sText, pAppearance.Font ?? Font, pText, pAppearance.ForeColor.IsEmpty ? SystemColors.ControlText : pAppearance.ForeColor,
                 nAlign | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
         }
@@ -846,6 +869,20 @@ namespace DevExpress.XtraPivotGrid
             PivotGridHitInfo pHit = CalcHitInfo(e.Location);
             m_pDragField = e.Button == MouseButtons.Left ? pHit.HeaderField : null;
 
+            if (m_pDragField != null && CanFilter(m_pDragField))
+            {
+                Point p = new Point(e.X - AutoScrollPosition.X, e.Y - AutoScrollPosition.Y);
+                foreach (KeyValuePair<Rectangle, PivotGridField> pHeader in m_oHeaderBounds)
+                {
+                    if (pHeader.Value == m_pDragField && FilterButtonBounds(pHeader.Key).Contains(p))
+                    {
+                        ShowFilterPopup(m_pDragField, new Point(pHeader.Key.Left + AutoScrollPosition.X, pHeader.Key.Bottom + AutoScrollPosition.Y));
+                        m_pDragField = null;
+                        return;
+                    }
+                }
+            }
+
             if (e.Button == MouseButtons.Left && pHit.HitTest == PivotGridHitTest.Cell)
             {
                 m_pSelectionAnchor = new Point(pHit.CellInfo.ColumnIndex, pHit.CellInfo.RowIndex);
@@ -1005,6 +1042,54 @@ namespace DevExpress.XtraPivotGrid
         }
 
         #endregion
+
+        /// <summary>Shows the values of a field with check boxes; the unchecked ones are left out of the grid.</summary>
+        private void ShowFilterPopup(PivotGridField pField, Point pLocation)
+        {
+            object[] oValues = pField.FilterValues.AllValues;
+            CheckedListBox pList = new CheckedListBox();
+            pList.CheckOnClick = true;
+            pList.Font = Font;
+            pList.IntegralHeight = false;
+            pList.Size = new Size(Math.Max(160, pField.Width), Math.Min(300, Math.Max(60, oValues.Length * (Font.Height + 4) + 8)));
+            foreach (object pValue in oValues)
+            {
+                pList.Items.Add(PivotGridEngine.GetValueText(pField, pValue), !pField.FilterValues.IsExcluded(pValue));
+            }
+
+            Button pOk = new Button();
+            pOk.Text = "OK";
+            pOk.Dock = DockStyle.Bottom;
+            Panel pPanel = new Panel();
+            pPanel.Size = new Size(pList.Width, pList.Height + pOk.Height);
+            pList.Dock = DockStyle.Fill;
+            pPanel.Controls.Add(pList);
+            pPanel.Controls.Add(pOk);
+
+            ToolStripDropDown pDropDown = new ToolStripDropDown();
+            ToolStripControlHost pHost = new ToolStripControlHost(pPanel);
+            pHost.Margin = Padding.Empty;
+            pHost.AutoSize = false;
+            pHost.Size = pPanel.Size;
+            pDropDown.Padding = Padding.Empty;
+            pDropDown.Items.Add(pHost);
+            pOk.Click += (sender, e) =>
+            {
+                List<object> oExcluded = new List<object>();
+                for (int i = 0; i < oValues.Length; i++)
+                {
+                    if (!pList.GetItemChecked(i))
+                    {
+                        oExcluded.Add(oValues[i]);
+                    }
+                }
+
+                pDropDown.Close();
+                pField.FilterValues.ValuesExcluded = oExcluded.Count > 0 ? oExcluded.ToArray() : null;
+            };
+            pDropDown.Show(this, pLocation);
+
+        }
 
         #region Sizes
 

@@ -410,6 +410,12 @@ namespace DevExpress.XtraPivotGrid
         /// <summary>The distinct values of the field in the data source that are not left out.</summary>
         public object[] ValuesIncluded
         {
+            get { return Array.FindAll(AllValues, v => !IsExcluded(v)); }
+        }
+
+        /// <summary>The distinct values of the field in the data source, in order.</summary>
+        internal object[] AllValues
+        {
             get
             {
                 List<object> oValues = new List<object>();
@@ -423,8 +429,13 @@ namespace DevExpress.XtraPivotGrid
                 DataColumn pColumn = pTable.Columns[m_pOwner.FieldName];
                 foreach (DataRow pRow in pTable.Rows)
                 {
+                    if (pRow.RowState == DataRowState.Deleted)
+                    {
+                        continue;
+                    }
+
                     object pValue = pRow[pColumn];
-                    if (oSeen.Add(PivotGridEngine.Key(pValue)) && !IsExcluded(pValue))
+                    if (oSeen.Add(PivotGridEngine.Key(pValue)))
                     {
                         oValues.Add(pValue);
                     }
