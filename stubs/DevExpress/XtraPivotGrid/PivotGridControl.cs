@@ -33,6 +33,8 @@ namespace DevExpress.XtraPivotGrid
         private Rectangle m_pSelection = Rectangle.Empty;
         private Point m_pSelectionAnchor = new Point(-1, -1);
         private PivotGridField m_pDragField;
+        private PivotGridField m_pResizeField;
+        private int m_nResizeStart;
         private readonly List<KeyValuePair<Rectangle, PivotGridField>> m_oHeaderBounds = new List<KeyValuePair<Rectangle, PivotGridField>>();
 
         public event EventHandler BeginRefresh;
@@ -862,10 +864,46 @@ namespace DevExpress.XtraPivotGrid
             return -1;
         }
 
+        /// <summary>The field whose column's right edge, in the header rows, lies under the point; null elsewhere.</summary>
+        private PivotGridField FieldEdgeAt(Point pPoint)
+        {
+            PivotGridEngine pEngine = Engine;
+            Point p = new Point(pPoint.X - AutoScrollPosition.X, pPoint.Y - AutoScrollPosition.Y);
+            if (p.Y < FilterAreaHeight + HeaderLineHeight || p.Y >= CellsTop(pEngine))
+            {
+                return null;
+            }
+
+            for (int k = 0; k < pEngine.RowFields.Count; k++)
+            {
+                if (Math.Abs(p.X - RowLevelLeft(pEngine, k + 1)) <= 3)
+                {
+                    return pEngine.RowFields[k];
+                }
+            }
+
+            for (int c = 0; c < pEngine.ColumnCount && pEngine.DataFields.Count > 0; c++)
+            {
+                if (Math.Abs(p.X - CellLeft(pEngine, c + 1)) <= 3)
+                {
+                    return pEngine.GetDataField(c);
+                }
+            }
+
+            return null;
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
             Focus();
+            m_pResizeField = e.Button == MouseButtons.Left ? FieldEdgeAt(e.Location) : null;
+            if (m_pResizeField != null)
+            {
+                m_nResizeStart = e.X - m_pResizeField.Width;
+                return;
+            }
+
             PivotGridHitInfo pHit = CalcHitInfo(e.Location);
             m_pDragField = e.Button == MouseButtons.Left ? pHit.HeaderField : null;
 
@@ -944,6 +982,12 @@ namespace DevExpress.XtraPivotGrid
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            Cursor = m_pResizeField != null || (e.Button == MouseButtons.None && FieldEdgeAt(e.Location) != null) ? Cursors.VSplit : Cursors.Default;
+            if (m_pResizeField != null)
+            {
+                return;
+            }
+
             if (e.Button == MouseButtons.Left && m_pSelectionAnchor.X >= 0 && m_pDragField == null)
             {
                 PivotGridHitInfo pHit = CalcHitInfo(e.Location);
@@ -956,6 +1000,15 @@ namespace DevExpress.XtraPivotGrid
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            if (m_pResizeField != null)
+            {
+                PivotGridField pResized = m_pResizeField;
+                m_pResizeField = null;
+                pResized.Width = e.X - m_nResizeStart;
+                base.OnMouseUp(e);
+                return;
+            }
+
             PivotGridField pDragField = m_pDragField;
             m_pDragField = null;
             m_pSelectionAnchor = new Point(-1, -1);
