@@ -1178,7 +1178,7 @@ namespace DevExpress.XtraPivotGrid
                         }
 
                         PivotAxisEntry pColumn = pEngine.GetColumnEntry(c);
-                        for (int k = 0; k <= pColumn.Level && pColumn.ValueType != PivotGridValueType.GrandTotal; k++)
+                        for (int k = 0; k <= Math.Max(0, pColumn.Level); k++)
                         {
                             nWidth = Math.Max(nWidth, TextRenderer.MeasureText(g, pEngine.GetEntryText(pColumn, pEngine.ColumnFields, k), pFont).Width + GlyphSize + 16);
                         }
