@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using Extensibility;
 
+// The add-in keeps the host it is connected to in static state, so one host runs at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WeltaNex.Tests
 {
 	/// <summary>
@@ -15,12 +18,18 @@ namespace WeltaNex.Tests
 			public object Object { get; set; }
 		}
 
-		public Host()
+		public Host() : this(null)
+		{
+		}
+
+		/// <summary>Opens a copy of TestDatabase.xml, or the given database file of another host.</summary>
+		internal Host(string databaseFile)
 		{
 			Folder = Path.Combine(Path.GetTempPath(), "weltanex-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
-			DatabaseFile = Path.Combine(Folder, "database.xml");
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestDatabase.xml"), DatabaseFile);
+			DatabaseFile = databaseFile ?? Path.Combine(Folder, "database.xml");
+			if (databaseFile == null)
+				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestDatabase.xml"), DatabaseFile);
 			Application = new Lime.Application(DatabaseFile);
 			Addin = new Addin();
 			var addIn = new AddIn();
@@ -37,6 +46,8 @@ namespace WeltaNex.Tests
 
 		public void Dispose()
 		{
+			if (Folder == null || !Directory.Exists(Folder))
+				return;
 			Array custom = new object[0];
 			Addin.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
 			try { Directory.Delete(Folder, true); } catch (IOException) { }
