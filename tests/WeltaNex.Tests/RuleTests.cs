@@ -1,6 +1,9 @@
 using System;
 using System.Data;
+using DevExpress.XtraGrid;
+using DevExpress.XtraPivotGrid;
 using WeltaNex.Data;
+using WeltaNex.EditableControls;
 using WeltaNex.Reports;
 using WeltaNex.Utils;
 using Xunit;
@@ -104,6 +107,32 @@ namespace WeltaNex.Tests
 		public void TextFieldHasNoComparer()
 		{
 			Assert.Null(new CustomComparer(Field("company", "[city]", "System.String", "")).Comparer);
+		}
+	}
+
+	/// <summary>The text a format condition shows in the format conditions dialog.</summary>
+	public class FormatConditionTests : IClassFixture<Host>
+	{
+		readonly Host m_pHost;
+
+		public FormatConditionTests(Host host)
+		{
+			m_pHost = host;
+			m_pHost.Factory.Create();
+		}
+
+		[Fact]
+		public void RangeReadsItsBoundsAndShowsAMissingOneAsEmpty()
+		{
+			var report = new Report();
+			report.SetClass(m_pHost.Application.Classes.Item("deal"));
+			var field = new EditableField(report, new Context(report));
+			field.ReportField.DataType = "System.Double";
+			var condition = new PivotGridStyleFormatCondition { Condition = FormatConditionEnum.Between, Value1 = "1000.5" };
+
+			var text = new FormatCondition(field, condition).ToString();
+
+			Assert.Equal(AddinLocalizer.GetString("Between", "FormatCondition") + " 1000.5, " + AddinLocalizer.LoadString("FormatCondition.EmptyValue"), text);
 		}
 	}
 }
