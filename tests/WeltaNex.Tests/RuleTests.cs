@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using DevExpress.XtraGrid;
 using DevExpress.XtraPivotGrid;
 using WeltaNex.Data;
@@ -133,6 +134,44 @@ namespace WeltaNex.Tests
 			var text = new FormatCondition(field, condition).ToString();
 
 			Assert.Equal(AddinLocalizer.GetString("Between", "FormatCondition") + " 1000.5, " + AddinLocalizer.LoadString("FormatCondition.EmptyValue"), text);
+		}
+	}
+
+	/// <summary>The table the pivot grid computes from: a column per report field, typed by its data type and format.</summary>
+	public class PivotGridDataSourceTests : IClassFixture<Host>
+	{
+		readonly Host m_pHost;
+
+		public PivotGridDataSourceTests(Host host)
+		{
+			m_pHost = host;
+			m_pHost.Factory.Create();
+		}
+
+		[Fact]
+		public void FormattedDateKeepsItsDateBesideTheTextAndOptionsGiveTheirText()
+		{
+			var report = new Report();
+			report.SetClass(m_pHost.Application.Classes.Item("deal"));
+			var grid = new PivotGridControl();
+			foreach (var (name, binding, type, format) in new[] { ("closed", "[closed]", "System.DateTime", "yyyy\\-q"), ("stage", "[stage]", "System.String", ""), ("value", "[value]", "System.Double", "") })
+			{
+				report.Pivot.Fields.Add(new ReportField(report) { Name = name, FieldName = "column_" + name, Caption = name, DataBinding = binding, DataType = type, ValueFormat = format });
+				grid.Fields.Add(new PivotGridField { Name = name, FieldName = "column_" + name, Caption = name, Area = PivotArea.RowArea });
+			}
+			m_pHost.Application.ActiveExplorer = m_pHost.Application.Explorers.Item("deal");
+			var source = new PivotGridDataSource(new Context(report), grid, ReportModeEnum.Edit);
+
+			source.Requery(DataRefreshModeEnum.Force);
+
+			var table = source.DataTable;
+			Assert.Equal(typeof(DateTime), table.Columns["column_closed_rawvalue"].DataType);
+			Assert.Equal(typeof(string), table.Columns["column_closed"].DataType);
+			Assert.Equal(typeof(double), table.Columns["column_value"].DataType);
+			var d4 = table.Select("column_value = 4000").Single();
+			Assert.Equal(new DateTime(2025, 4, 1), d4["column_closed_rawvalue"]);
+			Assert.Equal("2025-2", d4["column_closed"]);
+			Assert.Equal("Won", d4["column_stage"]);
 		}
 	}
 }
