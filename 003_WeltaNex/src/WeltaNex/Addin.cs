@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using WeltaNex.Dialogs;
 using WeltaNex.Utils;
@@ -24,6 +25,10 @@ namespace WeltaNex
         string LDE.IReportFactory.Type => Jalvedor.cReportType;
         private bool _fakeFormShown;
         /// <summary>
+        /// Set once OnConnection's background worker has initialized LimeInterop and AddinLocalizer.
+        /// </summary>
+        private readonly ManualResetEvent _connected = new ManualResetEvent(false);
+        /// <summary>
         /// Shows the dialog at most once per add-in instance, whether reached from startup or from
         /// the first report creation; the flag is set only after the modal dialog closes.
         /// </summary>
@@ -36,14 +41,18 @@ namespace WeltaNex
                 _fakeFormShown = true;
             }
         }
+        /// <summary>
+        /// The host may ask for a report while OnConnection's worker still runs: wait for it.
+        /// </summary>
         LDE.IReport LDE.IReportFactory.Create()
         {
+            _connected.WaitOne();
             ShowFakeForm();
             return new JalvedorReport();
         }
         /// <summary>
         /// Host connection is started on a BackgroundWorker, so LimeInterop and AddinLocalizer may
-        /// not be initialized yet when this method returns.
+        /// not be initialized yet when this method returns; Create waits for them.
         /// </summary>
         public void OnConnection(object application, ext_ConnectMode connectMode, object addInInst, ref Array custom)
         {
@@ -62,8 +71,15 @@ namespace WeltaNex
                 var worker = new BackgroundWorker();
                 worker.DoWork += (sender, args) =>
                 {
-                    LimeInterop.Initialize((Lime.Application)application);
-                    AddinLocalizer.Initialize(LimeInterop.Application);
+                    try
+                    {
+                        LimeInterop.Initialize((Lime.Application)application);
+                        AddinLocalizer.Initialize(LimeInterop.Application);
+                    }
+                    finally
+                    {
+                        _connected.Set();
+                    }
                 };
                 worker.RunWorkerAsync();
             }
@@ -73,6 +89,7 @@ namespace WeltaNex
                 // connection is then terminated so no half-initialized state remains.
                 AddinLocalizer.MessageBox(ex.Message, MessageBoxIcon.None);
                 LimeInterop.Terminate();
+                _connected.Set();
             }
             stopwatch.Stop();
         }
