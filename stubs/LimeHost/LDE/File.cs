@@ -86,11 +86,11 @@ namespace LDE
 	{
 		readonly Dictionary<string, object> m_pProperties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-		public string Name { get; set; }
+		public string Name { get; set; } = "";
 		public object Range { get; set; }
 		public Class Class { get; set; }
-		public string FileName { get; set; }
-		public string PrinterName { get; set; }
+		public string FileName { get; set; } = "";
+		public string PrinterName { get; set; } = "";
 
 		public object GetProperty(string Name, object Default = null) => m_pProperties.TryGetValue(Name, out var value) ? value : Default;
 
