@@ -91,6 +91,26 @@ namespace WeltaNex.Tests
 		}
 
 		[Fact]
+		public void PrintSendsThePagesToThePrinter()
+		{
+			// The machine's printer writes PDF files to ~/PDF (cups-pdf), as no paper printer is attached.
+			var folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+			int before = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Length : 0;
+			var report = OpenReport(m_pHost);
+			var context = (LDE.ReportContext)m_pHost.Application.CreateObject("LDE.ReportContext");
+			context.Range = m_pHost.Application.ActiveExplorer = m_pHost.Application.Explorers.Item("deal");
+			context.PrinterName = new System.Drawing.Printing.PrinterSettings().PrinterName;
+
+			report.PrintOut(false, context);
+
+			Assert.Empty(m_pHost.Application.Messages);
+			var printed = DateTime.Now.AddSeconds(30);
+			while ((Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Length : 0) == before && DateTime.Now < printed)
+				System.Threading.Thread.Sleep(200);
+			Assert.True(Directory.GetFiles(folder, "*.pdf").Length > before, "nothing printed to " + folder);
+		}
+
+		[Fact]
 		public void SelectionInTheExplorerNarrowsTheRecords()
 		{
 			var text = Text(Export(".htm", explorer => { explorer.Select(2001, 2002); return explorer; }));
