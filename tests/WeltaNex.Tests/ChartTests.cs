@@ -37,10 +37,7 @@ namespace WeltaNex.Tests
 			m_pHost.Factory.Create();
 			var application = m_pHost.Application;
 			application.ActiveExplorer = application.Explorers.Item("deal");
-			var attributes = (LDE.FileOpenAttributes)application.CreateObject("LDE.FileOpenAttributes");
-			attributes.Add("guid", ReportGuid);
-			var file = (LDE.File)application.CreateObject("LDE.File");
-			file.Open(application.Database, LDE.FileTypeEnum.lkFileTypeReport, LDE.OpenFileEnum.lkOpenFileOpenAlways, attributes);
+			var file = m_pHost.ReportFile(ReportGuid);
 
 			// The designer: the chart tab in the chosen type, saved into the report.
 			var report = new Report((byte[])file.Contents);

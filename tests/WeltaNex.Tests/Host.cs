@@ -44,6 +44,16 @@ namespace WeltaNex.Tests
 		public Addin Addin { get; }
 		public LDE.IReportFactory Factory { get; }
 
+		/// <summary>The host's file of a saved report, as the add-in opens it.</summary>
+		public LDE.File ReportFile(string guid)
+		{
+			var attributes = (LDE.FileOpenAttributes)Application.CreateObject("LDE.FileOpenAttributes");
+			attributes.Add("guid", guid);
+			var file = (LDE.File)Application.CreateObject("LDE.File");
+			file.Open(Application.Database, LDE.FileTypeEnum.lkFileTypeReport, LDE.OpenFileEnum.lkOpenFileOpenAlways, attributes);
+			return file;
+		}
+
 		public void Dispose()
 		{
 			if (Folder == null || !Directory.Exists(Folder))
