@@ -91,6 +91,23 @@ namespace WeltaNex.Tests
 		}
 
 		[Fact]
+		public void HeaderAndFooterOfTheReportAreOnItsPages()
+		{
+			m_pHost.Factory.Create();
+			var file = m_pHost.ReportFile(ReportGuid);
+			var report = new Reports.Report((byte[])file.Contents);
+			report.PreviewPage.Header.Text1 = "Sales meeting";
+			report.PreviewPage.Footer.Text2 = "Confidential";
+			file.Contents = report.SaveContents(true);
+			file.Update();
+
+			var text = Text(Export(".pdf"));
+
+			Assert.Contains("Sales meeting", text);
+			Assert.Contains("Confidential", text);
+		}
+
+		[Fact]
 		public void PrintSendsThePagesToThePrinter()
 		{
 			// The machine's printer writes PDF files to ~/PDF (cups-pdf), as no paper printer is attached.
