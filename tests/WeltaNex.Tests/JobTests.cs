@@ -108,6 +108,22 @@ namespace WeltaNex.Tests
 		}
 
 		[Fact]
+		public void PageSetupOfTheReportTurnsItsPages()
+		{
+			Func<string, bool> landscape = pdf => { using (var document = PdfDocument.Open(pdf)) return document.GetPage(1).Width > document.GetPage(1).Height; };
+			Assert.True(landscape(Export(".pdf")), "a report is landscape by default");
+			var file = m_pHost.ReportFile(ReportGuid);
+			var report = new Reports.Report((byte[])file.Contents);
+			var page = report.Pivot.PageSettings;
+			page.Landscape = false;
+			report.Pivot.PageSettings = page;
+			file.Contents = report.SaveContents(true);
+			file.Update();
+
+			Assert.False(landscape(Export(".pdf")));
+		}
+
+		[Fact]
 		public void PrintSendsThePagesToThePrinter()
 		{
 			// The machine's printer writes PDF files to ~/PDF (cups-pdf), as no paper printer is attached.
