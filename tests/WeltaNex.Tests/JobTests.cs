@@ -128,7 +128,7 @@ namespace WeltaNex.Tests
 		{
 			// The machine's printer writes PDF files to ~/PDF (cups-pdf), as no paper printer is attached.
 			var folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
-			int before = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Length : 0;
+			var before = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf") : new string[0];
 			var report = OpenReport(m_pHost);
 			var context = (LDE.ReportContext)m_pHost.Application.CreateObject("LDE.ReportContext");
 			context.Range = m_pHost.Application.ActiveExplorer = m_pHost.Application.Explorers.Item("deal");
@@ -138,9 +138,16 @@ namespace WeltaNex.Tests
 
 			Assert.Empty(m_pHost.Application.Messages);
 			var printed = DateTime.Now.AddSeconds(30);
-			while ((Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Length : 0) == before && DateTime.Now < printed)
+			string[] added = new string[0];
+			while (added.Length == 0 && DateTime.Now < printed)
+			{
 				System.Threading.Thread.Sleep(200);
-			Assert.True(Directory.GetFiles(folder, "*.pdf").Length > before, "nothing printed to " + folder);
+				added = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Except(before).ToArray() : added;
+			}
+			Assert.True(added.Length > 0, "nothing printed to " + folder);
+			System.Threading.Thread.Sleep(500);
+			foreach (var pdf in added)
+				File.Delete(pdf);
 		}
 
 		[Fact]
