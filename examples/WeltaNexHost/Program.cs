@@ -47,8 +47,11 @@ namespace WeltaNexHost
 
 			if (args[1] == "design")
 			{
+				// The user designs a report from the list (explorer) of its class.
+				if (args.Length > 2)
+					application.ActiveExplorer = application.Explorers.Item(args[2]);
 				bool cancel = false;
-				report.Configure(ref cancel, application.Classes.Item(args.Length > 2 ? args[2] : application.ActiveExplorer.Name));
+				report.Configure(ref cancel, application.ActiveExplorer.Class);
 				Console.WriteLine(cancel ? "Not saved" : "Saved report " + report.GUID);
 			}
 			else
