@@ -34,6 +34,7 @@ namespace DevExpress.XtraPivotGrid
         private Point m_pSelectionAnchor = new Point(-1, -1);
         private PivotGridField m_pDragField;
         private PivotGridField m_pResizeField;
+        private ToolStripDropDown m_pFilterDropDown;
         private int m_nResizeStart;
         private readonly List<KeyValuePair<Rectangle, PivotGridField>> m_oHeaderBounds = new List<KeyValuePair<Rectangle, PivotGridField>>();
 
@@ -556,8 +557,11 @@ namespace DevExpress.XtraPivotGrid
                 }
             }
 
-            // Row values, one column per row field.
-            for (int r = 0; r < pEngine.RowCount; r++)
+            // Row values, one column per row field, for the rows the paint reaches.
+            Rectangle pClip = Rectangle.Round(g.ClipBounds);
+            int nFirstRow = Math.Max(0, (pClip.Top - nCellsTop) / nHeight);
+            int nLastRow = Math.Min(pEngine.RowCount - 1, (pClip.Bottom - nCellsTop) / nHeight);
+            for (int r = nFirstRow; r <= nLastRow; r++)
             {
                 PivotAxisEntry pEntry = pEngine.Rows[r];
                 int y = nCellsTop + r * nHeight;
@@ -586,12 +590,12 @@ namespace DevExpress.XtraPivotGrid
             }
 
             // Cells.
-            for (int r = 0; r < pEngine.RowCount; r++)
+            for (int r = nFirstRow; r <= nLastRow; r++)
             {
                 for (int c = 0; c < pEngine.ColumnCount; c++)
                 {
                     Rectangle pBox = CellBounds(pEngine, c, r);
-                    if (!pBox.IntersectsWith(Rectangle.Round(g.ClipBounds)))
+                    if (!pBox.IntersectsWith(pClip))
                     {
                         continue;
                     }
@@ -1119,7 +1123,14 @@ namespace DevExpress.XtraPivotGrid
             pPanel.Controls.Add(pList);
             pPanel.Controls.Add(pOk);
 
+            // One filter drop-down at a time; the previous one is disposed (an undisposed one fails Mono at exit).
+            if (m_pFilterDropDown != null)
+            {
+                m_pFilterDropDown.Dispose();
+            }
+
             ToolStripDropDown pDropDown = new ToolStripDropDown();
+            m_pFilterDropDown = pDropDown;
             ToolStripControlHost pHost = new ToolStripControlHost(pPanel);
             pHost.Margin = Padding.Empty;
             pHost.AutoSize = false;
@@ -1142,6 +1153,17 @@ namespace DevExpress.XtraPivotGrid
             };
             pDropDown.Show(this, pLocation);
 
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && m_pFilterDropDown != null)
+            {
+                m_pFilterDropDown.Dispose();
+                m_pFilterDropDown = null;
+            }
+
+            base.Dispose(disposing);
         }
 
         #region Sizes
