@@ -10,12 +10,6 @@ using Lime;
 
 namespace TelavoxDial
 {
-	/// <summary>The host's add-in object, through which the add-in hands itself back (AddInInst.Object).</summary>
-	public class AddIn
-	{
-		public object Object { get; set; }
-	}
-
 	static class Program
 	{
 		[STAThread]

@@ -13,12 +13,6 @@ using Extensibility;
 
 namespace WeltaNexHost
 {
-	/// <summary>The host's add-in object, through which the add-in hands itself back (AddInInst.Object).</summary>
-	public class AddIn
-	{
-		public object Object { get; set; }
-	}
-
 	static class Program
 	{
 		[STAThread]
@@ -38,7 +32,7 @@ namespace WeltaNexHost
 				return 0;
 			}
 
-			var addIn = new AddIn();
+			var addIn = new Lime.AddIn();
 			var addin = new WeltaNex.Addin();
 			Array custom = new object[0];
 			addin.OnConnection(application, ext_ConnectMode.ext_cm_Startup, addIn, ref custom);

@@ -12,14 +12,6 @@ using Lime;
 namespace Nordalix.Telavox.Tests
 {
     /// <summary>
-    /// The host's add-in object, through which the add-in hands itself back.
-    /// </summary>
-    public class AddIn
-    {
-        public object Object { get; set; }
-    }
-
-    /// <summary>
     /// The telephony stand-in on a free loopback port, with the user anna / telavox1.
     /// </summary>
     public sealed class ServerFixture : IDisposable

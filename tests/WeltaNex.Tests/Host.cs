@@ -13,11 +13,6 @@ namespace WeltaNex.Tests
 	/// </summary>
 	public sealed class Host : IDisposable
 	{
-		public class AddIn
-		{
-			public object Object { get; set; }
-		}
-
 		public Host() : this(null)
 		{
 		}
@@ -32,7 +27,7 @@ namespace WeltaNex.Tests
 				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestDatabase.xml"), DatabaseFile);
 			Application = new Lime.Application(DatabaseFile);
 			Addin = new Addin();
-			var addIn = new AddIn();
+			var addIn = new Lime.AddIn();
 			Array custom = new object[0];
 			Addin.OnConnection(Application, ext_ConnectMode.ext_cm_Startup, addIn, ref custom);
 			Factory = (LDE.IReportFactory)addIn.Object;

@@ -53,6 +53,12 @@ namespace Lime
 		public System.Collections.IEnumerator GetEnumerator() => m_pPages.GetEnumerator();
 	}
 
+	/// <summary>The host's add-in object, handed to OnConnection as AddInInst; the add-in hands itself back through Object.</summary>
+	public class AddIn
+	{
+		public object Object { get; set; }
+	}
+
 	public delegate void ApplicationEvents_BeforeConfigureEventHandler(PropertyPages Pages, ref bool Cancel);
 
 	public class Application : IApplication, IApplicationEvents_Event
