@@ -118,9 +118,10 @@ namespace LDC
                     if (operation == "remove")
                     {
                         Run(connection, transaction, "DELETE FROM ldc_records WHERE tablename = @p0 AND id = @p1", table, id);
-                        if (Structure.RemoveChildren(table) != null)
+                        string removeChildren = Structure.RemoveChildren(table);
+                        if (removeChildren != null)
                         {
-                            Run(connection, transaction, Structure.RemoveChildren(table), table, id);
+                            Run(connection, transaction, removeChildren, table, id);
                         }
                         continue;
                     }
@@ -133,7 +134,7 @@ namespace LDC
                                 XName memberKey = Structure.MemberKey(stored, member);
                                 stored.Elements(member.Name).Where(m => (string)m.Attribute(memberKey) == (string)member.Attribute(memberKey)).Remove();
                             }
-                            Run(connection, transaction, "UPDATE ldc_records SET xml = @p2 WHERE tablename = @p0 AND id = @p1", table, id, stored.ToString());
+                            Store(connection, transaction, table, id, stored);
                         }
                         continue;
                     }
@@ -142,7 +143,7 @@ namespace LDC
                         if (stored != null)
                         {
                             Structure.SetMembers(stored, record.Elements());
-                            Run(connection, transaction, "UPDATE ldc_records SET xml = @p2 WHERE tablename = @p0 AND id = @p1", table, id, stored.ToString());
+                            Store(connection, transaction, table, id, stored);
                         }
                         continue;
                     }
@@ -156,7 +157,7 @@ namespace LDC
                         {
                             stored.ReplaceNodes(record.Nodes());
                         }
-                        Run(connection, transaction, "UPDATE ldc_records SET xml = @p2 WHERE tablename = @p0 AND id = @p1", table, id, stored.ToString());
+                        Store(connection, transaction, table, id, stored);
                         continue;
                     }
 
@@ -184,6 +185,11 @@ namespace LDC
         {
             string xml = (string)Command(connection, transaction, "SELECT xml FROM ldc_records WHERE tablename = @p0 AND id = @p1", table, id).ExecuteScalar();
             return xml == null ? null : XElement.Parse(xml);
+        }
+
+        private static void Store(MySqlConnection connection, MySqlTransaction transaction, string table, int id, XElement stored)
+        {
+            Run(connection, transaction, "UPDATE ldc_records SET xml = @p2 WHERE tablename = @p0 AND id = @p1", table, id, stored.ToString());
         }
 
         private static void Run(MySqlConnection connection, MySqlTransaction transaction, string sql, params object[] values)

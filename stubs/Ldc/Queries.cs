@@ -6,11 +6,9 @@ using System.Xml.Linq;
 namespace LDCQuery
 {
     /// <summary>
-    /// A set of queries loaded from XML.
+    /// A query document loaded from XML, as both components hold one.
     /// </summary>
-    [ComVisible(true)]
-    [ProgId("LDCQuery.Queries")]
-    public class Queries
+    public abstract class QueryDocument
     {
         private XDocument _xml;
 
@@ -21,7 +19,7 @@ namespace LDCQuery
             set { Load(value); }
         }
 
-        /// <summary>Loads the queries; malformed XML fails.</summary>
+        /// <summary>Loads the document; malformed XML fails.</summary>
         public void Load(string xml)
         {
             _xml = XDocument.Parse(xml);
@@ -29,25 +27,20 @@ namespace LDCQuery
     }
 
     /// <summary>
+    /// A set of queries loaded from XML.
+    /// </summary>
+    [ComVisible(true)]
+    [ProgId("LDCQuery.Queries")]
+    public class Queries : QueryDocument
+    {
+    }
+
+    /// <summary>
     /// One query loaded from XML.
     /// </summary>
     [ComVisible(true)]
     [ProgId("LDCQuery.Query")]
-    public class Query
+    public class Query : QueryDocument
     {
-        private XDocument _xml;
-
-        /// <summary>The loaded XML as text; setting it loads the text.</summary>
-        public string Text
-        {
-            get { return _xml == null ? string.Empty : _xml.ToString(); }
-            set { Load(value); }
-        }
-
-        /// <summary>Loads the query; malformed XML fails.</summary>
-        public void Load(string xml)
-        {
-            _xml = XDocument.Parse(xml);
-        }
     }
 }
