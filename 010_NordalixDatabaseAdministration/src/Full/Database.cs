@@ -97,6 +97,15 @@ namespace Nordalix.Database.Administration.Full
 
         public ViewCollection Views { get; private set; }
 
+        private IEnumerable<File> Files
+        {
+            get
+            {
+                return DocumentTemplates.ToArray().Concat<File>(Reports.ToArray()).Concat(Filters.ToArray()).Concat(Views.ToArray())
+                    .Concat(new File[] { SettingsFile, VbaFile, ActionpadsFile });
+            }
+        }
+
         #endregion Properties
 
         #region Methods
@@ -117,6 +126,9 @@ namespace Nordalix.Database.Administration.Full
             Reports.Refresh();
             Filters.Refresh();
             Views.Refresh();
+            SettingsFile.Refresh(null);
+            VbaFile.Refresh(null);
+            ActionpadsFile.Refresh(null);
             StoredProcedures = new StoredProcedureCollection(this);
         }
 
@@ -132,11 +144,7 @@ namespace Nordalix.Database.Administration.Full
                 .Concat(Policies.ToArray())
                 .Concat(Tables.ToArray())
                 .Concat(Relations.ToArray())
-                .Concat(DocumentTemplates.ToArray())
-                .Concat(Reports.ToArray())
-                .Concat(Filters.ToArray())
-                .Concat(Views.ToArray())
-                .Concat(new AttributedItem[] { SettingsFile, VbaFile, ActionpadsFile });
+                .Concat(Files);
             foreach (AttributedItem item in items)
             {
                 item.CollectBatchItems(batch);
@@ -168,17 +176,22 @@ namespace Nordalix.Database.Administration.Full
             }
 
             Apply<Simple.Category>(items, c => Categories.Lookup(c.Id), c => Categories.Add(c));
-            Apply<Simple.LocaleString>(items, s => Categories.LookupString(s.Id), s => Categories.Lookup(s.CategoryId).LocaleStrings.Add(s));
+            Apply<Simple.LocaleString>(items, s => Categories.LookupString(s.Id),
+                s => (Categories.Lookup(s.CategoryId) ?? throw new ItemDoesNotExistException("category", s.CategoryId)).LocaleStrings.Add(s));
             Apply<Simple.Group>(items, g => Groups.Lookup(g.Id), g => Groups.Add(g, true));
             Apply<Simple.User>(items, u => Users.Lookup(u.Id), u => Users.Add(u));
             Apply<Simple.Policy>(items, p => Policies.Lookup(p.Id), p => Policies.Add(p, true));
             Apply<Simple.Table>(items, t => Tables.Lookup(t.Id), t => Tables.Add(t));
             Apply<Simple.Relation>(items, r => Relations.Lookup(r.Id), r => Relations.Add(r));
             Apply<Simple.Field>(items, f => Tables.LookupField(f.Id), f => Tables.Lookup(f.Table).Fields.Add(f));
+            Apply<Simple.File>(items, f => Files.FirstOrDefault(file => file.Id == f.Id), f => AddFile(f.FileType).Merge(f));
 
-            foreach (SimpleItem item in items.GetDeletedItems(typeof(SimpleItem), true))
+            Type[] dependentsFirst = { typeof(Simple.File), typeof(Simple.Field), typeof(Simple.Relation), typeof(Simple.Table),
+                typeof(Simple.Policy), typeof(Simple.User), typeof(Simple.Group), typeof(Simple.LocaleString), typeof(Simple.Category) };
+            foreach (SimpleItem item in dependentsFirst.SelectMany(t => items.GetDeletedItems(t, true)))
             {
-                AttributedItem deleted = item is Simple.Relation ? Relations.Lookup(item.Id)
+                AttributedItem deleted = item is Simple.File ? Files.FirstOrDefault(file => file.Id == item.Id)
+                    : item is Simple.Relation ? Relations.Lookup(item.Id)
                     : item is Simple.Field ? Tables.LookupField(item.Id)
                     : item is Simple.Table ? Tables.Lookup(item.Id)
                     : item is Simple.Policy ? Policies.Lookup(item.Id)
@@ -198,8 +211,10 @@ namespace Nordalix.Database.Administration.Full
         private static void Apply<T>(SimpleItemContainer items, Func<T, AttributedItem> lookup, Action<T> add)
             where T : Simple.AttributedItem
         {
-            foreach (T item in items.GetNewOrModifiedItems(typeof(T), true).Cast<T>())
+            // A stored item whose only change is in one of its strings (a display name) counts too.
+            foreach (T item in items.ToList().OfType<T>().Where(i => i.State == ItemState.New || i.State == ItemState.Modified || i._attributes.Values.Any(a => a.IsDirty)))
             {
+                items.RemoveItem(item);
                 AttributedItem target = lookup(item);
                 if (target != null)
                 {
@@ -209,6 +224,26 @@ namespace Nordalix.Database.Administration.Full
                 {
                     add(item);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A new file of the type's collection; the settings, macro and action pad files are single.
+        /// </summary>
+        private File AddFile(FileType fileType)
+        {
+            switch (fileType.Id)
+            {
+                case 111:
+                    return Filters.Add();
+                case 112:
+                    return Views.Add();
+                case 113:
+                    return DocumentTemplates.Add();
+                case 114:
+                    return Reports.Add();
+                default:
+                    return Files.First(f => f.FileType.Id == fileType.Id);
             }
         }
 

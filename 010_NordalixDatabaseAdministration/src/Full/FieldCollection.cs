@@ -138,6 +138,12 @@ namespace Nordalix.Database.Administration.Full
                 // the field stays in the collection, marked deleted by the catch below, and the
                 // caller receives AddFieldException with the cause inside.
                 field.Merge(simpleField);
+                // The merge sets the name directly; as the Name setter does, it fills an empty
+                // display name, which would otherwise not be sent.
+                if (field.DisplayName != null && field.DisplayName.IsEmpty)
+                {
+                    field.DisplayName.SetStrings(field.Name);
+                }
                 _log.InfoFormat("Added field. [name={0}]", field.Name);
             }
             catch (Exception ex)
