@@ -19,15 +19,25 @@ namespace Nordalix.Database.Administration.Core
                 throw new ArgumentRequiredException("group");
             }
 
-            if (string.IsNullOrWhiteSpace(group.Name))
+            this.ValidateName(group.Name, group.Id);
+        }
+
+        public void ValidateName(string name)
+        {
+            this.ValidateName(name, null);
+        }
+
+        private void ValidateName(string name, int? id)
+        {
+            if (string.IsNullOrWhiteSpace(name))
             {
                 throw new SecurityObjectNameIsNullException("group");
             }
 
             if (this.Groups != null
-                && this.Groups.Any(g => g != null && g.Id != group.Id && ValidationRules.AreEqual(g.Name, group.Name)))
+                && this.Groups.Any(g => g != null && g.Id != id && ValidationRules.AreEqual(g.Name, name)))
             {
-                throw new SecurityObjectNameAlreadyExistsException("group", group.Name);
+                throw new SecurityObjectNameAlreadyExistsException("group", name);
             }
         }
     }

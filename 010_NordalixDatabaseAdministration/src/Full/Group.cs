@@ -177,5 +177,14 @@ namespace Nordalix.Database.Administration.Full
             base.Validate();
             new GroupValidation(this).Validate();
         }
+
+        internal override void ValidateAttribute(string name, object value, bool changing)
+        {
+            base.ValidateAttribute(name, value, changing);
+            if (String.Compare(name, "name", true) == 0)
+            {
+                new GroupValidation(this).ValidateName(value != null ? value.ToString() : null);
+            }
+        }
     }
 }
