@@ -35,11 +35,11 @@ namespace Nordalix.Database.Administration.Simple
 		}
 
 		/// <summary>
-		/// Read from the "issystem" attribute, as on the full item.
+		/// True for the items the system owns: ids 1 to 1000, as on the full item.
 		/// </summary>
 		public bool IsSystem
 		{
-			get { return GetAttribute("issystem", false); }
+			get { return Id > 0 && Id <= 1000; }
 		}
 
 		/// <summary>
