@@ -107,63 +107,6 @@ namespace Nordalix.Database.Administration.Core.Templates
         #region Methods
 
         /// <summary>
-        /// Reads every template of a &lt;templates&gt; element; names must be unique.
-        /// </summary>
-        public static Template[] Load(XElement element)
-        {
-            if (element == null)
-            {
-                throw new InvalidTemplateXmlException("No xml was given.");
-            }
-
-            var templates = new List<Template>();
-
-            foreach (var child in element.Elements())
-            {
-                var template = Parse(child);
-
-                if (templates.Any(t => string.Compare(t.Name, template.Name, StringComparison.OrdinalIgnoreCase) == 0))
-                {
-                    throw new TemplateAlreadyExistsException(template.Name);
-                }
-
-                templates.Add(template);
-            }
-
-            return templates.ToArray();
-        }
-
-        /// <summary>
-        /// Reads one template; the element name gives its type.
-        /// </summary>
-        public static Template Parse(XElement element)
-        {
-            switch (element.Name.LocalName)
-            {
-                case "table":
-                    return new TableTemplate(element);
-
-                case "field":
-                    return new FieldTemplate(element);
-
-                case "package":
-                    return new FieldPackageTemplate(element);
-
-                case "relation":
-                    return new RelationTemplate(element);
-
-                case "string":
-                    return new StringTemplate(element);
-
-                case "category":
-                    return new CategoryTemplate(element);
-
-                default:
-                    throw new InvalidTemplateXmlException(string.Format("Unknown template element '{0}'.", element.Name.LocalName));
-            }
-        }
-
-        /// <summary>
         /// True when the template has no table conditions or the table matches them.
         /// </summary>
         public bool AppliesToTable(Full.Table table)
