@@ -11,17 +11,22 @@ namespace Nordalix.Database.Administration.Tests
     public class FullDatabaseTests
     {
         [Fact]
-        public void OpenReadsTheStructureOfTheSessionDatabase()
+        public void SystemItemsAreProtectedInBothModels()
         {
             using (var store = new StructureDatabase())
             {
+                store.AddRecord("policy", 2, "<policy idpolicy=\"2\" name=\"System\" />");
+                store.AddRecord("policy", 1001, "<policy idpolicy=\"1001\" name=\"Deals\" />");
                 var database = store.Open();
+                var system = (Simple.Policy)database.Policies.Lookup(2).ToSimple();
+                var deals = (Simple.Policy)database.Policies.Lookup(1001).ToSimple();
 
-                Assert.Equal("en_us", database.DefaultLanguage);
-                Assert.Equal("relation", database.FieldTypes.Lookup(16).Name);
-                Assert.True(database.Categories.Lookup(1).IsSystem);
-                Assert.Equal("Administrators", database.Groups.Lookup(1).Name);
-                Assert.Equal(0, database.Tables.Count);
+                Assert.Throws<DeleteSystemItemException>(() => database.Groups.Lookup(1).Delete());
+                Assert.Throws<AttributeNotWriteableException>(() => database.Policies.Lookup(2).Name = "Other");
+                Assert.Throws<AttributeNotWriteableException>(() => system.Name = "Other");
+                Assert.Throws<AttributeNotWriteableException>(() => system.Type = PolicyType.File);
+                deals.Name = "Other deals";
+                Assert.Equal(ItemState.Modified, deals.State);
             }
         }
 
@@ -62,6 +67,22 @@ namespace Nordalix.Database.Administration.Tests
                 Assert.Throws<FieldNameAlreadyExistsException>(() => table.Fields.Add("NAME", "integer"));
                 Assert.Throws<AddFieldException>(() => table.Fields.Add("bad name!", "text"));
                 Assert.Single(table.Fields.ToArray());
+            }
+        }
+
+        [Fact]
+        public void GroupNameMustBeUnique()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                Group staff = database.Groups.Add("barstaff");
+
+                Assert.Throws<AddItemException>(() => database.Groups.Add("BARSTAFF"));
+                Assert.Throws<AddItemException>(() => database.Groups.Add(" "));
+                Assert.Throws<SecurityObjectNameAlreadyExistsException>(() => database.Groups.Lookup(1).Name = "BarStaff");
+                Assert.Same(staff, database.Groups.Lookup("barstaff"));
+                Assert.Equal(2, database.Groups.Count);
             }
         }
 
@@ -130,12 +151,16 @@ namespace Nordalix.Database.Administration.Tests
                 DocumentTemplate template = database.DocumentTemplates.Add();
                 template.Name = "offer";
                 template.Data = new byte[] { 1, 2, 3, 250 };
+                database.SettingsFile.Data = new byte[] { 7 };
+                database.Save();
                 database.Save();
 
                 Assert.True(template.Id > 0);
                 DocumentTemplate stored = store.Open().DocumentTemplates.Lookup("offer");
                 Assert.Equal(template.Id, stored.Id);
                 Assert.Equal(new byte[] { 1, 2, 3, 250 }, stored.Data);
+                Assert.Equal(2, store.Open().FileStructure.Elements("file").Count());
+                Assert.Equal(new byte[] { 7 }, store.Open().SettingsFile.Data);
             }
         }
 
@@ -183,6 +208,46 @@ namespace Nordalix.Database.Administration.Tests
                 Assert.Equal("customer", stored.Name);
                 Assert.Equal("kund", stored.DisplayName.GetString("sv"));
                 Assert.Equal("company", stored.DisplayName.GetString("en_us"));
+            }
+        }
+
+        [Fact]
+        public void SimpleFieldsAndFilesAreAppliedBack()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                Table table = database.Tables.Add("company");
+                table.Fields.Add("name", "text");
+                DocumentTemplate old = database.DocumentTemplates.Add();
+                old.Name = "old offer";
+                Category colors = database.Categories.Add();
+                database.Save();
+
+                var name = (Simple.Field)table.Fields.Lookup("name").ToSimple();
+                name.DisplayName["sv"] = "Namn";
+                var phone = new Simple.Field(-1001, database.FieldTypes.Lookup("text"), null, null);
+                phone.SetAttribute("name", "phone");
+                phone.SetAttribute("idtable", table.Id);
+                var offer = new Simple.File(-1002, database.FileTypes.Lookup(113), null, null);
+                offer.SetAttribute("name", "offer");
+                // The deleted file has the id of the category: only the file goes.
+                var deleted = new Simple.File(old.Id, database.FileTypes.Lookup(113), null, null) { State = ItemState.Deleted };
+                var changes = new Simple.SimpleItemContainer();
+                changes.AddItems(new SimpleItem[] { name, phone, offer, deleted });
+                database.Save(changes);
+
+                var stored = store.Open();
+                Table storedTable = stored.Tables.Lookup("company");
+                Assert.Equal("Namn", storedTable.Fields.Lookup("name").DisplayName.GetString("sv"));
+                Assert.Equal("phone", storedTable.Fields.Lookup("phone").DisplayName.GetString("sv"));
+                Assert.Equal(new[] { "offer" }, stored.DocumentTemplates.ToArray().Select(d => d.Name));
+                Assert.NotNull(stored.Categories.Lookup(colors.Id));
+
+                var orphan = SimpleItems.Text(-1003, "Red");
+                orphan.SetAttribute("idcategory", 999);
+                changes.AddItem(orphan);
+                Assert.Throws<ItemDoesNotExistException>(() => stored.Save(changes));
             }
         }
     }

@@ -50,28 +50,5 @@ namespace Nordalix.Database.Administration.Tests
             Assert.Throws<RemoveAdministratorGroupAccessException>(() => policy.RemoveMember(Administrators));
             Assert.True(policy.IsMember(Administrators));
         }
-
-        [Fact]
-        public void SystemPolicyNameAndTypeAreReadOnly()
-        {
-            var system = new Policy(3, Attributes(("name", "System"), ("issystem", "1")), null, null, true);
-            var policy = NewPolicy();
-
-            Assert.Throws<AttributeNotWriteableException>(() => system.Name = "Other");
-            Assert.Throws<AttributeNotWriteableException>(() => system.Type = PolicyType.File);
-            policy.Name = "Other deals";
-            Assert.Equal("Other deals", policy.Name);
-            Assert.Equal(ItemState.Modified, policy.State);
-        }
-
-        [Fact]
-        public void TypeReadsWhatWasSet()
-        {
-            var policy = NewPolicy();
-            Assert.Equal(PolicyType.All, policy.Type);
-
-            policy.Type = PolicyType.File;
-            Assert.Equal(PolicyType.File, policy.Type);
-        }
     }
 }

@@ -34,6 +34,17 @@ namespace Nordalix.Database.Administration.Tests
             return new Full.Database(_session);
         }
 
+        /// <summary>
+        /// Stores a record as the server holds it, for an item no client can add (a system item).
+        /// </summary>
+        public void AddRecord(string table, int id, string xml)
+        {
+            using (var connection = Structure.Open(_name))
+            {
+                Run(connection, "INSERT INTO ldc_records (tablename, id, xml) VALUES (@p0, @p1, @p2)", table, id, xml);
+            }
+        }
+
         public void Dispose()
         {
             _session.Logout();
