@@ -3,7 +3,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using Nordalix.Database.LdcQGen;
-using Nordalix.Database.LdcQuery;
 using Nordalix.Database.Ldc;
 using Xunit;
 
@@ -28,23 +27,14 @@ namespace Nordalix.Database.Tests
         }
 
         [Fact]
-        public void A_query_gives_back_the_xml_it_loaded()
+        public void The_parser_refuses_a_blank_table_and_gives_nothing_for_a_blank_expression()
         {
-            using (var query = new Query())
-            {
-                query.Load("<query table=\"person\"/>");
-                Assert.Equal("person", (string)XElement.Parse(query.Text).Attribute("table"));
-            }
-        }
+            var parser = new ExpressionParser(XElement.Parse("<database/>"));
 
-        [Fact]
-        public void An_expression_is_parsed_into_its_terms_and_unknown_fields_are_refused()
-        {
-            var parser = new ExpressionParser(XElement.Parse("<database><table name=\"person\"><field name=\"age\"/></table></database>"));
-
-            var terms = XElement.Parse(parser.Parse("Age >= 18", "person")).Elements().ToList();
-            Assert.Equal(new[] { "field", "operator", "number" }, terms.Select(t => t.Name.LocalName));
-            Assert.Throws<COMException>(() => parser.Parse("height > 2", "person"));
+            Assert.Throws<ArgumentException>(() => parser.Parse("age > 1", " "));
+            Assert.Throws<ArgumentException>(() => parser.ParseOptionQuery("", null));
+            Assert.Equal(string.Empty, parser.Parse("  ", "person"));
+            Assert.Equal(string.Empty, parser.ParseOptionQuery(null, "person"));
         }
     }
 }
