@@ -314,12 +314,14 @@ namespace DevExpress.XtraCharts
 			int nArgs = Math.Max(1, pArgs.Count);
 			// Value of each series at each argument, stacked or as a share where the view says so.
 			double[,] aLow = new double[m_pSeries.Count, nArgs], aHigh = new double[m_pSeries.Count, nArgs];
+			double[] aTotal = new double[nArgs];
 			for (int a = 0; a < pArgs.Count; a++)
 			{
 				double dPos = 0, dNeg = 0, dTotal = 0;
 				for (int s = 0; s < m_pSeries.Count; s++)
 					if (pByArg[s].ContainsKey(pArgs[a]))
 						dTotal += Math.Abs(pByArg[s][pArgs[a]].Value);
+				aTotal[a] = dTotal;
 				for (int s = 0; s < m_pSeries.Count; s++)
 				{
 					double v = pByArg[s].ContainsKey(pArgs[a]) ? pByArg[s][pArgs[a]].Value : 0;
@@ -500,7 +502,7 @@ namespace DevExpress.XtraCharts
 						if (pByArg[s].ContainsKey(pArgs[a]))
 						{
 							PointF pt = pLine[i++];
-							string sText = pSeries.PointOptions.GetText(pSeries.Name, pByArg[s][pArgs[a]], 0);
+							string sText = pSeries.PointOptions.GetText(pSeries.Name, pByArg[s][pArgs[a]], bFull ? aTotal[a] : 0);
 							SizeF pSize = g.MeasureString(sText, pSeries.Label.Font);
 							pLabels.Add(() => PaintLabel(pSeries.Label, sText, bRotated ? new PointF(pt.X + pSize.Width / 2 + 4, pt.Y) : new PointF(pt.X, pt.Y - pSize.Height)));
 						}

@@ -33,6 +33,7 @@ namespace DevExpress.XtraPivotGrid
         private Rectangle m_pSelection = Rectangle.Empty;
         private Point m_pSelectionAnchor = new Point(-1, -1);
         private PivotGridField m_pDragField;
+        private Point m_pDragStart;
         private PivotGridField m_pResizeField;
         private ToolStripDropDown m_pFilterDropDown;
         private int m_nResizeStart;
@@ -910,6 +911,7 @@ namespace DevExpress.XtraPivotGrid
 
             PivotGridHitInfo pHit = CalcHitInfo(e.Location);
             m_pDragField = e.Button == MouseButtons.Left ? pHit.HeaderField : null;
+            m_pDragStart = e.Location;
 
             if (m_pDragField != null && CanFilter(m_pDragField))
             {
@@ -1017,7 +1019,9 @@ namespace DevExpress.XtraPivotGrid
             m_pDragField = null;
             m_pSelectionAnchor = new Point(-1, -1);
 
-            if (pDragField != null && pDragField.Options.AllowDrag != DefaultBoolean.False)
+            Size pDragSize = SystemInformation.DragSize;
+            if (pDragField != null && pDragField.Options.AllowDrag != DefaultBoolean.False
+                && (Math.Abs(e.X - m_pDragStart.X) > pDragSize.Width / 2 || Math.Abs(e.Y - m_pDragStart.Y) > pDragSize.Height / 2))
             {
                 DropField(pDragField, e.Location);
             }
@@ -1222,14 +1226,26 @@ namespace DevExpress.XtraPivotGrid
 
         /// <summary>
         /// The grid as rows of text: the filter and data field captions, one line per column field (and the data
-        /// field captions when there are several), then one line per grid row with its row values and cell texts.
+        /// field captions when there are several), then one line per grid row with its row values and cell texts; the
+        /// style holds the print options' lines, headings and separators and the cells' appearances.
         /// </summary>
-        string[][] IPrintableContent.GetPrintRows(out int nHeaderRows)
+        string[][] IPrintableContent.GetPrintRows(out int nHeaderRows, out PrintTableStyle pStyle)
         {
             PivotGridEngine pEngine = Engine;
             List<string[]> oRows = new List<string[]>();
             int nRowLevels = RowLevels(pEngine);
             int nWidth = nRowLevels + pEngine.ColumnCount;
+            pStyle = new PrintTableStyle();
+            pStyle.HorzLines = PrintOption(m_pOptionsPrint.PrintHorzLines, m_pOptionsView.ShowHorzLines);
+            pStyle.VertLines = PrintOption(m_pOptionsPrint.PrintVertLines, m_pOptionsView.ShowVertLines);
+            pStyle.HeadersOnEveryPage = m_pOptionsPrint.PrintHeadersOnEveryPage;
+            for (int c = pEngine.DataCount; c < pEngine.ColumnCount; c += pEngine.DataCount)
+            {
+                if (StartsRun(pEngine.Columns, c / pEngine.DataCount, 0))
+                {
+                    pStyle.ColumnGaps[nRowLevels + c] = m_pOptionsPrint.ColumnFieldValueSeparator;
+                }
+            }
 
             List<PivotGridField> oFilterFields = GetAreaFields(PivotArea.FilterArea);
             if (oFilterFields.Count > 0 && PrintOption(m_pOptionsPrint.PrintFilterHeaders, m_pOptionsView.ShowFilterHeaders))
@@ -1314,6 +1330,12 @@ namespace DevExpress.XtraPivotGrid
                 for (int c = 0; c < pEngine.ColumnCount; c++)
                 {
                     oLine[nRowLevels + c] = pEngine.GetCellText(c, r);
+                    pStyle.Cells[new Point(nRowLevels + c, oRows.Count)] = GetCellAppearance(pEngine, c, r, false);
+                }
+
+                if (r > 0 && StartsRun(pEngine.Rows, r, 0))
+                {
+                    pStyle.RowGaps[oRows.Count] = m_pOptionsPrint.RowFieldValueSeparator;
                 }
 
                 oRows.Add(oLine);
@@ -1328,61 +1350,6 @@ namespace DevExpress.XtraPivotGrid
             }
 
             return oRows.ToArray();
-        }
-
-        bool IPrintableContent.PrintAsPicture
-        {
-            get { return false; }
-        }
-
-        /// <summary>Draws the grid's rows of text as a table filling the bounds.</summary>
-        void IPrintableContent.PaintPrint(Graphics g, Rectangle bounds)
-        {
-            int nHeaderRows;
-            string[][] oRows = ((IPrintableContent)this).GetPrintRows(out nHeaderRows);
-            if (oRows.Length == 0)
-            {
-                return;
-            }
-
-            int nColumns = 1;
-            foreach (string[] oLine in oRows)
-            {
-                nColumns = Math.Max(nColumns, oLine.Length);
-            }
-
-            float fWidth = (float)bounds.Width / nColumns;
-            float fHeight = Math.Min((float)bounds.Height / oRows.Length, Font.GetHeight(g) * 1.5f);
-            bool bHorzLines = PrintOption(m_pOptionsPrint.PrintHorzLines, m_pOptionsView.ShowHorzLines);
-            bool bVertLines = PrintOption(m_pOptionsPrint.PrintVertLines, m_pOptionsView.ShowVertLines);
-            using (StringFormat pFormat = new StringFormat(StringFormatFlags.NoWrap))
-            {
-                pFormat.LineAlignment = StringAlignment.Center;
-                pFormat.Trimming = StringTrimming.EllipsisCharacter;
-                for (int r = 0; r < oRows.Length; r++)
-                {
-                    for (int c = 0; c < oRows[r].Length; c++)
-                    {
-                        RectangleF pCell = new RectangleF(bounds.X + c * fWidth, bounds.Y + r * fHeight, fWidth, fHeight);
-                        if (r < nHeaderRows)
-                        {
-                            g.FillRectangle(Brushes.Gainsboro, pCell);
-                        }
-
-                        pFormat.Alignment = r >= nHeaderRows && c >= oRows[r].Length - Engine.ColumnCount ? StringAlignment.Far : StringAlignment.Near;
-                        g.DrawString(oRows[r][c], Font, Brushes.Black, pCell, pFormat);
-                        if (bHorzLines)
-                        {
-                            g.DrawLine(Pens.Gray, pCell.Left, pCell.Bottom, pCell.Right, pCell.Bottom);
-                        }
-
-                        if (bVertLines)
-                        {
-                            g.DrawLine(Pens.Gray, pCell.Right, pCell.Top, pCell.Right, pCell.Bottom);
-                        }
-                    }
-                }
-            }
         }
 
         #endregion

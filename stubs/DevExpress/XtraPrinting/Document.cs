@@ -25,8 +25,11 @@ namespace DevExpress.XtraPrinting
 		internal string[][] Rows { get; private set; } = new string[0][];
 		internal int HeaderRows { get; private set; }
 
+		/// <summary>How the content's rows print.</summary>
+		internal PrintTableStyle Style { get; private set; } = new PrintTableStyle();
+
 		/// <summary>The component when it prints as a picture; null for a table.</summary>
-		internal IPrintableContent Picture { get; private set; }
+		internal IPrintablePicture Picture { get; private set; }
 
 		public int PageCount
 		{
@@ -65,11 +68,12 @@ namespace DevExpress.XtraPrinting
 			}
 		}
 
-		internal void SetContent(List<PrintPage> pPages, string[][] pRows, int nHeaderRows, IPrintableContent pPicture)
+		internal void SetContent(List<PrintPage> pPages, string[][] pRows, int nHeaderRows, PrintTableStyle pStyle, IPrintablePicture pPicture)
 		{
 			Pages = pPages;
 			Rows = pRows ?? new string[0][];
 			HeaderRows = nHeaderRows;
+			Style = pStyle ?? new PrintTableStyle();
 			Picture = pPicture;
 		}
 	}
@@ -83,7 +87,29 @@ namespace DevExpress.XtraPrinting
 		internal StringAlignment Alignment;
 		internal StringAlignment LineAlignment = StringAlignment.Center;
 		internal bool Border;
+		internal bool HorzLines = true;
+		internal bool VertLines = true;
 		internal bool Shaded;
+		internal Color BackColor;
+		internal Color ForeColor;
+
+		/// <summary>The lines of a table cell's border (start and end points) that its HorzLines and VertLines keep.</summary>
+		internal List<PointF[]> GetLines()
+		{
+			RectangleF r = Bounds;
+			List<PointF[]> pLines = new List<PointF[]>();
+			if (Border && HorzLines)
+			{
+				pLines.Add(new[] { new PointF(r.Left, r.Top), new PointF(r.Right, r.Top) });
+				pLines.Add(new[] { new PointF(r.Left, r.Bottom), new PointF(r.Right, r.Bottom) });
+			}
+			if (Border && VertLines)
+			{
+				pLines.Add(new[] { new PointF(r.Left, r.Top), new PointF(r.Left, r.Bottom) });
+				pLines.Add(new[] { new PointF(r.Right, r.Top), new PointF(r.Right, r.Bottom) });
+			}
+			return pLines;
+		}
 	}
 
 	/// <summary>One page, in hundredths of an inch.</summary>
@@ -93,7 +119,7 @@ namespace DevExpress.XtraPrinting
 		internal Rectangle Margins;
 		internal List<PrintCell> Cells = new List<PrintCell>();
 		internal RectangleF PictureBounds;
-		internal IPrintableContent Picture;
+		internal IPrintablePicture Picture;
 
 		/// <summary>Draws the page on g, whose units must be hundredths of an inch.</summary>
 		internal void Paint(Graphics g)
@@ -104,11 +130,15 @@ namespace DevExpress.XtraPrinting
 			{
 				foreach (PrintCell c in Cells)
 				{
-					if (c.Shaded)
+					if (!c.BackColor.IsEmpty)
+						using (Brush pBack = new SolidBrush(c.BackColor))
+							g.FillRectangle(pBack, c.Bounds);
+					else if (c.Shaded)
 						g.FillRectangle(pShade, c.Bounds);
-					if (c.Border)
-						g.DrawRectangle(pBorder, c.Bounds.X, c.Bounds.Y, c.Bounds.Width, c.Bounds.Height);
-					DrawText(g, c.Text, c.Font, Brushes.Black, c.Border ? RectangleF.Inflate(c.Bounds, -3, 0) : c.Bounds, c.Alignment, c.LineAlignment);
+					foreach (PointF[] pLine in c.GetLines())
+						g.DrawLine(pBorder, pLine[0], pLine[1]);
+					using (Brush pText = new SolidBrush(c.ForeColor.IsEmpty ? Color.Black : c.ForeColor))
+						DrawText(g, c.Text, c.Font, pText, c.Border ? RectangleF.Inflate(c.Bounds, -3, 0) : c.Bounds, c.Alignment, c.LineAlignment);
 				}
 			}
 			if (Picture != null)

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Globalization;
 using System.Linq;
+using DevExpress.Utils;
 
 namespace DevExpress.XtraPrinting
 {
@@ -42,6 +43,7 @@ namespace DevExpress.XtraPrinting
 			List<PrintPage> pPages = new List<PrintPage>();
 			string[][] pRows = null;
 			int nHeaderRows = 0;
+			PrintTableStyle pStyle = null;
 
 			Graphics g;
 			using (Bitmap pMeasureBitmap = PrintPage.CreateBitmap(new SizeF(1, 1), 100, out g))
@@ -53,15 +55,15 @@ namespace DevExpress.XtraPrinting
 					throw new InvalidOperationException("The margins leave no room on the page.");
 				if (pContent != null)
 				{
-					pRows = pContent.GetPrintRows(out nHeaderRows);
-					if (pContent.PrintAsPicture)
+					pRows = pContent.GetPrintRows(out nHeaderRows, out pStyle);
+					if (pContent is IPrintablePicture)
 					{
 						float fScale = Math.Min(1f, pDocument.ScaleFactor);
-						PrintPage pPage = new PrintPage { Picture = pContent, PictureBounds = new RectangleF(rBody.X, rBody.Y, rBody.Width * fScale, rBody.Height * fScale) };
+						PrintPage pPage = new PrintPage { Picture = (IPrintablePicture)pContent, PictureBounds = new RectangleF(rBody.X, rBody.Y, rBody.Width * fScale, rBody.Height * fScale) };
 						pPages.Add(pPage);
 					}
 					else
-						pPages.AddRange(PageTable(g, pRows ?? new string[0][], nHeaderRows, rBody, pDocument.ScaleFactor, pDocument.AutoFitToPagesWidth));
+						pPages.AddRange(PageTable(g, pRows ?? new string[0][], nHeaderRows, pStyle ?? new PrintTableStyle(), rBody, pDocument.ScaleFactor, pDocument.AutoFitToPagesWidth));
 				}
 				if (pPages.Count == 0)
 					pPages.Add(new PrintPage());
@@ -73,7 +75,7 @@ namespace DevExpress.XtraPrinting
 					AddBand(pPages[i], pHeaderFooter.Footer, new RectangleF(rContent.X, rContent.Bottom - fFooter, rContent.Width, fFooter), i, pPages.Count);
 				}
 			}
-			pDocument.SetContent(pPages, pRows, nHeaderRows, pContent != null && pContent.PrintAsPicture ? pContent : null);
+			pDocument.SetContent(pPages, pRows, nHeaderRows, pStyle, pContent as IPrintablePicture);
 		}
 
 		private static float GetBandHeight(Graphics g, PageArea pArea)
@@ -113,9 +115,10 @@ namespace DevExpress.XtraPrinting
 
 		/// <summary>
 		/// Lays the rows out in columns as wide as their widest text and pages them down, then across when the table is
-		/// wider than the page; the heading rows repeat on every page.
+		/// wider than the page; the heading rows repeat on every page or start each column band as the style says, which
+		/// also gives the lines, the gaps before rows and columns and the cells' colours.
 		/// </summary>
-		private static List<PrintPage> PageTable(Graphics g, string[][] pRows, int nHeaderRows, RectangleF rBody, float fScaleFactor, int nFitPagesWide)
+		private static List<PrintPage> PageTable(Graphics g, string[][] pRows, int nHeaderRows, PrintTableStyle pStyle, RectangleF rBody, float fScaleFactor, int nFitPagesWide)
 		{
 			List<PrintPage> pPages = new List<PrintPage>();
 			int nCols = pRows.Length == 0 ? 0 : pRows.Max(r => r == null ? 0 : r.Length);
@@ -134,6 +137,12 @@ namespace DevExpress.XtraPrinting
 				for (int c = 0; c < nCols; c++)
 					aWidths[c] = Math.Min(aWidths[c] * fScale, rBody.Width);
 				fRowHeight *= fScale;
+				// Gaps are in pixels; the page is in hundredths of an inch.
+				float[] aColumnGaps = new float[nCols], aRowGaps = new float[pRows.Length];
+				foreach (KeyValuePair<int, int> p in pStyle.ColumnGaps.Where(p => p.Key < nCols))
+					aColumnGaps[p.Key] = p.Value * 100f / 96f * fScale;
+				foreach (KeyValuePair<int, int> p in pStyle.RowGaps.Where(p => p.Key < pRows.Length))
+					aRowGaps[p.Key] = p.Value * 100f / 96f * fScale;
 				Font pCellFont = new Font("Tahoma", 8F * fScale), pHeadFont = new Font("Tahoma", 8F * fScale, FontStyle.Bold);
 
 				// Column bands that fit the page width.
@@ -141,15 +150,15 @@ namespace DevExpress.XtraPrinting
 				float fWidth = 0;
 				for (int c = 0; c < nCols; c++)
 				{
-					if (fWidth + aWidths[c] > rBody.Width + 0.5f && c > pBandStarts.Last())
+					float fGap = c > pBandStarts.Last() ? aColumnGaps[c] : 0;
+					if (fWidth + fGap + aWidths[c] > rBody.Width + 0.5f && c > pBandStarts.Last())
 					{
 						pBandStarts.Add(c);
-						fWidth = 0;
+						fWidth = fGap = 0;
 					}
-					fWidth += aWidths[c];
+					fWidth += fGap + aWidths[c];
 				}
 				nHeaderRows = Math.Min(nHeaderRows, pRows.Length);
-				int nRowsPerPage = Math.Max(1, (int)(rBody.Height / fRowHeight) - nHeaderRows);
 				for (int b = 0; b < pBandStarts.Count; b++)
 				{
 					int nFirstCol = pBandStarts[b], nEndCol = b + 1 < pBandStarts.Count ? pBandStarts[b + 1] : nCols;
@@ -158,24 +167,38 @@ namespace DevExpress.XtraPrinting
 					{
 						PrintPage pPage = new PrintPage();
 						float y = rBody.Y;
-						List<int> pPageRows = Enumerable.Range(0, nHeaderRows).Concat(Enumerable.Range(nRow, Math.Min(nRowsPerPage, pRows.Length - nRow))).ToList();
+						List<int> pPageRows = Enumerable.Range(0, pStyle.HeadersOnEveryPage || nRow == nHeaderRows ? nHeaderRows : 0).ToList();
+						int nFirstRow = nRow;
+						float fHeight = pPageRows.Count * fRowHeight;
+						while (nRow < pRows.Length && (nRow == nFirstRow || fHeight + aRowGaps[nRow] + fRowHeight <= rBody.Height + 0.5f))
+						{
+							fHeight += (nRow > nFirstRow ? aRowGaps[nRow] : 0) + fRowHeight;
+							pPageRows.Add(nRow++);
+						}
 						foreach (int r in pPageRows)
 						{
+							if (r > nFirstRow)
+								y += aRowGaps[r];
 							float x = rBody.X;
 							for (int c = nFirstCol; c < nEndCol; c++)
 							{
+								if (c > nFirstCol)
+									x += aColumnGaps[c];
 								string sText = pRows[r] != null && c < pRows[r].Length ? pRows[r][c] ?? "" : "";
+								AppearanceObject pLook;
+								pStyle.Cells.TryGetValue(new Point(c, r), out pLook);
 								pPage.Cells.Add(new PrintCell
 								{
 									Bounds = new RectangleF(x, y, aWidths[c], fRowHeight), Text = sText, Font = r < nHeaderRows ? pHeadFont : pCellFont,
-									Alignment = r >= nHeaderRows && IsNumber(sText) ? StringAlignment.Far : StringAlignment.Near, Border = true, Shaded = r < nHeaderRows
+									Alignment = r >= nHeaderRows && IsNumber(sText) ? StringAlignment.Far : StringAlignment.Near, Border = true, Shaded = r < nHeaderRows,
+									HorzLines = pStyle.HorzLines, VertLines = pStyle.VertLines,
+									BackColor = pLook == null ? Color.Empty : pLook.BackColor, ForeColor = pLook == null ? Color.Empty : pLook.ForeColor
 								});
 								x += aWidths[c];
 							}
 							y += fRowHeight;
 						}
 						pPages.Add(pPage);
-						nRow += nRowsPerPage;
 					}
 					while (nRow < pRows.Length);
 				}

@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using DevExpress.Utils;
 using NPOI.SS.UserModel;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
@@ -43,10 +44,12 @@ namespace DevExpress.XtraPrinting
 						foreach (PrintCell c in pPage.Cells)
 						{
 							XRect r = new XRect(c.Bounds.X, c.Bounds.Y, c.Bounds.Width, c.Bounds.Height);
-							if (c.Shaded)
+							if (!c.BackColor.IsEmpty)
+								g.DrawRectangle(new XSolidBrush(XColor.FromArgb(c.BackColor.ToArgb())), r);
+							else if (c.Shaded)
 								g.DrawRectangle(pShade, r);
-							if (c.Border)
-								g.DrawRectangle(pBorder, r);
+							foreach (PointF[] pLine in c.GetLines())
+								g.DrawLine(pBorder, pLine[0].X, pLine[0].Y, pLine[1].X, pLine[1].Y);
 							XFont pFont = new XFont(c.Font.FontFamily.Name, c.Font.SizeInPoints * 100 / 72,
 								(c.Font.Bold ? XFontStyleEx.Bold : XFontStyleEx.Regular) | (c.Font.Italic ? XFontStyleEx.Italic : XFontStyleEx.Regular));
 							XRect rText = c.Border ? new XRect(r.X + 3, r.Y, Math.Max(1, r.Width - 6), r.Height) : r;
@@ -54,7 +57,7 @@ namespace DevExpress.XtraPrinting
 							XSize s = g.MeasureString(sText, pFont);
 							double x = c.Alignment == StringAlignment.Far ? rText.Right - s.Width : c.Alignment == StringAlignment.Center ? rText.X + (rText.Width - s.Width) / 2 : rText.X;
 							double y = c.LineAlignment == StringAlignment.Far ? rText.Bottom - s.Height : c.LineAlignment == StringAlignment.Center ? rText.Y + (rText.Height - s.Height) / 2 : rText.Y;
-							g.DrawString(sText, pFont, XBrushes.Black, new XRect(x, y, s.Width, s.Height), XStringFormats.TopLeft);
+							g.DrawString(sText, pFont, c.ForeColor.IsEmpty ? XBrushes.Black : new XSolidBrush(XColor.FromArgb(c.ForeColor.ToArgb())), new XRect(x, y, s.Width, s.Height), XStringFormats.TopLeft);
 						}
 						if (pPage.Picture != null)
 						{
@@ -80,7 +83,7 @@ namespace DevExpress.XtraPrinting
 		}
 
 		/// <summary>The picture component drawn at PictureDpi, as PNG or, below the highest quality, JPEG.</summary>
-		private static MemoryStream RenderPicture(IPrintableContent pPicture, SizeF pSize, PdfJpegImageQuality nQuality)
+		private static MemoryStream RenderPicture(IPrintablePicture pPicture, SizeF pSize, PdfJpegImageQuality nQuality)
 		{
 			MemoryStream m = new MemoryStream();
 			using (Bitmap pBitmap = RenderPicture(pPicture, pSize))
@@ -101,7 +104,7 @@ namespace DevExpress.XtraPrinting
 			return m;
 		}
 
-		private static Bitmap RenderPicture(IPrintableContent pPicture, SizeF pSize)
+		private static Bitmap RenderPicture(IPrintablePicture pPicture, SizeF pSize)
 		{
 			Graphics g;
 			Bitmap pBitmap = PrintPage.CreateBitmap(pSize, PictureDpi, out g);
@@ -111,7 +114,7 @@ namespace DevExpress.XtraPrinting
 			return pBitmap;
 		}
 
-		private static string PictureToBase64Png(IPrintableContent pPicture, SizeF pSize)
+		private static string PictureToBase64Png(IPrintablePicture pPicture, SizeF pSize)
 		{
 			using (Bitmap pBitmap = RenderPicture(pPicture, pSize))
 			using (MemoryStream m = new MemoryStream())
@@ -170,11 +173,11 @@ namespace DevExpress.XtraPrinting
 			string sTitle = string.IsNullOrEmpty(pOptions.Title) ? Path.GetFileNameWithoutExtension(sFileName) : pOptions.Title;
 			if (pOptions.ExportMode == HtmlExportMode.SingleFile || pDocument.Picture != null)
 			{
-				File.WriteAllText(sFileName, HtmlPage(sTitle, HtmlTable(pDocument.Rows, pDocument.HeaderRows) + HtmlPicture(pDocument)), Encoding.UTF8);
+				File.WriteAllText(sFileName, HtmlPage(sTitle, HtmlTable(pDocument.Rows, pDocument.HeaderRows, pDocument.Style) + HtmlPicture(pDocument)), Encoding.UTF8);
 				return;
 			}
 			// Page by page: each page's texts as a table of its own, in one file or a file per page.
-			List<string> pBodies = pDocument.Pages.Select(p => HtmlPageTable(p)).ToList();
+			List<string> pBodies = pDocument.Pages.Select(p => HtmlPageTable(p, pDocument.Style)).ToList();
 			if (pOptions.ExportMode == HtmlExportMode.SingleFilePageByPage)
 				File.WriteAllText(sFileName, HtmlPage(sTitle, string.Join("<hr/>\r\n", pBodies)), Encoding.UTF8);
 			else
@@ -193,16 +196,18 @@ namespace DevExpress.XtraPrinting
 				+ "</head>\r\n<body>\r\n" + sBody + "</body>\r\n</html>\r\n";
 		}
 
-		private static string HtmlTable(string[][] pRows, int nHeaderRows)
+		private static string HtmlTable(string[][] pRows, int nHeaderRows, PrintTableStyle pStyle)
 		{
 			StringBuilder b = new StringBuilder("<table>\r\n");
 			for (int r = 0; r < pRows.Length; r++)
 			{
 				b.Append("<tr>");
-				foreach (string s in pRows[r] ?? new string[0])
+				string[] pCells = pRows[r] ?? new string[0];
+				for (int c = 0; c < pCells.Length; c++)
 				{
-					string sText = s ?? "";
-					b.Append(r < nHeaderRows ? "<th>" : DocumentBuilder.IsNumber(sText) ? "<td class=\"n\">" : "<td>")
+					string sText = pCells[c] ?? "";
+					string sStyle = HtmlCellStyle(pStyle, c, r);
+					b.Append(r < nHeaderRows ? "<th" + sStyle + ">" : DocumentBuilder.IsNumber(sText) ? "<td class=\"n\"" + sStyle + ">" : "<td" + sStyle + ">")
 						.Append(WebUtility.HtmlEncode(sText)).Append(r < nHeaderRows ? "</th>" : "</td>");
 				}
 				b.Append("</tr>\r\n");
@@ -210,13 +215,30 @@ namespace DevExpress.XtraPrinting
 			return b.Append("</table>\r\n").ToString();
 		}
 
-		/// <summary>A page's texts: the header and footer lines and its table cells row by row.</summary>
-		private static string HtmlPageTable(PrintPage pPage)
+		/// <summary>The style attribute of a cell: the lines the style leaves out and the cell's colours.</summary>
+		private static string HtmlCellStyle(PrintTableStyle pStyle, int nColumn, int nRow)
+		{
+			AppearanceObject pLook;
+			pStyle.Cells.TryGetValue(new Point(nColumn, nRow), out pLook);
+			string sStyle = (pStyle.HorzLines ? "" : "border-top:none;border-bottom:none;") + (pStyle.VertLines ? "" : "border-left:none;border-right:none;")
+				+ (pLook == null || pLook.BackColor.IsEmpty ? "" : string.Format("background:#{0:x6};", pLook.BackColor.ToArgb() & 0xFFFFFF))
+				+ (pLook == null || pLook.ForeColor.IsEmpty ? "" : string.Format("color:#{0:x6};", pLook.ForeColor.ToArgb() & 0xFFFFFF));
+			return sStyle.Length == 0 ? "" : " style=\"" + sStyle + "\"";
+		}
+
+		/// <summary>A page's texts: the header and footer lines and its table cells row by row, with the cells' colours.</summary>
+		private static string HtmlPageTable(PrintPage pPage, PrintTableStyle pDocumentStyle)
 		{
 			List<string[]> pRows = new List<string[]>();
+			PrintTableStyle pStyle = new PrintTableStyle { HorzLines = pDocumentStyle.HorzLines, VertLines = pDocumentStyle.VertLines };
 			foreach (IGrouping<float, PrintCell> pLine in pPage.Cells.GroupBy(c => c.Bounds.Y).OrderBy(g => g.Key))
-				pRows.Add(pLine.OrderBy(c => c.Bounds.X).Select(c => c.Text).ToArray());
-			return HtmlTable(pRows.ToArray(), 0);
+			{
+				List<PrintCell> pCells = pLine.OrderBy(c => c.Bounds.X).ToList();
+				for (int c = 0; c < pCells.Count; c++)
+					pStyle.Cells[new Point(c, pRows.Count)] = new AppearanceObject { BackColor = pCells[c].BackColor, ForeColor = pCells[c].ForeColor };
+				pRows.Add(pCells.Select(c => c.Text).ToArray());
+			}
+			return HtmlTable(pRows.ToArray(), 0, pStyle);
 		}
 
 		private static string HtmlPicture(Document pDocument)
@@ -236,6 +258,7 @@ namespace DevExpress.XtraPrinting
 			pBold.IsBold = true;
 			pHeadStyle.SetFont(pBold);
 			string[][] pRows = pDocument.Rows;
+			Dictionary<string, ICellStyle> pColorStyles = new Dictionary<string, ICellStyle>();
 			int nCols = 0;
 			for (int r = 0; r < pRows.Length; r++)
 			{
@@ -252,8 +275,11 @@ namespace DevExpress.XtraPrinting
 						pCell.SetCellValue(d);
 					else
 						pCell.SetCellValue(sText);
+					AppearanceObject pLook;
 					if (r < pDocument.HeaderRows)
 						pCell.CellStyle = pHeadStyle;
+					else if (pDocument.Style.Cells.TryGetValue(new Point(c, r), out pLook) && (!pLook.BackColor.IsEmpty || !pLook.ForeColor.IsEmpty))
+						pCell.CellStyle = GetExcelStyle(pBook, pColorStyles, pLook.BackColor, pLook.ForeColor);
 				}
 			}
 			for (int c = 0; c < nCols; c++)
@@ -272,6 +298,38 @@ namespace DevExpress.XtraPrinting
 			}
 			using (FileStream f = new FileStream(sFileName, FileMode.Create, FileAccess.Write))
 				pBook.Write(f);
+		}
+
+		/// <summary>The cell style of a fill and a font colour (either may be empty), one per pair.</summary>
+		private static ICellStyle GetExcelStyle(IWorkbook pBook, Dictionary<string, ICellStyle> pStyles, Color pBack, Color pFore)
+		{
+			string sKey = pBack.ToArgb() + "/" + pFore.ToArgb();
+			ICellStyle pStyle;
+			if (pStyles.TryGetValue(sKey, out pStyle))
+				return pStyle;
+			pStyle = pBook.CreateCellStyle();
+			IFont pFont = pBook.CreateFont();
+			if (pBook is NPOI.XSSF.UserModel.XSSFWorkbook)
+			{
+				if (!pBack.IsEmpty)
+					((NPOI.XSSF.UserModel.XSSFCellStyle)pStyle).SetFillForegroundColor(new NPOI.XSSF.UserModel.XSSFColor(new[] { pBack.R, pBack.G, pBack.B }));
+				if (!pFore.IsEmpty)
+					((NPOI.XSSF.UserModel.XSSFFont)pFont).SetColor(new NPOI.XSSF.UserModel.XSSFColor(new[] { pFore.R, pFore.G, pFore.B }));
+			}
+			else
+			{
+				// XLS holds a palette: the nearest of its colours.
+				NPOI.HSSF.UserModel.HSSFPalette pPalette = ((NPOI.HSSF.UserModel.HSSFWorkbook)pBook).GetCustomPalette();
+				if (!pBack.IsEmpty)
+					pStyle.FillForegroundColor = pPalette.FindSimilarColor(pBack.R, pBack.G, pBack.B).Indexed;
+				if (!pFore.IsEmpty)
+					pFont.Color = pPalette.FindSimilarColor(pFore.R, pFore.G, pFore.B).Indexed;
+			}
+			if (!pBack.IsEmpty)
+				pStyle.FillPattern = FillPattern.SolidForeground;
+			pStyle.SetFont(pFont);
+			pStyles[sKey] = pStyle;
+			return pStyle;
 		}
 
 		/// <summary>Reads a number as shown (group separators, currency, percent).</summary>
@@ -293,7 +351,15 @@ namespace DevExpress.XtraPrinting
 
 		internal static void ToRtf(Document pDocument, string sFileName)
 		{
-			StringBuilder b = new StringBuilder(@"{\rtf1\ansi\deff0{\fonttbl{\f0\fswiss Tahoma;}}\fs16" + "\r\n");
+			const string sHead = @"{\rtf1\ansi\deff0{\fonttbl{\f0\fswiss Tahoma;}}";
+			StringBuilder b = new StringBuilder(sHead + @"\fs16" + "\r\n");
+			List<Color> pColors = new List<Color>();
+			Func<Color, int> pColorIndex = c =>
+			{
+				if (!pColors.Contains(c))
+					pColors.Add(c);
+				return pColors.IndexOf(c) + 1;
+			};
 			string[][] pRows = pDocument.Rows;
 			int nCols = pRows.Length == 0 ? 0 : pRows.Max(r => r == null ? 0 : r.Length);
 			if (nCols > 0)
@@ -307,14 +373,21 @@ namespace DevExpress.XtraPrinting
 					int nRight = 0;
 					for (int c = 0; c < nCols; c++)
 					{
+						AppearanceObject pLook;
+						pDocument.Style.Cells.TryGetValue(new Point(c, r), out pLook);
 						nRight += aWidths[c];
-						b.Append(@"\clbrdrt\brdrs\clbrdrl\brdrs\clbrdrb\brdrs\clbrdrr\brdrs\cellx").Append(nRight);
+						if (pLook != null && !pLook.BackColor.IsEmpty)
+							b.Append(@"\clcbpat").Append(pColorIndex(pLook.BackColor));
+						b.Append(pDocument.Style.HorzLines ? @"\clbrdrt\brdrs\clbrdrb\brdrs" : "").Append(pDocument.Style.VertLines ? @"\clbrdrl\brdrs\clbrdrr\brdrs" : "").Append(@"\cellx").Append(nRight);
 					}
 					b.Append("\r\n");
 					for (int c = 0; c < nCols; c++)
 					{
+						AppearanceObject pLook;
+						pDocument.Style.Cells.TryGetValue(new Point(c, r), out pLook);
 						string sText = pRows[r] != null && c < pRows[r].Length ? pRows[r][c] ?? "" : "";
 						b.Append(@"\pard\intbl").Append(r >= pDocument.HeaderRows && DocumentBuilder.IsNumber(sText) ? @"\qr " : @"\ql ")
+							.Append(pLook != null && !pLook.ForeColor.IsEmpty ? @"\cf" + pColorIndex(pLook.ForeColor) + " " : @"\cf0 ")
 							.Append(r < pDocument.HeaderRows ? @"\b " : "").Append(RtfEscape(sText)).Append(r < pDocument.HeaderRows ? @"\b0" : "").Append(@"\cell ");
 					}
 					b.Append(@"\row" + "\r\n");
@@ -335,6 +408,8 @@ namespace DevExpress.XtraPrinting
 				b.Append("}\\par\r\n");
 			}
 			b.Append("}");
+			if (pColors.Count > 0)
+				b.Insert(sHead.Length, @"{\colortbl;" + string.Concat(pColors.Select(c => @"\red" + c.R + @"\green" + c.G + @"\blue" + c.B + ";")) + "}");
 			File.WriteAllText(sFileName, b.ToString(), Encoding.ASCII);
 		}
 
