@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Nordalix.LimeMaintenanceService;
 using Nordalix.LimeMaintenanceService.MessageHandlers;
@@ -173,6 +174,46 @@ namespace Nordalix.LimeMaintenanceService.Tests
 			{
 				service.GetType().GetMethod("OnStop", flags).Invoke(service, null);
 			}
+		}
+
+		[Fact]
+		public void StoppedService_WaitsForTheMessageBeingHandled_ThenStops()
+		{
+			var logFolder = NewFolder();
+			new LoggerFactoryClass().Init(null, logFolder, "test");
+			// Staging makes Run and Temp beside the service; Mono can't read the owner of ones left from earlier.
+			foreach (var staging in new[] { "Run", "Temp" })
+			{
+				var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, staging);
+				if (Directory.Exists(path))
+					Directory.Delete(path, true);
+			}
+			// The installer is a FIFO: staging's copy of it waits until it is written, so the handler is busy till then.
+			var installer = Path.Combine(logFolder, "setup.exe");
+			Process.Start("mkfifo", installer).WaitForExit();
+			var service = new MaintenanceService();
+			var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+			service.GetType().GetMethod("OnStart", flags).Invoke(service, new object[] { new string[0] });
+			using (var pipe = new NamedPipeClientStream(".", MaintenanceService.PipeName, PipeDirection.Out))
+			{
+				pipe.Connect(5000);
+				new XmlSerializer(typeof(Message)).Serialize(pipe, new Message
+				{
+					Command = ServiceCommand.RunNordalixExecutable,
+					Arguments = new[] { installer, "/quiet", "1" }
+				});
+			}
+			var log = Path.Combine(logFolder, "Nordalix.log");
+			for (var i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).Contains("Installed module")); i++)
+				Thread.Sleep(50);
+
+			var stop = Task.Run(() => service.GetType().GetMethod("OnStop", flags).Invoke(service, null));
+			Assert.False(stop.Wait(1000));
+			// Written by another process: Mono refuses a writer of its own while staging holds the file with FileShare.Read.
+			Process.Start("sh", "-c \"echo MZ > " + installer + "\"").WaitForExit();
+			Assert.True(stop.Wait(10000));
+			var text = File.ReadAllText(log);
+			Assert.InRange(text.IndexOf("Copied " + installer), 0, text.IndexOf("Stopped"));
 		}
 	}
 }

@@ -21,8 +21,10 @@ namespace Nordalix.LimeMaintenanceService
         private static readonly XmlSerializer MessageSerializer = new XmlSerializer(typeof(Message));
 
         private readonly ILogger _logger = new LoggerFactoryClass().CreateLogger("MaintenanceService", "LimeMaintenanceService");
+        private readonly object _gate = new object();
         private Thread _listener;
         private volatile bool _stopping;
+        private bool _waiting;
 
         public MaintenanceService()
         {
@@ -44,11 +46,20 @@ namespace Nordalix.LimeMaintenanceService
 
         protected override void OnStop()
         {
-            // A connection of our own wakes the listener from waiting, so it sees that it must stop.
-            _stopping = true;
-            using (var wake = new NamedPipeClientStream(".", PipeName, PipeDirection.Out))
+            // A connection of our own wakes the listener from waiting, so it sees that it must stop. A listener
+            // that handles a message is not woken: it sees it once done, and is waited for.
+            bool waiting;
+            lock (_gate)
             {
-                wake.Connect(5000);
+                _stopping = true;
+                waiting = _waiting;
+            }
+            if (waiting)
+            {
+                using (var wake = new NamedPipeClientStream(".", PipeName, PipeDirection.Out))
+                {
+                    wake.Connect(5000);
+                }
             }
             _listener.Join();
             _logger.Log("Stopped");
@@ -60,9 +71,19 @@ namespace Nordalix.LimeMaintenanceService
             {
                 using (var pipe = new NamedPipeServerStream(PipeName, PipeDirection.In))
                 {
+                    lock (_gate)
+                    {
+                        if (_stopping)
+                            return;
+                        _waiting = true;
+                    }
                     pipe.WaitForConnection();
-                    if (_stopping)
-                        return;
+                    lock (_gate)
+                    {
+                        _waiting = false;
+                        if (_stopping)
+                            return;
+                    }
                     try
                     {
                         var message = (Message)MessageSerializer.Deserialize(pipe);
