@@ -1,12 +1,10 @@
 // Stand-in for the host application object (Lime.Application / Lime.IApplication) that the host
 // hands to its add-ins, with the hooks add-ins plug into (IDialer, PropertyPages, IPropPage and the
-// BeforeConfigure event of the options dialog). It opens the XML database file named by the
-// setting "LimeDatabase" (appSettings of the host's .config file, or else the environment variable
-// LIME_DATABASE), or the file given to the constructor. Message boxes and splash messages are
-// written to standard output; a host driver can answer message boxes through MessageBoxHandler.
+// BeforeConfigure event of the options dialog). It opens the XML database file given to the
+// constructor. Message boxes and splash messages are written to standard output; a host driver can
+// answer message boxes through MessageBoxHandler.
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using LDE;
 
@@ -63,14 +61,7 @@ namespace Lime
 
 	public class Application : IApplication, IApplicationEvents_Event
 	{
-		public const string DatabaseSetting = "LimeDatabase";
 		int m_nMousePointer;
-
-		/// <summary>Opens the database file named by the setting "LimeDatabase".</summary>
-		public Application() : this(ConfigurationManager.AppSettings[DatabaseSetting] ?? Environment.GetEnvironmentVariable("LIME_DATABASE")
-			?? throw new ConfigurationErrorsException("No database file: set " + DatabaseSetting + " in appSettings or LIME_DATABASE"))
-		{
-		}
 
 		public Application(string databaseFile)
 		{
@@ -90,11 +81,7 @@ namespace Lime
 		/// <summary>Answers message boxes (text, type) in place of a user; unset, IDOK or IDYES is answered.</summary>
 		public Func<string, int, int> MessageBoxHandler { get; set; }
 
-		/// <summary>Answers Dialog.Show in place of a user; unset, the dialog is confirmed unchanged.</summary>
-		public Func<Dialog, DialogTypeEnum, DialogResultEnum> DialogHandler { get; set; }
-
 		public List<string> Messages { get; } = new List<string>();
-		public List<string> SentMail { get; } = new List<string>();
 
 		public Explorer ActiveExplorer { get; set; }
 		public Inspector ActiveInspector { get; private set; }
@@ -118,8 +105,6 @@ namespace Lime
 			set { m_nMousePointer = value; }
 		}
 
-		public string LastSplashMessage { get; private set; }
-
 		public object CreateObject(string progId)
 		{
 			switch (progId)
@@ -132,7 +117,7 @@ namespace Lime
 				case "LDE.ReportContext": return new ReportContext();
 				case "LDE.File": return new File();
 				case "LDE.FileOpenAttributes": return new FileOpenAttributes();
-				case "Lime.Dialog": return new Dialog(this);
+				case "Lime.Dialog": return new Dialog();
 				case "Lime.Attachments": return new Attachments();
 				default: throw new ArgumentException("The host cannot create " + progId);
 			}
@@ -158,14 +143,11 @@ namespace Lime
 		{
 			var files = Attachments == null ? "" : string.Join(", ", Attachments.Cast<Attachment>().Select(a => a.FileName));
 			var mail = string.Format("To: {0}; Subject: {1}; Attachments: {2}", To, Subject, files);
-			lock (SentMail)
-				SentMail.Add(mail);
 			Console.WriteLine("[Lime mail] " + mail);
 		}
 
 		public void SplashMessage(string Text)
 		{
-			LastSplashMessage = Text;
 			Console.WriteLine("[Lime splash] " + Text);
 		}
 
@@ -176,15 +158,6 @@ namespace Lime
 			bool cancel = false;
 			BeforeConfigure?.Invoke(pages, ref cancel);
 			return pages;
-		}
-
-		/// <summary>Opens an inspector on a record, as when the user opens one.</summary>
-		public Inspector OpenInspector(Record record)
-		{
-			ActiveInspector = new Inspector(record);
-			AfterActiveInspectorChanged?.Invoke();
-			ActiveInspector.RaiseAfterShow();
-			return ActiveInspector;
 		}
 	}
 }

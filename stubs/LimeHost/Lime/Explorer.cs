@@ -110,20 +110,14 @@ namespace Lime
 		public Record Record { get; }
 		public event IInspectorEvents_AfterShowEventHandler AfterShow;
 		public event IInspectorEvents_AfterCloseEventHandler AfterClose;
-
-		internal void RaiseAfterShow() => AfterShow?.Invoke();
-
-		/// <summary>Closes the inspector, as when the user closes it.</summary>
-		public void Close() => AfterClose?.Invoke();
 	}
 
 	/// <summary>A host dialog (such as the filter editor) with its named properties.</summary>
 	public class Dialog : IDialog
 	{
-		readonly Application m_pApplication;
 		readonly Dictionary<string, object> m_pProperties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-		internal Dialog(Application application) { m_pApplication = application; }
+		internal Dialog() { }
 
 		[System.Runtime.CompilerServices.IndexerName("Property")]
 		public object this[string Name]
@@ -134,8 +128,7 @@ namespace Lime
 
 		public short Show(DialogTypeEnum Type = DialogTypeEnum.lkDialogUnspecified)
 		{
-			var handler = m_pApplication.DialogHandler;
-			return (short)(handler != null ? handler(this, Type) : DialogResultEnum.lkDialogOK);
+			return (short)DialogResultEnum.lkDialogOK;
 		}
 	}
 
