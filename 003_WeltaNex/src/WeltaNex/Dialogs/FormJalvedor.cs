@@ -400,6 +400,10 @@ namespace WeltaNex.Dialogs
                 this.ctlToolStrips.TopToolStripPanel.Controls.Remove(this.tbrTools);
             }
 
+            // The panel's own layout gives it the height of its rows (the menu, then the toolbar);
+            // sized automatically, Mono fits both strips in one row's height and hides the toolbar.
+            this.ctlToolStrips.TopToolStripPanel.AutoSize = false;
+
             // Disabla knappen för spara i läge EditReport.
             if (this.tbrTools.Items.ContainsKey("btnFileSave"))
             {
