@@ -383,7 +383,7 @@ namespace WeltaNex.Dialogs
             // Ta bort dialogspecifika menyalternativ.
             if (ReportModeEnum.Show == m_nReportMode)
             {
-                this.mnuFile.DropDownItems.RemoveByKey("btnSave");
+                this.mnuFile.DropDownItems.RemoveByKey("mnuFileSave");
                 this.tbrTools.Items.RemoveByKey("btnFileSave");
             }
 
