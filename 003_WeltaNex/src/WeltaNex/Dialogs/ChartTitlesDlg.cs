@@ -52,7 +52,8 @@ namespace WeltaNex.Dialogs
 		private void OnSelectedTitleChanged(object sender, EventArgs e)
 		{
 			int nIndex = lstTitles.SelectedIndex;
-			ctlProperties.SelectedObject = nIndex >= 0 ? new EditableChartTitle(m_pTitles[nIndex]) : null;
+			// The lines editor tells of its change through the title object.
+			ctlProperties.SelectedObject = nIndex >= 0 ? new EditableChartTitle(m_pTitles[nIndex]) { PropertyValueChanged = (o, a) => OnPropertyValueChanged(o, null) } : null;
 		}
 
 		private void OnPropertyValueChanged(object s, PropertyValueChangedEventArgs e)
@@ -60,14 +61,22 @@ namespace WeltaNex.Dialogs
 			int nIndex = lstTitles.SelectedIndex;
 			if (nIndex >= 0)
 				lstTitles.Items[nIndex] = TitleText(m_pTitles[nIndex], nIndex);
+			OnTitlesChanged();
+		}
+
+		// Like the chart's other editors: the report is marked modified and the preview refreshed.
+		private void OnTitlesChanged()
+		{
 			m_pChart.Refresh();
+			m_pChartBrick.Report.Modified = true;
+			m_pChartBrick.RefreshPreview();
 		}
 
 		private void OnAddClick(object sender, EventArgs e)
 		{
 			m_pTitles.Add(new ChartTitle());
 			FillList(m_pTitles.Count - 1);
-			m_pChart.Refresh();
+			OnTitlesChanged();
 		}
 
 		private void OnRemoveClick(object sender, EventArgs e)
@@ -77,7 +86,7 @@ namespace WeltaNex.Dialogs
 				return;
 			m_pTitles.RemoveAt(nIndex);
 			FillList(nIndex);
-			m_pChart.Refresh();
+			OnTitlesChanged();
 		}
 
 		private void InitializeComponent()
