@@ -6,6 +6,7 @@
 //   mono WeltaNexHost.exe DATABASE.xml preview GUID          a saved report in the preview
 //   mono WeltaNexHost.exe DATABASE.xml print GUID [PRINTER]  a saved report to the printer
 //   mono WeltaNexHost.exe DATABASE.xml export GUID FILE      a saved report to FILE (.pdf .htm .rtf .xls .xlsx .png ...)
+//   mono WeltaNexHost.exe DATABASE.xml chart GUID FILE       a saved report's chart to the picture FILE (.png ...)
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -20,7 +21,7 @@ namespace WeltaNexHost
 		{
 			if (args.Length < 2)
 			{
-				Console.Error.WriteLine("usage: mono WeltaNexHost.exe DATABASE.xml design CLASS | list | open GUID | preview GUID | print GUID [PRINTER] | export GUID FILE");
+				Console.Error.WriteLine("usage: mono WeltaNexHost.exe DATABASE.xml design CLASS | list | open GUID | preview GUID | print GUID [PRINTER] | export GUID FILE | chart GUID FILE");
 				return 2;
 			}
 			var application = new Lime.Application(args[0]);
@@ -75,6 +76,12 @@ namespace WeltaNexHost
 						context.FileName = System.IO.Path.GetFullPath(args[3]);
 						report.PrintOut(false, context);
 						Console.WriteLine("Exported {0}", context.FileName);
+						break;
+					case "chart":
+						// The host asks for the chart's picture through the context's chart file name property.
+						context.SetProperty("sysprop__chartfilename", System.IO.Path.GetFullPath(args[3]));
+						report.PrintOut(false, context);
+						Console.WriteLine("Chart written to {0}", context.GetProperty("sysprop__chartfilename"));
 						break;
 					default:
 						Console.Error.WriteLine("unknown job: " + args[1]);
