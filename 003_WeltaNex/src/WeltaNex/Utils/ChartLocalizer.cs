@@ -18,9 +18,9 @@ namespace WeltaNex.Utils
 			// Keys are "Chart." plus the enum name, e.g. "Chart.Series".
 			string sResult = AddinLocalizer.LoadString(string.Format("Chart.{0}", id.ToString()));
 
-			// LoadString handing back the bare id is taken to mean no translation, so the
+			// LoadString handing back the key unchanged means no translation, so the
 			// DevExpress text is used instead.
-			if (string.Compare(id.ToString(), sResult, false) == 0)
+			if (string.Compare(string.Format("Chart.{0}", id.ToString()), sResult, false) == 0)
 			{
 				sResult = base.GetLocalizedString(id);
 			}

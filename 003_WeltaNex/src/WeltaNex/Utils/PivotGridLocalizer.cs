@@ -18,9 +18,9 @@ namespace WeltaNex.Utils
 			// Keys are "PivotGrid." plus the enum name.
 			string sResult = AddinLocalizer.LoadString(string.Format("PivotGrid.{0}", id.ToString()));
 
-			// An unchanged id from LoadString means no translation exists, so the DevExpress
+			// The key handed back unchanged by LoadString means no translation exists, so the DevExpress
 			// default is used.
-			if (string.Compare(id.ToString(), sResult, false) == 0)
+			if (string.Compare(string.Format("PivotGrid.{0}", id.ToString()), sResult, false) == 0)
 			{
 				sResult = base.GetLocalizedString(id);
 			}

@@ -17,8 +17,8 @@ namespace WeltaNex.Utils
 			// Keys are "Preview." plus the enum name.
 			string sResult = AddinLocalizer.LoadString(string.Format("Preview.{0}", id.ToString()));
 
-			// If LoadString returns the bare id, the stock DevExpress text is shown.
-			if (string.Compare(id.ToString(), sResult, false) == 0)
+			// If LoadString returns the key unchanged, the stock DevExpress text is shown.
+			if (string.Compare(string.Format("Preview.{0}", id.ToString()), sResult, false) == 0)
 			{
 				sResult = base.GetLocalizedString(id);
 			}
