@@ -10,23 +10,8 @@ namespace LDC
     /// </summary>
     [ComVisible(true)]
     [ProgId("LDC.DataStructure")]
-    public class DataStructure
+    public class DataStructure : SessionObject
     {
-        private string _identifier;
-
-        /// <summary>
-        /// The session this object works on; setting an id that is not logged in fails.
-        /// </summary>
-        public string SessionIdentifier
-        {
-            get { return _identifier; }
-            set
-            {
-                LdcConnection.FindSession(value);
-                _identifier = value;
-            }
-        }
-
         /// <summary>The server's languages, field and file types and attribute definitions.</summary>
         public string GetMetadata()
         {

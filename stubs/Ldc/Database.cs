@@ -17,24 +17,9 @@ namespace LDC
     /// </summary>
     [ComVisible(true)]
     [ProgId("LDC.Database")]
-    public class Database
+    public class Database : SessionObject
     {
-        private string _identifier;
-
         private readonly List<(string Operation, XElement Record)> _pending = new List<(string Operation, XElement Record)>();
-
-        /// <summary>
-        /// The session this object works on; setting an id that is not logged in fails.
-        /// </summary>
-        public string SessionIdentifier
-        {
-            get { return _identifier; }
-            set
-            {
-                LdcConnection.FindSession(value);
-                _identifier = value;
-            }
-        }
 
         /// <summary>
         /// How the client wants conflicting changes handled; kept as given.

@@ -11,23 +11,8 @@ namespace LDC
     /// </summary>
     [ComVisible(true)]
     [ProgId("LDC.File")]
-    public class File
+    public class File : SessionObject
     {
-        private string _identifier;
-
-        /// <summary>
-        /// The session this object works on; setting an id that is not logged in fails.
-        /// </summary>
-        public string SessionIdentifier
-        {
-            get { return _identifier; }
-            set
-            {
-                LdcConnection.FindSession(value);
-                _identifier = value;
-            }
-        }
-
         /// <summary>Adds the file of &lt;xml&gt;&lt;file ...&gt;base64&lt;/file&gt;&lt;/xml&gt;; response is its new id.</summary>
         public void AddFile(string xml, object folder, ref object response, ref object message)
         {

@@ -78,4 +78,25 @@ namespace LDC
             }
         }
     }
+
+    /// <summary>
+    /// A component that works on one logged in session.
+    /// </summary>
+    public abstract class SessionObject
+    {
+        protected string _identifier;
+
+        /// <summary>
+        /// The session this object works on; setting an id that is not logged in fails.
+        /// </summary>
+        public string SessionIdentifier
+        {
+            get { return _identifier; }
+            set
+            {
+                LdcConnection.FindSession(value);
+                _identifier = value;
+            }
+        }
+    }
 }

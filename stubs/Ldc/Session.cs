@@ -13,23 +13,8 @@ namespace LDC
     /// </summary>
     [ComVisible(true)]
     [ProgId("LDC.Session")]
-    public class Session
+    public class Session : SessionObject
     {
-        private string _identifier;
-
-        /// <summary>
-        /// The session this object works on; setting an id that is not logged in fails.
-        /// </summary>
-        public string SessionIdentifier
-        {
-            get { return _identifier; }
-            set
-            {
-                LdcConnection.FindSession(value);
-                _identifier = value;
-            }
-        }
-
         /// <summary>
         /// Logs a user in with a password and returns the new session id.
         /// </summary>
