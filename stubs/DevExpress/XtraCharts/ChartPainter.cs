@@ -191,14 +191,7 @@ namespace DevExpress.XtraCharts
 			}
 			else if (pLegend.AlignmentVertical == LegendAlignmentVertical.BottomOutside)
 				r.Height -= fH + 4;
-			if (pLegend.Shadow.Visible)
-				using (Brush b = new SolidBrush(pLegend.Shadow.Color))
-					g.FillRectangle(b, rLegend.X + pLegend.Shadow.Size, rLegend.Y + pLegend.Shadow.Size, rLegend.Width, rLegend.Height);
-			using (Brush b = new SolidBrush(pLegend.BackColor))
-				g.FillRectangle(b, rLegend);
-			if (pLegend.Border.Visible && pLegend.Border.Thickness > 0)
-				using (Pen p = new Pen(pLegend.Border.Color, pLegend.Border.Thickness))
-					g.DrawRectangle(p, rLegend.X, rLegend.Y, rLegend.Width, rLegend.Height);
+			PaintBox(rLegend, pLegend.Shadow, pLegend.BackColor, pLegend.Border);
 			float cx = rLegend.X + 4, cy = rLegend.Y + 4;
 			for (int i = 0; i < pItems.Count; i++)
 			{
@@ -268,16 +261,23 @@ namespace DevExpress.XtraCharts
 			Graphics g = m_pGraphics;
 			SizeF s = g.MeasureString(sText, pLabel.Font);
 			RectangleF r = new RectangleF(ptCenter.X - s.Width / 2, ptCenter.Y - s.Height / 2, s.Width, s.Height);
-			if (pLabel.Shadow.Visible)
-				using (Brush b = new SolidBrush(pLabel.Shadow.Color))
-					g.FillRectangle(b, r.X + pLabel.Shadow.Size, r.Y + pLabel.Shadow.Size, r.Width, r.Height);
-			using (Brush b = new SolidBrush(pLabel.BackColor))
-				g.FillRectangle(b, r);
-			if (pLabel.Border.Visible && pLabel.Border.Thickness > 0)
-				using (Pen p = new Pen(pLabel.Border.Color, pLabel.Border.Thickness))
-					g.DrawRectangle(p, r.X, r.Y, r.Width, r.Height);
+			PaintBox(r, pLabel.Shadow, pLabel.BackColor, pLabel.Border);
 			using (Brush b = new SolidBrush(pLabel.TextColor))
 				g.DrawString(sText, pLabel.Font, b, r.Location);
+		}
+
+		/// <summary>Fills a box with its shadow and back colour, and draws its border where there is one.</summary>
+		private void PaintBox(RectangleF r, Shadow pShadow, Color cBack, RectangularBorder pBorder)
+		{
+			Graphics g = m_pGraphics;
+			if (pShadow != null && pShadow.Visible)
+				using (Brush b = new SolidBrush(pShadow.Color))
+					g.FillRectangle(b, r.X + pShadow.Size, r.Y + pShadow.Size, r.Width, r.Height);
+			using (Brush b = new SolidBrush(cBack))
+				g.FillRectangle(b, r);
+			if (pBorder != null && pBorder.Visible && pBorder.Thickness > 0)
+				using (Pen p = new Pen(pBorder.Color, pBorder.Thickness))
+					g.DrawRectangle(p, r.X, r.Y, r.Width, r.Height);
 		}
 
 		/// <summary>Draws an XY diagram (3D ones flat): arguments along X, values along Y (swapped when rotated).</summary>
@@ -383,11 +383,7 @@ namespace DevExpress.XtraCharts
 
 			XYDiagramPane pPane = pXY != null ? pXY.DefaultPane : null;
 			Color cPaneBack = pPane != null ? pPane.BackColor : p3D.BackColor;
-			if (pPane != null && pPane.Shadow.Visible)
-				using (Brush b = new SolidBrush(pPane.Shadow.Color))
-					g.FillRectangle(b, rPane.X + pPane.Shadow.Size, rPane.Y + pPane.Shadow.Size, rPane.Width, rPane.Height);
-			using (Brush b = new SolidBrush(cPaneBack))
-				g.FillRectangle(b, rPane);
+			PaintBox(rPane, pPane != null ? pPane.Shadow : null, cPaneBack, null);
 
 			// Grid lines, interlacing and value labels.
 			int nTick = 0;
