@@ -52,10 +52,7 @@ namespace WeltaNex.Tests
 
 		static Bricks Open(Host host, out LDE.File file)
 		{
-			host.Factory.Create();
-			host.Application.ActiveExplorer = host.Application.Explorers.Item("deal");
-			file = host.ReportFile(ReportGuid);
-			var bricks = new Bricks(new Context(new Report((byte[])file.Contents)), ReportModeEnum.Edit);
+			var bricks = host.EditReport(ReportGuid, out file);
 			bricks.PivotGridBrick.Requery(DataRefreshModeEnum.Force);
 			bricks.ChartBrick.Requery(DataRefreshModeEnum.Force);
 			return bricks;

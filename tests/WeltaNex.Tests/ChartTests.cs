@@ -34,32 +34,18 @@ namespace WeltaNex.Tests
 		[InlineData(ViewType.Gantt)]
 		public void ChartOfEachFamilyHoldsTheSumsAndIsDrawn(ViewType nViewType)
 		{
-			m_pHost.Factory.Create();
 			var application = m_pHost.Application;
-			application.ActiveExplorer = application.Explorers.Item("deal");
-			var file = m_pHost.ReportFile(ReportGuid);
 
-			// The designer: the chart tab in the chosen type, saved into the report.
-			var report = new Report((byte[])file.Contents);
-			var bricks = new Bricks(new Context(report), ReportModeEnum.Edit);
+			// The designer: the chart tab in the chosen type.
+			var bricks = m_pHost.EditReport(ReportGuid, out var file);
 			bricks.PivotGridBrick.Requery(DataRefreshModeEnum.Force);
 			var chart = bricks.ChartBrick.CreateChart(nViewType);
 			bricks.ChartBrick.Requery(DataRefreshModeEnum.Force);
-			bricks.Save();
 			var values = chart.ChartControl.Series.SelectMany(s => s.Points).Select(p => p.Values[0]).OrderBy(v => v).ToArray();
 			Assert.Equal(new[] { 4000.0, 5000.0, 12000.0 }, values);
-			file.Contents = report.SaveContents(true);
-			file.Update();
 
-			// The host: the saved report's chart to a picture.
-			var saved = m_pHost.Factory.Create();
-			saved.GUID = ReportGuid;
-			saved.Refresh(true);
-			var context = (LDE.ReportContext)application.CreateObject("LDE.ReportContext");
-			context.Range = application.ActiveExplorer;
-			var picture = Path.Combine(m_pHost.Folder, nViewType + ".png");
-			context.SetProperty("sysprop__chartfilename", picture);
-			saved.PrintOut(false, context);
+			// Saved into the report, and the host: the saved report's chart to a picture.
+			var picture = m_pHost.SaveAndRun(bricks, file, ReportGuid, nViewType + ".png", chart: true);
 
 			Assert.Empty(application.Messages);
 			using (var image = new Bitmap(picture))

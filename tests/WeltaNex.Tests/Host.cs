@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using Extensibility;
+using WeltaNex.Controls;
+using WeltaNex.Data;
+using WeltaNex.Reports;
+using WeltaNex.Utils;
 
 // The add-in keeps the host it is connected to in static state, so one host runs at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -47,6 +51,38 @@ namespace WeltaNex.Tests
 			var file = (LDE.File)Application.CreateObject("LDE.File");
 			file.Open(Application.Database, LDE.FileTypeEnum.lkFileTypeReport, LDE.OpenFileEnum.lkOpenFileOpenAlways, attributes);
 			return file;
+		}
+
+		/// <summary>A saved report opened in the designer's bricks, on the deals.</summary>
+		internal Bricks EditReport(string guid, out LDE.File file)
+		{
+			Factory.Create();
+			Application.ActiveExplorer = Application.Explorers.Item("deal");
+			file = ReportFile(guid);
+			return new Bricks(new Context(new Report((byte[])file.Contents)), ReportModeEnum.Edit);
+		}
+
+		/// <summary>
+		/// Saves the designer's report into its file, then runs the saved report through the add-in into the named
+		/// file of the test folder: the pivot's, or the chart's.
+		/// </summary>
+		internal string SaveAndRun(Bricks bricks, LDE.File file, string guid, string name, bool chart = false)
+		{
+			bricks.Save();
+			file.Contents = bricks.Report.SaveContents(true);
+			file.Update();
+			var saved = Factory.Create();
+			saved.GUID = guid;
+			saved.Refresh(true);
+			var context = (LDE.ReportContext)Application.CreateObject("LDE.ReportContext");
+			context.Range = Application.ActiveExplorer;
+			var output = Path.Combine(Folder, name);
+			if (chart)
+				context.SetProperty("sysprop__chartfilename", output);
+			else
+				context.FileName = output;
+			saved.PrintOut(false, context);
+			return output;
 		}
 
 		public void Dispose()

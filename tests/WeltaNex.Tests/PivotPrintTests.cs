@@ -31,34 +31,17 @@ namespace WeltaNex.Tests
 		public void Dispose() => m_pHost.Dispose();
 
 		/// <summary>The saved report opened in the designer's bricks, on the deals.</summary>
-		Report OpenReport(out LDE.File file, out Bricks bricks)
+		Bricks OpenReport(out LDE.File file)
 		{
-			m_pHost.Factory.Create();
-			m_pHost.Application.ActiveExplorer = m_pHost.Application.Explorers.Item("deal");
-			file = m_pHost.ReportFile(ReportGuid);
-			var report = new Report((byte[])file.Contents);
-			bricks = new Bricks(new Context(report), ReportModeEnum.Edit);
+			var bricks = m_pHost.EditReport(ReportGuid, out file);
 			bricks.PivotGridBrick.Requery(DataRefreshModeEnum.Force);
-			return report;
+			return bricks;
 		}
 
 		/// <summary>Saves the report and runs it through the host into a file: the pivot's, or the chart's.</summary>
-		string SaveAndExport(Report report, LDE.File file, Bricks bricks, string name, bool chart = false)
+		string SaveAndExport(Bricks bricks, LDE.File file, string name, bool chart = false)
 		{
-			bricks.Save();
-			file.Contents = report.SaveContents(true);
-			file.Update();
-			var saved = m_pHost.Factory.Create();
-			saved.GUID = ReportGuid;
-			saved.Refresh(true);
-			var context = (LDE.ReportContext)m_pHost.Application.CreateObject("LDE.ReportContext");
-			context.Range = m_pHost.Application.ActiveExplorer;
-			var output = Path.Combine(m_pHost.Folder, name);
-			if (chart)
-				context.SetProperty("sysprop__chartfilename", output);
-			else
-				context.FileName = output;
-			saved.PrintOut(false, context);
+			var output = m_pHost.SaveAndRun(bricks, file, ReportGuid, name, chart);
 			Assert.Empty(m_pHost.Application.Messages);
 			return output;
 		}
@@ -72,7 +55,8 @@ namespace WeltaNex.Tests
 		[Fact]
 		public void ClickOnADataHeaderLeavesItWhereItIsAndADragMovesIt()
 		{
-			var report = OpenReport(out _, out var bricks);
+			var bricks = OpenReport(out _);
+			var report = bricks.Report;
 			var grid = bricks.PivotGridBrick.PivotGridControl;
 			var count = new EditableFieldFactory(report, bricks.PivotGridBrick.DataSource.Context, grid).Create("value");
 			count.PivotArea = PivotArea.DataArea;
@@ -107,11 +91,11 @@ namespace WeltaNex.Tests
 		[Fact]
 		public void PieTableInHtmlShowsTheShares()
 		{
-			var report = OpenReport(out var file, out var bricks);
+			var bricks = OpenReport(out var file);
 			bricks.ChartBrick.CreateChart(ViewType.Pie);
 			bricks.ChartBrick.Requery(DataRefreshModeEnum.Force);
 
-			var html = File.ReadAllText(SaveAndExport(report, file, bricks, "pie.htm", chart: true));
+			var html = File.ReadAllText(SaveAndExport(bricks, file, "pie.htm", chart: true));
 
 			// Lead 4000, Offer 5000, Won 12000 of 21000.
 			foreach (var share in new[] { "19", "24", "57" })
@@ -121,7 +105,7 @@ namespace WeltaNex.Tests
 		[Fact]
 		public void PrintOptionsAndFormatConditionReachTheExportedPages()
 		{
-			var report = OpenReport(out var file, out var bricks);
+			var bricks = OpenReport(out var file);
 			var grid = bricks.PivotGridBrick.PivotGridControl;
 			var options = new EditablePivotGrid(bricks.PivotGridBrick, grid);
 			options.PrintHorzLines = DefaultBooleanConverter.GetText(DevExpress.Utils.DefaultBoolean.False);
@@ -129,15 +113,15 @@ namespace WeltaNex.Tests
 			condition.Appearance.BackColor = Color.Red;
 			grid.FormatConditions.Add(condition);
 
-			var html = File.ReadAllText(SaveAndExport(report, file, bricks, "pivot.htm"));
-			var rtf = File.ReadAllText(SaveAndExport(report, file, bricks, "pivot.rtf"));
+			var html = File.ReadAllText(SaveAndExport(bricks, file, "pivot.htm"));
+			var rtf = File.ReadAllText(SaveAndExport(bricks, file, "pivot.rtf"));
 
 			Assert.Contains(">Won</td><td class=\"n\" style=\"border-top:none;border-bottom:none;background:#ff0000;", html);
 			Assert.Contains(">Lead</td><td class=\"n\" style=\"border-top:none;border-bottom:none;background:#e1e1e1;", html);
 			Assert.DoesNotContain(@"\clbrdrt", rtf);
 			Assert.Contains(@"\clbrdrl", rtf);
 			Assert.Contains(@"{\colortbl;\red225\green225\blue225;\red0\green0\blue0;\red255\green0\blue0;}", rtf);
-			using (var page = new Bitmap(SaveAndExport(report, file, bricks, "pivot.png")))
+			using (var page = new Bitmap(SaveAndExport(bricks, file, "pivot.png")))
 			{
 				// The top of the red cell: the pixel above it is the cell above, not a line.
 				var red = Enumerable.Range(0, page.Height).SelectMany(y => Enumerable.Range(0, page.Width).Select(x => new Point(x, y)))

@@ -26,15 +26,11 @@ namespace WeltaNex.Tests
 		[Fact]
 		public void CountExpressionAndTopValuesGiveTheirNumbers()
 		{
-			m_pHost.Factory.Create();
 			var application = m_pHost.Application;
-			application.ActiveExplorer = application.Explorers.Item("deal");
-			var file = m_pHost.ReportFile(ReportGuid);
-			var report = new Report((byte[])file.Contents);
-			var context = new Context(report);
-			var bricks = new Bricks(context, ReportModeEnum.Edit);
+			var bricks = m_pHost.EditReport(ReportGuid, out var file);
+			var report = bricks.Report;
 			var grid = bricks.PivotGridBrick.PivotGridControl;
-			var factory = new EditableFieldFactory(report, context, grid);
+			var factory = new EditableFieldFactory(report, bricks.Context, grid);
 			void Add(EditableField field)
 			{
 				field.PivotArea = PivotArea.DataArea;
@@ -52,20 +48,10 @@ namespace WeltaNex.Tests
 			stage.SortBySummaryInfo.Field = grid.Fields.Cast<PivotGridField>().Single(f => f.Caption == "Value");
 			stage.TopValueCount = 2;
 			bricks.Requery(DataRefreshModeEnum.Force);
-			bricks.Save();
-			file.Contents = report.SaveContents(true);
-			file.Update();
-
-			var saved = m_pHost.Factory.Create();
-			saved.GUID = ReportGuid;
-			saved.Refresh(true);
-			var output = (LDE.ReportContext)application.CreateObject("LDE.ReportContext");
-			output.Range = application.ActiveExplorer;
-			output.FileName = Path.Combine(m_pHost.Folder, "pivot.htm");
-			saved.PrintOut(false, output);
+			var output = m_pHost.SaveAndRun(bricks, file, ReportGuid, "pivot.htm");
 
 			Assert.Empty(application.Messages);
-			var rows = File.ReadAllLines(output.FileName).Where(l => l.StartsWith("<tr><td>")).ToArray();
+			var rows = File.ReadAllLines(output).Where(l => l.StartsWith("<tr><td>")).ToArray();
 			// Won: 12000, 3 deals (counted in the value field's format), doubled 24000; Offer: 5000, 1 deal,
 			// doubled 10000; Lead is not in the top 2.
 			Assert.Contains(rows, r => r.StartsWith("<tr><td>Won<") && r.Contains("12,000.00<") && r.Contains(";3.00<") && r.Contains("24,000.00<"));
