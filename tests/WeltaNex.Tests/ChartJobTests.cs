@@ -1,7 +1,8 @@
 using System;
-using System.ComponentModel;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Xml.Linq;
@@ -25,21 +26,9 @@ namespace WeltaNex.Tests
 	{
 		const string ReportGuid = "d9b60376-48b9-4a6a-b7c7-e5b28f2dae8b";
 
-		/// <summary>Plays the property grid for the title-lines editor and the user who types the lines.</summary>
-		sealed class Typist : ITypeDescriptorContext, IWindowsFormsEditorService
+		/// <summary>Plays the user who types the lines in the title-lines dialog.</summary>
+		sealed class Typist : IWindowsFormsEditorService
 		{
-			public Typist(object instance)
-			{
-				Instance = instance;
-				PropertyDescriptor = TypeDescriptor.GetProperties(instance)["Lines"];
-			}
-
-			public object Instance { get; }
-			public PropertyDescriptor PropertyDescriptor { get; }
-			public IContainer Container => null;
-			public bool OnComponentChanging() => true;
-			public void OnComponentChanged() { }
-			public object GetService(Type serviceType) => this;
 			public void CloseDropDown() { }
 			public void DropDownControl(Control control) { }
 
@@ -48,6 +37,20 @@ namespace WeltaNex.Tests
 				dialog.Controls["txtLines"].Text = "Sales by stage";
 				return DialogResult.OK;
 			}
+		}
+
+		/// <summary>The property grid's row of the named property, edited as its "..." button does.</summary>
+		static void EditRow(PropertyGrid grid, string property)
+		{
+			GridItem root = grid.SelectedGridItem;
+			while (root.Parent != null)
+				root = root.Parent;
+			var items = new List<GridItem> { root };
+			for (int i = 0; i < items.Count; i++)
+				items.AddRange(items[i].GridItems.Cast<GridItem>());
+			var row = items.First(item => item.PropertyDescriptor != null && item.PropertyDescriptor.Name == property);
+			row.GetType().GetMethod("EditValue", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { typeof(IWindowsFormsEditorService) }, null)
+				.Invoke(row, new object[] { new Typist() });
 		}
 
 		static Bricks Open(Host host, out LDE.File file)
@@ -71,9 +74,7 @@ namespace WeltaNex.Tests
 				{
 					dialog.Show();
 					((Button)dialog.Controls["btnAdd"]).PerformClick();
-					var title = ((PropertyGrid)dialog.Controls["ctlProperties"]).SelectedObject;
-					var typist = new Typist(title);
-					new ChartTitleLinesEditor().EditValue(typist, typist, typist.PropertyDescriptor.GetValue(title));
+					EditRow((PropertyGrid)dialog.Controls["ctlProperties"], "Lines");
 					Assert.Equal("1: Sales by stage", ((ListBox)dialog.Controls["lstTitles"]).Items[0]);
 				}
 

@@ -61,12 +61,26 @@ namespace DevExpress.XtraCharts
 
 	public class MultilineTitle : DockableTitle
 	{
-		/// <summary>The title's text, one element per line.</summary>
+		private string[] m_aLines;
+
+		/// <summary>
+		/// The title's text, one element per line; the same array is read back until the text changes, so an editor
+		/// that compares what it set with what it reads sees its change.
+		/// </summary>
 		[XmlIgnore]
 		public string[] Lines
 		{
-			get { return Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None); }
-			set { Text = value == null ? "" : string.Join(Environment.NewLine, value); }
+			get
+			{
+				if (m_aLines == null || string.Join(Environment.NewLine, m_aLines) != Text)
+					m_aLines = Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+				return m_aLines;
+			}
+			set
+			{
+				Text = value == null ? "" : string.Join(Environment.NewLine, value);
+				m_aLines = value;
+			}
 		}
 	}
 

@@ -52,8 +52,7 @@ namespace WeltaNex.Dialogs
 		private void OnSelectedTitleChanged(object sender, EventArgs e)
 		{
 			int nIndex = lstTitles.SelectedIndex;
-			// The lines editor tells of its change through the title object.
-			ctlProperties.SelectedObject = nIndex >= 0 ? new EditableChartTitle(m_pTitles[nIndex]) { PropertyValueChanged = (o, a) => OnPropertyValueChanged(o, null) } : null;
+			ctlProperties.SelectedObject = nIndex >= 0 ? new EditableChartTitle(m_pTitles[nIndex]) : null;
 		}
 
 		private void OnPropertyValueChanged(object s, PropertyValueChangedEventArgs e)

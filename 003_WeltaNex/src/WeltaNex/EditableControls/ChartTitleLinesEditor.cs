@@ -27,11 +27,6 @@ namespace WeltaNex.EditableControls
                 {
                     // The dialog's lines replace the edited value only after OK.
                     m_pValue = pDlg.Lines;
-
-                    // Lines read back as a new array, so the grid under Mono tells of no change:
-                    // the lines are set here and the change goes to the title's owner.
-                    m_pContext.PropertyDescriptor.SetValue(m_pContext.Instance, m_pValue);
-                    (m_pContext.Instance as LocalizedObject).FirePropertyValueChanged(PropertyChangeRequiresEnum.Refresh);
                 }
             }
         }
