@@ -150,11 +150,17 @@ namespace DevExpress.XtraCharts
 			return (nViewType == ViewType.Pie || nViewType == ViewType.Pie3D) ? new PiePointOptions() : new PointOptions();
 		}
 
-		/// <summary>Text of a point's label: the pattern ({A} argument, {V} value, {S} series) or the point view; a percent
-		/// format shows the value's share of dTotal where that isn't 0.</summary>
+		/// <summary>A value as its format shows it; a percent format shows its share of dTotal where that isn't 0.</summary>
+		internal string FormatValue(double dValue, double dTotal)
+		{
+			return ValueNumericOptions.FormatValue(ValueNumericOptions.Format == NumericFormat.Percent && dTotal != 0 ? dValue / dTotal : dValue);
+		}
+
+		/// <summary>Text of a point's label: the pattern ({A} argument, {V} value, {S} series) or the point view, with the
+		/// value formatted against dTotal.</summary>
 		internal virtual string GetText(string sSeries, SeriesPoint pPoint, double dTotal)
 		{
-			string sValue = ValueNumericOptions.FormatValue(ValueNumericOptions.Format == NumericFormat.Percent && dTotal != 0 ? pPoint.Value / dTotal : pPoint.Value);
+			string sValue = FormatValue(pPoint.Value, dTotal);
 			if (Pattern.Length > 0)
 			{
 				return Pattern.Replace("{A}", pPoint.Argument).Replace("{V}", sValue).Replace("{S}", sSeries);
