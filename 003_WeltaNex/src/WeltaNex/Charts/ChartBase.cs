@@ -822,7 +822,7 @@ namespace WeltaNex.Charts
 				}
 			}
             
-			PerformLayout();
+			ResumeLayout(true);
 			
 			Refreshed();
 		}
