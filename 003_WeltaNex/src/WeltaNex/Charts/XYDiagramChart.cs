@@ -330,7 +330,7 @@ namespace WeltaNex.Charts
 
         /// <summary>
         /// All series share one precision, decided by the first point of the first series: 2 when
-        /// its Values object is of type Double, otherwise 0. With no series nothing changes; with
+        /// its first value has a fractional part, otherwise 0. With no series nothing changes; with
         /// series but no points, every series gets 0.
         /// </summary>
         protected virtual void RefreshSeries()
@@ -339,7 +339,7 @@ namespace WeltaNex.Charts
 
             if (ctlChart.Series.Count > 0)
             {
-                if (ctlChart.Series[0].Points.Count > 0 && typeof(Double) == ctlChart.Series[0].Points[0].Values.GetType())
+                if (ctlChart.Series[0].Points.Count > 0 && ctlChart.Series[0].Points[0].Values.Length > 0 && ctlChart.Series[0].Points[0].Values[0] != Math.Floor(ctlChart.Series[0].Points[0].Values[0]))
                 {
                     nPrecision = 2;
                 }
