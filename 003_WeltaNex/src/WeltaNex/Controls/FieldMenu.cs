@@ -239,9 +239,9 @@ namespace WeltaNex.Controls
                     throw new System.Exception(WeltaNex.Utils.AddinLocalizer.LoadString("Exception.InvalidClassName", m_sClass));
                 }
 
-                // The menu is built only once from the active explorer's class and reused on every
+                // The menu is built only once from the menu's class and reused on every
                 // later call.
-                pClass = WeltaNex.Utils.LimeInterop.Cache.AddRef(WeltaNex.Utils.LimeInterop.Cache.AddRef(WeltaNex.Utils.LimeInterop.Application.ActiveExplorer).Class);
+                pClass = WeltaNex.Utils.LimeInterop.Cache.AddRef(WeltaNex.Utils.LimeInterop.Classes.Item(m_sClass));
 
                 if (m_pMenu == null && pClass != null)
                 {
