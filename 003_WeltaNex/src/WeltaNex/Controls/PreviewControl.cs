@@ -381,7 +381,8 @@ namespace WeltaNex.Controls
 		pPdfOptions.DocumentOptions.Title = m_pPreviewer.Report.Name;
 		pPdfOptions.DocumentOptions.Author= LimeInterop.ActiveUser.Name;
 		//
-		return null;
+		pOptions= pPdfOptions;
+		break;
 	    case ExportFormatEnum.Rtf: 
 		break;
 	    case ExportFormatEnum.Xls: 
@@ -1729,7 +1730,7 @@ namespace WeltaNex.Controls
 		  pLimeAtts   = (Lime.Attachments) pCom.CreateObject("Lime.Attachments");
 		  pCom.AddRef(pLimeAtts.Add(sFilename, Path.GetFileName(sFilename)));
 		  //
-		  LimeInterop.Application.SendMail(null, m_pPreviewer.Report.Name, "", pLimeAtts, nFlags, null);
+		  LimeInterop.Application.SendMail(null, m_pBrick.Previewer.Report.Name, "", pLimeAtts, nFlags, null);
 		}
 	  }
 	  catch (Exception ex)
