@@ -179,7 +179,7 @@ namespace WeltaNex.Data
 
                 default:
                     // Other tokens go to .NET date formatting under the current culture.
-                    return string.Format("{0:" + sFormatString + "}", dt);
+                    return string.Format("{0:" + (1 == sFormatString.Length ? "%" : "") + sFormatString + "}", dt);
             }
         }
 
