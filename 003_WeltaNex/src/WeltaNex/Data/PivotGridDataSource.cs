@@ -49,14 +49,11 @@ namespace WeltaNex.Data {
 		}
 
 		/// <summary>
-		/// In Show mode the setter is ignored. Zero or a negative value means no paging.
+		/// Paging applies only in Show mode. Zero or a negative value means no paging.
 		/// </summary>
 		public int PageSize {
 			get { return (m_nPageSize); }
 			set {
-				if (m_nReportMode == ReportModeEnum.Show) {
-					return; // Show mode keeps its page size.
-				}
 				if (value > 0) {
 					m_nPageSize = value;
 				} else {
@@ -156,9 +153,9 @@ namespace WeltaNex.Data {
 				pBrickQuery = new Query();
 				m_pRecords = pBrickQuery.Open(m_pContext, CreateView(false), nPageSize);
 				m_bNeedsRequery = false;
-				// When exactly the page size comes back, the data may be truncated, so the next
+				// When the full query limit comes back, the data may be truncated, so the next
 				// Full refresh queries again.
-				if (m_nPageSize != 0 && m_pRecords.Count == m_nPageSize) {
+				if (nPageSize != 0 && m_pRecords.Count >= nPageSize) {
 					// Need requery if page size of records are returned.
 					m_bNeedsFullRequery = true;
 				} else {
