@@ -67,21 +67,21 @@ namespace WeltaNex.Dialogs {
     /// cleared.
     /// </summary>
     private void OnAxisXFieldChanged(object sender, EventArgs e) {
-      if (cbAxisX.SelectedText.Length > 0) {
-        if (string.Compare(cbLegend.SelectedText, cbAxisX.SelectedText) == 0)
+      if (cbAxisX.Text.Length > 0) {
+        if (string.Compare(cbLegend.Text, cbAxisX.Text) == 0)
           cbLegend.SelectedIndex = -1;
 
-        if (string.Compare(cbAxisY.SelectedText, cbAxisX.SelectedText) == 0)
+        if (string.Compare(cbAxisY.Text, cbAxisX.Text) == 0)
           cbAxisY.SelectedIndex = -1;
       }
     }
 
     private void OnAxisYFieldChanged(object sender, EventArgs e) {
-      if (cbAxisY.SelectedText.Length > 0) {
-        if (string.Compare(cbLegend.SelectedText, cbAxisY.SelectedText) == 0)
+      if (cbAxisY.Text.Length > 0) {
+        if (string.Compare(cbLegend.Text, cbAxisY.Text) == 0)
           cbLegend.SelectedIndex = -1;
 
-        if (string.Compare(cbAxisX.SelectedText, cbAxisY.SelectedText) == 0)
+        if (string.Compare(cbAxisX.Text, cbAxisY.Text) == 0)
           cbAxisX.SelectedIndex = -1;
       }
     }
@@ -183,11 +183,11 @@ namespace WeltaNex.Dialogs {
     }
 
     private void OnLegendFieldChanged(object sender, EventArgs e) {
-      if (cbLegend.SelectedText.Length > 0) {
-        if (string.Compare(cbAxisX.SelectedText, cbLegend.SelectedText) == 0)
+      if (cbLegend.Text.Length > 0) {
+        if (string.Compare(cbAxisX.Text, cbLegend.Text) == 0)
           cbAxisX.SelectedIndex = -1;
 
-        if (string.Compare(cbAxisY.SelectedText, cbLegend.SelectedText) == 0)
+        if (string.Compare(cbAxisY.Text, cbLegend.Text) == 0)
           cbAxisY.SelectedIndex = -1;
       }
     }
@@ -201,9 +201,12 @@ namespace WeltaNex.Dialogs {
       pReportFields = new SortedList<string, ReportField>();
       // load sorted list
       for (int i = 0; i < m_pAnalyzer.Report.Pivot.Fields.Count; i++) {
-        // SortedList keys on caption, so the combos list fields alphabetically by caption; two
-        // fields with the same caption make Add throw.
-        pReportFields.Add(m_pAnalyzer.Report.Pivot.Fields[i].Caption, m_pAnalyzer.Report.Pivot.Fields[i]);
+        // SortedList keys on caption, so the combos list fields alphabetically by caption; a
+        // field whose caption is already taken gets a numbered key.
+        string sKey = m_pAnalyzer.Report.Pivot.Fields[i].Caption;
+        for (int n = 1; pReportFields.ContainsKey(sKey); n++)
+          sKey = m_pAnalyzer.Report.Pivot.Fields[i].Caption + " " + n.ToString();
+        pReportFields.Add(sKey, m_pAnalyzer.Report.Pivot.Fields[i]);
       }
 
       // load combos
