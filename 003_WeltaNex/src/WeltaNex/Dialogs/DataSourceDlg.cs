@@ -881,7 +881,7 @@ namespace WeltaNex.Dialogs
                 pExplorFilter = (cbFilters.SelectedItem as FilterComboBoxItem).Filter;
             }
 
-            if (m_bBaseFilterModified)
+            if (chkBaseFilter.Checked && null != m_pBaseFilter)
             {
                 m_nSelCount = m_pContext.GetHitCount(ExplorerRangeTypeEnum.Selected, m_pBaseFilter);
                 this.rbSel.Text = LoadString("rbSelCount", Format(m_nSelCount));
