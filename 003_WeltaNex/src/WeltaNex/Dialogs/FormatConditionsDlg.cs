@@ -417,6 +417,8 @@ namespace WeltaNex.Dialogs
                     m_pEditableField.PivotGridField.PivotGrid.FormatConditions.Remove(pFormatCondition.Condition);
 
                     lbConditions.Items.Remove(pFormatCondition);
+                    // Called directly so the editors show the rule that is now selected.
+                    InitializeCondition();
                     
                     m_bModified = true;
                 }
