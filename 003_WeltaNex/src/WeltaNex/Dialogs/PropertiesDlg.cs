@@ -49,6 +49,8 @@ namespace WeltaNex.Dialogs
             base.OnLoad(e);
             SuspendLayout();
 
+            tbName.Text = m_pReport.Name;
+
             // With a class already set, the class row is hidden and the buttons and form shrink by
             // its height. With the designer layout this is 88 − 50 = 38 px.
             if (m_pReport.GetClass() != null)
