@@ -48,9 +48,9 @@ namespace WeltaNex.EditableControls
         try
         {
           Font pFont = m_pOwner.Font;
-          // The style is not carried over, so changing the family resets bold, italic, strikeout
+          // The style is carried over, so changing the family keeps bold, italic, strikeout
           // and underline.
-          m_pOwner.Font = new Font(new FontFamily(value), pFont.Size, pFont.Unit);
+          m_pOwner.Font = new Font(new FontFamily(value), pFont.Size, pFont.Style, pFont.Unit);
         }
         catch (Exception pException)
         {
@@ -86,9 +86,9 @@ namespace WeltaNex.EditableControls
         try
         {
           Font pFont = m_pOwner.Font;
-          // The style is not carried over here either, and a size the Font constructor rejects,
+          // The style is carried over here too, and a size the Font constructor rejects,
           // such as zero, is reported as an InfoException.
-          m_pOwner.Font = new Font(pFont.FontFamily, value, pFont.Unit);
+          m_pOwner.Font = new Font(pFont.FontFamily, value, pFont.Style, pFont.Unit);
         }
         catch (Exception pException)
         {
@@ -138,7 +138,7 @@ namespace WeltaNex.EditableControls
         Font pFont = m_pOwner.Font;
         // The size number is kept as it is, so switching from points to pixels changes how large
         // the font is drawn.
-        m_pOwner.Font = new Font(pFont.FontFamily, pFont.Size, value);
+        m_pOwner.Font = new Font(pFont.FontFamily, pFont.Size, pFont.Style, value);
       }
     }
     
