@@ -270,7 +270,7 @@ namespace WeltaNex.EditableControls
             for(int i=0; i<pSeries.Length; ++i)
             {
                 // Series whose point options are not pie options leave a null entry, which the
-                // format setter dereferences.
+                // format setter skips.
                 m_pPieOptions[i] = pSeries[i].PointOptions as PiePointOptions;
             }
         }
@@ -294,7 +294,8 @@ namespace WeltaNex.EditableControls
                 base.Format = value;
                 foreach(PiePointOptions pPieOptions in m_pPieOptions)
                 {
-                    pPieOptions.PercentOptions.ValueAsPercent = (value == NumericFormat.Percent);
+                    if(pPieOptions != null)
+                        pPieOptions.PercentOptions.ValueAsPercent = (value == NumericFormat.Percent);
                 }
             }
         }
