@@ -208,7 +208,14 @@ namespace WeltaNex.EditableControls
 				m_pLocalizeProps = new PropertyDescriptorCollection(null);
 				foreach (PropertyDescriptor pProp in pProps)
 				{
-					m_pLocalizeProps.Add(new LocalizedPropertyDescriptor(pProp));
+					if (m_sSection.Length > 0)
+					{
+						m_pLocalizeProps.Add(new LocalizedPropertyDescriptor(pProp, m_sSection));
+					}
+					else
+					{
+						m_pLocalizeProps.Add(new LocalizedPropertyDescriptor(pProp));
+					}
 				}
 			}
 			return m_pLocalizeProps;
