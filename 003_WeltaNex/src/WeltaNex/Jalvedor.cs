@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
@@ -21,6 +22,9 @@ namespace WeltaNex
         public const string cReportType = "limeReportWeltaNex.Report";
 
         public const int cEditPageSize = 500;
+
+        // Keeps loaded icons reachable so their handles stay valid for callers.
+        private static readonly List<Icon> s_LoadedIcons = new List<Icon>();
 
         public static void DebugPrint(Exception pError)
         {
@@ -87,6 +91,10 @@ namespace WeltaNex
 
                 if (tIcon != null)
                 {
+                    lock (s_LoadedIcons)
+                    {
+                        s_LoadedIcons.Add(tIcon);
+                    }
                     tHandle = tIcon.Handle;
                 }
             }
