@@ -305,7 +305,7 @@ namespace WeltaNex.Reports
 				Jalvedor.DebugPrint(pException);
 				// A stored value that cannot be parsed is wiped, so the next read returns null
 				// instead of failing again.
-				SetDefaultValue("");
+				SetProperty("defaultvalue", "");
 			}
 			return pValue;
 		}
@@ -329,22 +329,21 @@ namespace WeltaNex.Reports
 						{
 							if (pValue.GetType() == pType)
 							{
-								// A DateTime value is stored with ToString() in the current
-								// culture, while GetDefaultValue parses with the invariant
-								// culture.
-								sValue = pValue.ToString();
+								// A DateTime value is stored with the invariant culture,
+								// which GetDefaultValue also parses with.
+								sValue = ((DateTime)pValue).ToString(CultureInfo.InvariantCulture);
 							}
 							else if (pValue is string)
 							{
 								sValue = DateTime.Parse(pValue.ToString(), 
-									CultureInfo.InvariantCulture).ToString();
+									CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
 							}
 						}
 						else if (typeof(Double) == pType)
 						{
 							if (pValue.GetType() == pType)
 							{
-								sValue = pValue.ToString();
+								sValue = ((Double)pValue).ToString(CultureInfo.InvariantCulture);
 							}
 							else
 							{
