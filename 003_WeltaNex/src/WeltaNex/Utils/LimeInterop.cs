@@ -398,8 +398,9 @@ namespace WeltaNex.Utils
 
 			// Släpp singletons
 			m_pUsers = null;
-			// m_pActiveUser and m_pLog are not cleared here, unlike the fields on this line and
-			// those next to it.
+			m_pActiveUser = null;
+			m_pLog = null;
+			m_nInfologSupported = -1;
 			m_pExplorers = null;
 			m_pClasses = null;
 			m_pDatabase = null;
