@@ -289,11 +289,10 @@ namespace Nordalix.Database.Ldc
 		/// <returns>The XML representation of the parameter (eg. "parameter" element).</returns>
 		public static explicit operator XElement(ProcedureParameter parameter)
 		{
-			// A null Value throws NullReferenceException on ToString here, even though it maps to
-			// VT_NULL.
+			// A null Value is written as an empty string, since it maps to VT_NULL.
 			return new XElement("parameter",
 					new XAttribute("name", parameter.Name),
-					new XAttribute("value", parameter.Value.ToString()),
+					new XAttribute("value", parameter.Value == null ? String.Empty : parameter.Value.ToString()),
 					new XAttribute("valuetype", ((int)parameter.DataType).ToString(CultureInfo.InvariantCulture)),
 					new XAttribute("output", parameter.Direction == ParameterDirection.InOut ? "1" : "0")
 				);
