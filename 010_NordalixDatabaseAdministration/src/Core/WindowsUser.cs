@@ -106,9 +106,9 @@ namespace Nordalix.Database.Administration.Core
             if (object.ReferenceEquals(obj, this) == true)
                 return true;
 
-            // Compared by hash, so another user with the same SID, or the SID string itself, is
-            // equal.
-            return this.Sid.GetHashCode() == obj.GetHashCode();
+            // Compared by SID, so another user with the same SID is equal.
+            var other = obj as WindowsUser;
+            return other != null && string.Equals(this.Sid, other.Sid);
         }
 
         /// <summary>
