@@ -484,7 +484,8 @@ namespace Nordalix.Database.Administration.Full
                 XElement addDatabaseBatch = CreateBatchElement(ItemState.New);
                 XElement updateDatabaseBatch = CreateBatchElement(ItemState.Modified);
 
-                if (addDatabaseBatch != null || updateDatabaseBatch != null)
+                if (addDatabaseBatch != null || updateDatabaseBatch != null ||
+                    this._addedSystemFiles.Count > 0 || this._updatedSystemFiles.Count > 0)
                 {
                     int attrItemAddCount = 0;
                     int fileAddCount = 0;
