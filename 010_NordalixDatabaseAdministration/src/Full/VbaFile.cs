@@ -66,7 +66,7 @@ namespace Nordalix.Database.Administration.Full
             var attributeLoaded = base.FinalizeLoadedAttribute(attribute);
             // Defaults apply only to new files; "name" must stay equal to the lookup name in
             // GetOwnerElement.
-            if (attributeLoaded && State == ItemState.New)
+            if (attributeLoaded && base.State == ItemState.New)
             {
                 if (string.Compare(attribute.Metadata.Name, "guid", true) == 0)
                 {
