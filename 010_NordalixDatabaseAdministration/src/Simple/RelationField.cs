@@ -120,8 +120,8 @@ namespace Nordalix.Database.Administration.Simple
 
             switch (name.ToLower())
             {
-                case "relationcountmax":
-                case "relationcountmin":
+                case "relationmaxcount":
+                case "relationmincount":
                     // These two attributes can be written only while the field is still New.
                     if (State != ItemState.New)
                     {
