@@ -274,7 +274,7 @@ namespace WeltaNex.Dialogs
 					}
 				}
 			}
-			cbFormats.PerformLayout();
+			cbFormats.ResumeLayout(true);
 		}
 
 		protected override void Localize()
