@@ -128,9 +128,9 @@ namespace Nordalix.Database.Administration.Core
             if (object.ReferenceEquals(obj, this) == true)
                 return true;
 
-            // Compared by hash, so another group with the same SID, or the SID string itself, is
-            // equal.
-            return this.Sid.GetHashCode() == obj.GetHashCode();
+            // Compared by SID, so another group with the same SID is equal.
+            var other = obj as WindowsGroup;
+            return other != null && string.Equals(this.Sid, other.Sid);
         }
 
         /// <summary>
