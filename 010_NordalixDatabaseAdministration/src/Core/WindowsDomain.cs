@@ -56,12 +56,12 @@ namespace Nordalix.Database.Administration.Core
             if (object.ReferenceEquals(obj, this) == true)
                 return true;
 
-            // A string is lower-cased and compared by hash with the lower-cased Name, so "corp"
-            // equals a domain named CORP; other objects are compared by hash code alone.
+            // A string is compared with the Name ignoring case, so "corp" equals a domain named
+            // CORP; another domain is compared by its Name the same way.
             if (obj is string)
-                return this.GetHashCode() == obj.ToString().ToLower().GetHashCode();
+                return string.Equals(this.Name.ToLower(), obj.ToString().ToLower());
             else
-                return this.GetHashCode() == obj.GetHashCode();
+                return obj is WindowsDomain && string.Equals(this.Name.ToLower(), ((WindowsDomain)obj).Name.ToLower());
         }
 
         /// <summary>
