@@ -59,7 +59,7 @@ namespace Nordalix.Database.Administration.Full
         {
             var attributeLoaded = base.FinalizeLoadedAttribute(attribute);
             // Defaults are applied only to new files; existing entries keep their loaded values.
-            if (attributeLoaded && State == ItemState.New)
+            if (attributeLoaded && base.State == ItemState.New)
             {
                 if (string.Compare(attribute.Metadata.Name, "guid", true) == 0)
                 {
