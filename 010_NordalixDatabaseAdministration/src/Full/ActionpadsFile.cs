@@ -143,7 +143,7 @@ namespace Nordalix.Database.Administration.Full
 
             // Special handling for the ActionPads guid attribute ...
             if (isFinalized && 
-                this.State == ItemState.New &&
+                base.State == ItemState.New &&
                 string.Compare(attribute.Metadata.Name, "guid", true) == 0)
             {
                 attribute.SetValue(string.Empty, false);
