@@ -165,6 +165,21 @@ namespace Nordalix.Database.Administration.Tests
         }
 
         [Fact]
+        public void NewMacroFileHasItsDefaultNameBeforeItHasData()
+        {
+            using (var store = new StructureDatabase())
+            {
+                var database = store.Open();
+                Assert.Equal("VBA 10.0", database.VbaFile.GetAttribute("name"));
+                database.VbaFile.Data = new byte[] { 9 };
+                database.Save();
+
+                Assert.Equal("VBA 10.0", (string)store.Open().FileStructure.Elements("file").Single().Attribute("name"));
+                Assert.Equal(new byte[] { 9 }, store.Open().VbaFile.Data);
+            }
+        }
+
+        [Fact]
         public void StoredProcedureRunsThroughTheDatabaseComponent()
         {
             using (var store = new StructureDatabase())
