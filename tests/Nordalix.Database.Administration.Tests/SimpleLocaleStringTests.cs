@@ -25,6 +25,15 @@ namespace Nordalix.Database.Administration.Tests
         }
 
         [Fact]
+        public void AnotherStoredStringMarksTheItemModified()
+        {
+            var table = Table(1, "company", "Company");
+
+            table.SetAttribute("localname", Text(1002, "Customer"));
+            Assert.Equal(ItemState.Modified, table.State);
+        }
+
+        [Fact]
         public void UnknownLanguage()
         {
             var text = Text(-1, "Customer");
