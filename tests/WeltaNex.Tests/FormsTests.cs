@@ -23,11 +23,12 @@ namespace WeltaNex.Tests
 
 		readonly List<string> m_pMessages = new List<string>();
 
-		void Open(Form form)
+		void Open(Form form, System.Action check = null)
 		{
 			form.Show();
 			Application.DoEvents();
 			Assert.True(form.Visible, form.GetType().Name);
+			check?.Invoke();
 			form.Close();
 			form.Dispose();
 			Assert.True(m_pMessages.Count == 0, form.GetType().Name + ": " + string.Join("; ", m_pMessages));
@@ -42,7 +43,8 @@ namespace WeltaNex.Tests
 			report.Name = "Forms";
 			var context = new Context(report);
 
-			Open(new PropertiesDlg(report));
+			var properties = new PropertiesDlg(report);
+			Open(properties, () => Assert.Equal("Forms", properties.Controls["tbName"].Text));
 			Open(new FormJalvedor(context, ReportModeEnum.Edit, false));
 			Open(new FormJalvedor(new Context(report), ReportModeEnum.Show, true));
 			Open(new DataSourceDlg(context, ReportModeEnum.Show));
@@ -51,6 +53,10 @@ namespace WeltaNex.Tests
 			var field = new EditableField(report, context);
 			report.Pivot.Fields.Add(field.ReportField);
 			bricks.PivotGridBrick.PivotGridControl.Fields.Add(field.PivotGridField);
+			// A second field with the same caption is listed in the chart's field boxes too, beside the empty item.
+			report.Pivot.Fields.Add(new EditableField(report, context).ReportField);
+			var chartFields = new ChartFieldsDlg(bricks.ChartBrick);
+			Open(chartFields, () => Assert.Equal(3, ((ComboBox)chartFields.Controls.Find("cbAxisY", true)[0]).Items.Count));
 			Open(new DataBinderDlg(field));
 			Open(new FormatConditionsDlg(field));
 			Open(new TopValuesDlg(new PivotGridEditor(), field.PivotGridField, field.ReportField));
