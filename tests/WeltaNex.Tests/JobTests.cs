@@ -78,6 +78,13 @@ namespace WeltaNex.Tests
 		}
 
 		[Fact]
+		public void PdfExportIsTitledWithTheReportsName()
+		{
+			using (var pdf = PdfDocument.Open(Export(".pdf")))
+				Assert.Equal("Deals by stage", pdf.Information.Title);
+		}
+
+		[Fact]
 		public void ExportToImageDrawsThePage()
 		{
 			using (var image = new Bitmap(Export(".png")))
