@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using DevExpress.XtraGrid;
 using DevExpress.XtraPivotGrid;
@@ -172,6 +173,23 @@ namespace WeltaNex.Tests
 			Assert.Equal(new DateTime(2025, 4, 1), d4["column_closed_rawvalue"]);
 			Assert.Equal("2025-2", d4["column_closed"]);
 			Assert.Equal("Won", d4["column_stage"]);
+		}
+
+		[Fact]
+		public void DefaultValueIsReadBackUnderADecimalCommaCulture()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+			try
+			{
+				var field = new ReportField(new Report()) { DataType = "System.Double" };
+				field.SetDefaultValue(0.5);
+				Assert.Equal(0.5, field.GetDefaultValue());
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 }
