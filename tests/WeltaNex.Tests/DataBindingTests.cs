@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using WeltaNex.Controls;
 using WeltaNex.Controls.SyntaxHighlight;
 using WeltaNex.Data;
 using WeltaNex.Dialogs;
@@ -62,6 +63,26 @@ namespace WeltaNex.Tests
 
 			Assert.False(bStillOpen);
 			Assert.Equal("[value] * 2", binding);
+		}
+
+		[Fact]
+		public void FieldMenuOffersTheReportsClassWhileAnotherExplorerIsActive()
+		{
+			m_pHost.Application.ActiveExplorer = m_pHost.Application.Explorers.Item("company");
+			var menu = new FieldMenu("deal");
+			string sPicked = null;
+			menu.Click += (sender, e) => sPicked = e.FullPath;
+			using (var owner = new Form())
+			{
+				var button = new Button();
+				owner.Controls.Add(button);
+				owner.Show();
+				menu.Show(button, ToolStripDropDownDirection.BelowLeft);
+				var items = ((ContextMenuStrip)typeof(FieldMenu).GetField("m_pMenu", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu)).Items;
+				items.Cast<ToolStripItem>().Single(i => i.Text == "Stage").PerformClick();
+			}
+
+			Assert.Equal("stage", sPicked);
 		}
 	}
 }
