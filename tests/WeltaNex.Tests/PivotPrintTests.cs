@@ -129,5 +129,20 @@ namespace WeltaNex.Tests
 				Assert.True(page.GetPixel(red.X + 10, red.Y - 1).GetBrightness() > 0.8f, "a horizontal line over the cell");
 			}
 		}
+
+		[Fact]
+		public void FormatConditionFontKeepsItsStyleWhenItsSizeUnitOrFamilyChanges()
+		{
+			var appearance = new PivotGridStyleFormatCondition().Appearance;
+			appearance.Font = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold | FontStyle.Italic);
+			var font = new EditableAppearance(appearance).Font;
+
+			font.Size = 12;
+			Assert.Equal(FontStyle.Bold | FontStyle.Italic, appearance.Font.Style);
+			font.Unit = GraphicsUnit.Pixel;
+			Assert.Equal(FontStyle.Bold | FontStyle.Italic, appearance.Font.Style);
+			font.FontFamily = FontFamily.GenericSerif.Name;
+			Assert.Equal(FontStyle.Bold | FontStyle.Italic, appearance.Font.Style);
+		}
 	}
 }
