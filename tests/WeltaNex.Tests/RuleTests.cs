@@ -22,6 +22,7 @@ namespace WeltaNex.Tests
 
 			Assert.Equal("2024-3", string.Format(formatter, "{0:yyyy\\-q}", date));
 			Assert.Equal("Q03 4", string.Format(formatter, "{0:\\Qqq\\ D}", date));
+			Assert.Equal("15.8", string.Format(formatter, "{0:d\\.M}", date));
 		}
 
 		[Fact]
