@@ -429,7 +429,7 @@ namespace WeltaNex.Controls
           if (Mode == ReportModeEnum.Edit)
           {
             // Design mode limits the data source to pages of 500 rows, which keeps editing fast.
-            pDataSource.PageSize = 500;
+            pDataSource.PageSize = Jalvedor.cEditPageSize;
 
             pDataSource.Requery(nMode);
           }

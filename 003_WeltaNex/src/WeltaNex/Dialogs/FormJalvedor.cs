@@ -1254,7 +1254,7 @@ namespace WeltaNex.Dialogs
             int nFullCount = 0;
             // Row limit that is only reported in the status text. The status text adds the
             // page-size note in Edit mode when the grid holds no more rows than this.
-            int nPageSize = 500;
+            int nPageSize = Jalvedor.cEditPageSize;
 
             try
             {
