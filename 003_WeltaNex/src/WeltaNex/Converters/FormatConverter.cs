@@ -22,8 +22,8 @@ namespace WeltaNex.Converters
             if (sValue.Length > 0)
             {
                 // GetValue turns a shown text into its stored value and leaves a known stored
-                // value as it is, so both spellings reach the comparisons below. An unknown string
-                // becomes empty, and no comparison matches it.
+                // value as it is, so both spellings reach the comparisons below. An unknown string,
+                // such as a custom format, stays as it is, and no comparison matches it.
                 sValue = GetValue(sValue);
                 // Comparisons ignore case. Numeric maps to Integer, while decimal, percent and
                 // currency map to Double, which IsValid treats as unfit for int fields.
@@ -142,7 +142,7 @@ namespace WeltaNex.Converters
 
         /// <summary>
         /// Turns a stored format value into its shown text. A string that is already a known shown
-        /// text comes back unchanged. Anything unknown, or empty, yields an empty string.
+        /// text, or a custom format such as "#,0", comes back unchanged. Empty yields empty.
         /// </summary>
         public static string GetString(string sValue)
         {
@@ -212,7 +212,7 @@ namespace WeltaNex.Converters
 
         /// <summary>
         /// Turns a shown format text into its stored value. A string that is already a known stored
-        /// value comes back unchanged. Anything unknown, or empty, yields an empty string.
+        /// value, or a custom format such as "#,0", comes back unchanged. Empty yields empty.
         /// </summary>
         public static string GetValue(string sString)
         {
@@ -286,7 +286,7 @@ namespace WeltaNex.Converters
 
         /// <summary>
         /// Not exclusive, so the grid also accepts typed text that is not in the list. GetValue
-        /// then returns empty for such text.
+        /// then keeps such text as a custom format.
         /// </summary>
         public override bool GetStandardValuesExclusive(System.ComponentModel.ITypeDescriptorContext context)
         {
