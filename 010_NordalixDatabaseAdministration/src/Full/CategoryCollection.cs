@@ -35,12 +35,12 @@ namespace Nordalix.Database.Administration.Full
         /// Builds a category with a given id without the duplicate and state checks of the public
         /// Add, and writes no log entry.
         /// </summary>
-        internal Category Add(int idcatergory)
+        internal Category Add(int idcategory)
         {
             Category result = null;
             try
             {
-                result = new Category(Database, this, idcatergory);
+                result = new Category(Database, this, idcategory);
                 Items.Add(result);
             }
             catch (Exception e)

@@ -351,8 +351,8 @@ namespace Nordalix.Database.Administration.Full
         {
             // An element with no "idstring" attribute looks up id 0, which normally finds nothing
             // and so yields a new string.
-            LocaleString comparrer = Lookup(element.GetAttributeValueInt("idstring", 0));
-            if (comparrer == null)
+            LocaleString existing = Lookup(element.GetAttributeValueInt("idstring", 0));
+            if (existing == null)
             {
                 return new LocaleString(Database, this, element);
             }
@@ -360,8 +360,8 @@ namespace Nordalix.Database.Administration.Full
             {
                 // A string that already exists is refreshed in place, so references held by
                 // callers stay valid.
-                comparrer.Refresh(element);
-                return comparrer;
+                existing.Refresh(element);
+                return existing;
             }
         }
 

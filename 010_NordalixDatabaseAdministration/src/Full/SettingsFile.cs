@@ -85,23 +85,23 @@ namespace Nordalix.Database.Administration.Full
 
         private XElement GetOwnerElement()
         {
-            var filesOfTeatType =
+            var filesOfThatType =
                 this.Database.FileStructure
                 .Elements("file")
                 .Where(e => e.GetAttributeValueInt("filetype") == this.FileTypeId);
             // With several entries of this type, only the one named "Settings" (case-insensitive)
             // is used, and the result is null if none matches. With exactly one entry, it is taken
             // whatever its name.
-            if (filesOfTeatType.Count() > 1)
+            if (filesOfThatType.Count() > 1)
             {
-                return filesOfTeatType
+                return filesOfThatType
                     .FirstOrDefault(
                         e =>
                         string.Compare(e.GetAttributeValueString("name"), "Settings", true) == 0);
             }
-            else if (filesOfTeatType.Count() == 1)
+            else if (filesOfThatType.Count() == 1)
             {
-                return filesOfTeatType.ElementAt(0);
+                return filesOfThatType.ElementAt(0);
             }
 
             return null;

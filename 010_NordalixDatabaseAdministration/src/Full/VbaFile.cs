@@ -92,16 +92,16 @@ namespace Nordalix.Database.Administration.Full
 
         private XElement GetOwnerElement()
         {
-            var filesOfTeatType = this.Database.FileStructure.Elements("file").Where(e => e.GetAttributeValueInt("filetype") == this.FileTypeId);
+            var filesOfThatType = this.Database.FileStructure.Elements("file").Where(e => e.GetAttributeValueInt("filetype") == this.FileTypeId);
             // With several entries of type 121, one is chosen by name, case-insensitive, or null
             // if none matches. A lone entry is used whatever its name.
-            if (filesOfTeatType.Count() > 1)
+            if (filesOfThatType.Count() > 1)
             {
-                return filesOfTeatType.FirstOrDefault(e => string.Compare(e.GetAttributeValueString("name"), "VBA 10.0", true) == 0);
+                return filesOfThatType.FirstOrDefault(e => string.Compare(e.GetAttributeValueString("name"), "VBA 10.0", true) == 0);
             }
-            else if (filesOfTeatType.Count() == 1)
+            else if (filesOfThatType.Count() == 1)
             {
-                return filesOfTeatType.ElementAt(0);
+                return filesOfThatType.ElementAt(0);
             }
 
             return null;

@@ -175,7 +175,7 @@ namespace WeltaNex.Dialogs
         /// <summary>
         /// Koppla ihop menyn med lokala eventmetoder.
         /// </summary>
-        private void ConnectMenueItems()
+        private void ConnectMenuItems()
         {
             ToolStripMenuItem sub = null;
 
@@ -411,7 +411,7 @@ namespace WeltaNex.Dialogs
             }
 
             // Koppla ihop menyn med lokala metoder.
-            this.ConnectMenueItems();
+            this.ConnectMenuItems();
 
             // Koppla ihop toolbaren med lokala metoder.
             this.ConnectToolbarItems();

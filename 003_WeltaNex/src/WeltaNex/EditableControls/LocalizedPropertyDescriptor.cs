@@ -147,9 +147,9 @@ namespace WeltaNex.EditableControls
   {
     private string m_sResID = "";
 
-    public LocalizedCategoryAttribute(string sRedID)
+    public LocalizedCategoryAttribute(string sResID)
     {
-      m_sResID = sRedID;
+      m_sResID = sResID;
     }
 
     /// <summary>

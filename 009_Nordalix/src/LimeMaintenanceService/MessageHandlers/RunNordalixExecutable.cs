@@ -264,15 +264,15 @@ namespace Nordalix.LimeMaintenanceService.MessageHandlers
                             " (requested " + requestedPath + ")");
 
                 // GetCurrentProcess returns a pseudo-handle that is not closed.
-                var pid = Win32.GetCurrentProcess();
-                if (pid == IntPtr.Zero)
+                var processHandle = Win32.GetCurrentProcess();
+                if (processHandle == IntPtr.Zero)
                 {
                     logger?.Log("Could not get current process");
                     return;
                 }
 
                 SafeAccessTokenHandle hToken;
-                if (!Win32.OpenProcessToken(pid,
+                if (!Win32.OpenProcessToken(processHandle,
                                             Win32.TOKEN_DUPLICATE,
                                             out hToken))
                 {
