@@ -8,10 +8,10 @@ namespace Nordalix.MicrosoftOffice
 		public const int MB_YESNOCANCEL = 0x3;
 		public const int MB_YESNO = 0x4;
 		/// <summary>
-		/// Masks the icon bits of a type value, such as MB_QUESTIONICON.
+		/// Masks the icon bits of a type value, such as MB_ICONQUESTION.
 		/// </summary>
 		public const int MB_ICONMASK = 0xF0;
-		public const int MB_QUESTIONICON = 0x20;
+		public const int MB_ICONQUESTION = 0x20;
 		public const int MB_SETFOREGROUND = 0x00010000;
 		public const int MB_TOPMOST = 0x00040000;
 		public const int IDCANCEL = 0x2;
