@@ -75,10 +75,10 @@ namespace WeltaNex.Reports
 					Landscape = (GetProperty("landscape", true ? 1 : 0) != 0),
 					Margins =
 						{
-							Bottom = GetProperty("marginbottom", 100),
-							Left = GetProperty("marginleft", 100),
-							Right = GetProperty("marginright", 100),
-							Top = GetProperty("margintop", 100)
+							Bottom = GetProperty("marginbottom", Jalvedor.cDefaultMargin),
+							Left = GetProperty("marginleft", Jalvedor.cDefaultMargin),
+							Right = GetProperty("marginright", Jalvedor.cDefaultMargin),
+							Top = GetProperty("margintop", Jalvedor.cDefaultMargin)
 						}
 
 				};
