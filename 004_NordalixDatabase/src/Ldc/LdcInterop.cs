@@ -97,9 +97,8 @@ namespace Nordalix.Database.Ldc
                 // failures pass through unchanged.
                 result = Activator.CreateInstance(typeToCreate);
             }
-            catch (COMException ex)
+            catch (COMException)
             {
-                var rr = ex.ErrorCode;
                 throw;
             }
             catch (Exception)

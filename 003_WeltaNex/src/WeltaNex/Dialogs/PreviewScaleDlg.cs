@@ -135,7 +135,7 @@ namespace WeltaNex.Dialogs
         // original scaling.
         DialogResult = DialogResult.Cancel;
         // ScaleFactor is a fraction; 1.25 shows as 125 percent.
-        SetPercentValue((float)(m_fScaleFactor) * 100);
+        SetPercentValue(m_fScaleFactor * 100);
         SetPagesValue(m_nFitToPagesWidth);
         // Tick is attached only after the initial values are set, so loading them schedules no
         // apply.

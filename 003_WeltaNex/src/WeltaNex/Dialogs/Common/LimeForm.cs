@@ -334,7 +334,7 @@ namespace WeltaNex.Dialogs.Common
                         // never replace the restore size.
                         Settings.Write("WindowState", (int)WindowState);
 
-                        if ((int)WindowState == (int)FormWindowState.Normal)
+                        if (WindowState == FormWindowState.Normal)
                         {
                             Settings.Write("Width", Width);
                             Settings.Write("Height", Height);
