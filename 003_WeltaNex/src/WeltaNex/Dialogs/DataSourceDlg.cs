@@ -21,7 +21,6 @@ namespace WeltaNex.Dialogs
         private ButtonEdit m_pFilterContextMenuOwner = null;
         private int m_nAllCount = -1;
         private Filter m_pBaseFilter = null;
-        private bool m_bBaseFilterModified = false;
         private Context m_pContext = null;
         private Filter m_pLockFilter = null;
         private ReportModeEnum m_nReportMode = ReportModeEnum.Show;
@@ -61,8 +60,6 @@ namespace WeltaNex.Dialogs
 
             if (bIsOK)
             {
-                m_bBaseFilterModified = bIsOK;
-
                 if (null == m_pBaseFilter)
                 {
                     m_pBaseFilter = (LDE.Filter)LimeInterop.CreateObject("LDE.Filter");
@@ -193,7 +190,6 @@ namespace WeltaNex.Dialogs
                 LimeInterop.Cache.Release(m_pBaseFilter);
                 m_pBaseFilter = null;
                 beBaseFilter.Text = "";
-                m_bBaseFilterModified = true;
                 UpdateHitCounts();
             }
         }
@@ -218,7 +214,6 @@ namespace WeltaNex.Dialogs
             if (EditFilter(pNewFilter) &&
                 string.Compare(m_pBaseFilter.XML, pNewFilter.XML, true) != 0)
             {
-                m_bBaseFilterModified = true;
                 m_pBaseFilter.XML = pNewFilter.XML;
                 beBaseFilter.Text = m_pBaseFilter.Name;
                 UpdateHitCounts();
@@ -383,7 +378,6 @@ namespace WeltaNex.Dialogs
         {
             if (panBaseFilter.Visible)
             {
-                m_bBaseFilterModified = true;
                 UpdateHitCounts();
             }
         }
@@ -908,7 +902,6 @@ namespace WeltaNex.Dialogs
                 }
             }
 
-            m_bBaseFilterModified = false;
             EnableDisable();
         }
     }
