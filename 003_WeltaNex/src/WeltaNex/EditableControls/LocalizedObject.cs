@@ -202,23 +202,8 @@ namespace WeltaNex.EditableControls
 
 		public PropertyDescriptorCollection GetProperties()
 		{
-			if (m_pLocalizeProps == null)
-			{
-				PropertyDescriptorCollection pProps = TypeDescriptor.GetProperties(this, true);
-				m_pLocalizeProps = new PropertyDescriptorCollection(null);
-				foreach (PropertyDescriptor pProp in pProps)
-				{
-					if (m_sSection.Length > 0)
-					{
-						m_pLocalizeProps.Add(new LocalizedPropertyDescriptor(pProp, m_sSection));
-					}
-					else
-					{
-						m_pLocalizeProps.Add(new LocalizedPropertyDescriptor(pProp));
-					}
-				}
-			}
-			return m_pLocalizeProps;
+			// No attributes means no filter, and both overloads share one cached collection.
+			return GetProperties(null);
 		}
 
 		/// <summary>
