@@ -14,7 +14,8 @@ namespace Nordalix.Database.Administration.Simple
 
 		/// <summary>
 		/// A missing string always counts as dirty once flagged; otherwise dirtiness follows the
-		/// explicit flag or the held LocaleString's own State, so edits to its text mark this attribute dirty too.
+		/// explicit flag or the held LocaleString's own State, so edits to its text mark this
+		/// attribute dirty too.
 		/// </summary>
 		public override bool IsDirty
 		{
@@ -25,7 +26,7 @@ namespace Nordalix.Database.Administration.Simple
 				{
 					return false;
 				}
-				return base.IsDirty || _value == null || (_value as LocaleString).State != ItemState.Refreshed;
+				return base.IsDirty || (_value as LocaleString).State != ItemState.Refreshed;
 			}
 			internal set { base.IsDirty = value; }
 		}
