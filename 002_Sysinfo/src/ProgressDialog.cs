@@ -130,6 +130,19 @@ namespace Sysinfo
         }
 
         /// <summary>
+        /// The worker thread outlives a form closed from its title bar: it is told to stop, and its
+        /// events no longer reach the closed form.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            _worker.TaskCompleted -= c_TaskCompleted;
+            _worker.AllTasksCompleted -= c_AllTasksCompleted;
+            _worker.Aborted -= c_Aborted;
+            _worker.Abort();
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>
         /// Before completion this only requests an abort; the Aborted handler closes the form.
         /// </summary>
         private void step3CancelButton_Click(object sender, EventArgs e)

@@ -108,6 +108,41 @@ namespace Sysinfo.Tests
             Assert.Equal("The system information could not be saved.", shown);
         }
 
+        // Counts the completed tasks and keeps what the form's handler threw on the worker thread.
+        class WatchedWorker : Worker
+        {
+            public int Completed;
+            public Exception Error;
+
+            protected override void OnTaskCompleted(EventArgs e)
+            {
+                Completed++;
+                try { base.OnTaskCompleted(e); } catch (Exception ex) { Error = ex; }
+            }
+        }
+
+        [Fact]
+        public void DialogClosedWhileCollectingStopsItsWorker()
+        {
+            var worker = new WatchedWorker { Logger = new Logger() };
+            worker.AddTask(new IpConfigTask());
+            worker.AddTask(new InstalledApplicationsTask());
+            var dialog = new ProgressDialog(worker, Path.Combine(NewFolder(), "out.xml"));
+
+            // As a user would: Next, then the title bar's close while the first task runs.
+            dialog.Shown += (s, e) =>
+            {
+                ((Button)dialog.Controls.Find("step1NextButton", true).Single()).PerformClick();
+                dialog.Close();
+            };
+            Application.Run(dialog);
+            var thread = (Thread)typeof(ProgressDialog).GetField("_workerThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+
+            Assert.True(thread.Join(TimeSpan.FromMinutes(1)));
+            Assert.Null(worker.Error);
+            Assert.Equal(1, worker.Completed);
+        }
+
         [Fact]
         public void ReadXmlTaskEmbedsTheFile()
         {
