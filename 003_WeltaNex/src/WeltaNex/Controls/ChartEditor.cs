@@ -395,9 +395,7 @@ namespace WeltaNex.Controls
 
                 if (pDlg.DialogResult == DialogResult.OK)
                 {
-                    // OnPropertyValueChanged here handles only ContainerRefresh and
-                    // ControlRefresh. A DataRefresh value passed in falls through without a
-                    // requery.
+                    // New fields need the chart's data fetched again.
                     OnPropertyValueChanged(PropertyChangeRequiresEnum.DataRefresh);
                 }
             }
