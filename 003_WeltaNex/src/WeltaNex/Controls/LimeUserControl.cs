@@ -86,11 +86,11 @@ namespace WeltaNex.Controls
                     if (pItem.DropDownItems.Count > 0)
                     {
                         FixToolStrips(pItem.DropDownItems);
-                    }
 
-                    if (pItem.DropDownItems.Count == 0)
-                    {
-                        pMenu.Items.Remove(pItem);
+                        if (pItem.DropDownItems.Count == 0)
+                        {
+                            pMenu.Items.Remove(pItem);
+                        }
                     }
                 }
             }

@@ -80,8 +80,9 @@ namespace WeltaNex.Dialogs.Common
         }
 
         /// <summary>
-        /// Removes top-level menus that end up with no drop-down items. Walking backward keeps
-        /// indices of unvisited items valid while removing.
+        /// Removes top-level menus that the cleanup leaves with no drop-down items; a top-level
+        /// command that never had any stays. Walking backward keeps indices of unvisited items
+        /// valid while removing.
         /// </summary>
         protected void FixToolStrips(MenuStrip pMenu)
         {
@@ -96,13 +97,13 @@ namespace WeltaNex.Dialogs.Common
                     if (pGroupMenu.DropDownItems.Count > 0)
                     {
                         FixToolStrips(pGroupMenu.DropDownItems);
-                    }
 
-                    // Checked again after recursion, because cleaning the submenu may have emptied
-                    // it.
-                    if (pGroupMenu.DropDownItems.Count == 0)
-                    {
-                        pMenu.Items.Remove(pGroupMenu);
+                        // Checked again after recursion, because cleaning the submenu may have
+                        // emptied it.
+                        if (pGroupMenu.DropDownItems.Count == 0)
+                        {
+                            pMenu.Items.Remove(pGroupMenu);
+                        }
                     }
                 }
             }
