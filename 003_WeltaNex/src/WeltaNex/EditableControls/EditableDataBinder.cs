@@ -214,10 +214,12 @@ namespace WeltaNex.EditableControls
 					// it back to display names.
 					string sNewBinding = ResolveDataBinding(value, LDE.ResolveTypeEnum.lkResolveToName);
 					object o = Validate(sNewBinding);
-					m_pEditableField.ReportField.DataBinding = sNewBinding;
 					// The data type comes from the first sample value found. When Validate sees no
-					// rows it returns null, so this line throws and the setter reports a failure.
-					m_pEditableField.DataType = o.GetType().FullName;
+					// rows it returns null, so this line throws and the setter reports a failure
+					// before anything is stored.
+					string sNewType = o.GetType().FullName;
+					m_pEditableField.ReportField.DataBinding = sNewBinding;
+					m_pEditableField.DataType = sNewType;
 					if (m_pEditableField != null)
 					{
 							m_pEditableField.FirePropertyValueChanged(PropertyChangeRequiresEnum.DataRequery);
