@@ -67,7 +67,7 @@ namespace WeltaNex
                 ((Lime.Application)application).SplashMessage("WeltaNex.Addin");
 
                 // Exceptions thrown inside DoWork are not caught by the surrounding catch;
-                // BackgroundWorker passes them to RunWorkerCompleted, which has no handler here.
+                // BackgroundWorker passes them to RunWorkerCompleted.
                 var worker = new BackgroundWorker();
                 worker.DoWork += (sender, args) =>
                 {
@@ -79,6 +79,16 @@ namespace WeltaNex
                     finally
                     {
                         _connected.Set();
+                    }
+                };
+                worker.RunWorkerCompleted += (sender, args) =>
+                {
+                    // A failed initialization is shown and the interop connection terminated, as
+                    // the catch below does for the synchronous part.
+                    if (args.Error != null)
+                    {
+                        AddinLocalizer.MessageBox(args.Error.Message, MessageBoxIcon.None);
+                        LimeInterop.Terminate();
                     }
                 };
                 worker.RunWorkerAsync();
