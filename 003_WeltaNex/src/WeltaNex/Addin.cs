@@ -58,9 +58,8 @@ namespace WeltaNex
         {
             var stopwatch = new Stopwatch();
             stopwatch.Start();
-            Application.ThreadException += (sender, args) =>
-            {
-            };
+            Application.ThreadException -= OnThreadException;
+            Application.ThreadException += OnThreadException;
             try
             {
                 ((dynamic)addInInst).Object = this;
@@ -104,6 +103,14 @@ namespace WeltaNex
             stopwatch.Stop();
         }
         /// <summary>
+        /// An error on the host's UI thread is shown rather than dropped. The handler is added once
+        /// however often the add-in connects, and removed when it disconnects or shuts down.
+        /// </summary>
+        private static void OnThreadException(object sender, ThreadExceptionEventArgs args)
+        {
+            AddinLocalizer.ShowError(args.Exception);
+        }
+        /// <summary>
         /// Localizer is terminated before the interop layer it was initialized from; failures are
         /// only traced so disconnection never throws back to the host.
         /// </summary>
@@ -111,6 +118,7 @@ namespace WeltaNex
         {
             try
             {
+                Application.ThreadException -= OnThreadException;
                 AddinLocalizer.Terminate();
                 LimeInterop.Terminate();
             }
@@ -133,6 +141,7 @@ namespace WeltaNex
         /// </summary>
         public void OnBeginShutdown(ref Array custom)
         {
+            Application.ThreadException -= OnThreadException;
             AddinLocalizer.Terminate();
             LimeInterop.Terminate();
         }
