@@ -314,9 +314,9 @@ namespace WeltaNex.Converters
         }
 
         /// <summary>
-        /// Checks a format against a pivot data field. Only Min and Max keep the field's own type;
-        /// every other summary is checked as int, so a date field summed or counted accepts only
-        /// the numeric format.
+        /// Checks a format against a pivot data field. Only Min and Max keep a date field's type;
+        /// every other summary of dates is checked as int, so a date field summed or counted
+        /// accepts only the numeric format. Other fields keep their own type.
         /// </summary>
         public static bool IsValid(Type pType, string sFormat, DevExpress.Data.PivotGrid.PivotSummaryType nSummaryType)
         {
@@ -334,7 +334,7 @@ namespace WeltaNex.Converters
                 case DevExpress.Data.PivotGrid.PivotSummaryType.Max:
                     return IsValid(pType, sFormat);
                 default:
-                    return IsValid(typeof(int), sFormat);
+                    return IsValid(typeof(DateTime) == pType ? typeof(int) : pType, sFormat);
             }
         }
 
